@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty class holding no members.
+/// </summary>
+public class BuildAssetBundlesFromDirectory {
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour; it can only serve as a marker component.
+/// </summary>
+public class ChallengeFinishedScreen : MonoBehaviour {
+}

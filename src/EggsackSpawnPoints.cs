@@ -1,0 +1,10 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Scene data only: summoned insects and the spots they appear at.
+/// </summary>
+public class EggsackSpawnPoints : MonoBehaviour {
+    public List<UpdatedCombatChallengeEntity_SummonedInsects> SummonedInsects;
+    public List<Transform> SummoningSpots;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// A source that picks the next negotiation line.
+/// </summary>
+public abstract class NegotiateData : MonoBehaviour
+{
+	public abstract NegotiateLine GetLine();
+}

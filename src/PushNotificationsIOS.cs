@@ -1,0 +1,7 @@
+/// <summary>
+/// Declares no members; all behaviour comes from the Pushwoosh base class.
+/// </summary>
+public class PushNotificationsIOS : Pushwoosh
+{
+
+}

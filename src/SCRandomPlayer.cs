@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Start and Update are empty, so this component does nothing.
+/// </summary>
+public class SCRandomPlayer : MonoBehaviour {
+    void Start() {
+
+    }
+
+    void Update() {
+
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Scene-side lists of the minions summoned in the shadow boss fight and the spots they can appear
+/// at.
+/// </summary>
+public class ShadowBossSpawnPoints : MonoBehaviour
+{
+	public List<UpdatedCombatChallengeEntity_SummonedShadowMinion> SummonedMinions;
+
+	public List<Transform> SummoningSpots;
+}

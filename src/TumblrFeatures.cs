@@ -1,0 +1,53 @@
+using UnityEngine;
+
+public class TumblrFeatures : MonoBehaviour
+{
+    public GameObject Jewel;
+    public bool DebugResetKey;
+
+    public GameObject Parent;
+    public GameObject JewelPopup;
+
+    public string URL;
+
+    /// <summary>
+    /// DebugResetKey clears the follow flag on start so the reward can be tested again.
+    /// </summary>
+    void Start()
+    {
+        if (DebugResetKey)
+        {
+            PlayerPrefs.DeleteKey("TumblrFollow");
+        }
+        if (PlayerPrefs.GetInt("TumblrFollow") == 1)
+        {
+            Jewel.SetActive(false);
+        }
+    }
+
+    /// <summary>
+    /// The URL opens on every touch, but the jewel reward is given only the first time, guarded by
+    /// the stored flag.
+    /// </summary>
+    public void OnTouch()
+    {
+        Application.OpenURL(URL);
+        Jewel.SetActive(false);
+        if (PlayerPrefs.GetInt("TumblrFollow") != 1)
+        {
+            PlayerPrefs.SetInt("TumblrFollow", 1);
+            RewardPlayer();
+        }
+    }
+
+    private void RewardPlayer()
+    {
+        // The popup is parented under Parent and reset to local origin and unit scale so it is
+        // placed in that UI space.
+        var jewelPopupObject = Instantiate(JewelPopup, Vector3.zero, Quaternion.identity) as GameObject;
+        jewelPopupObject.transform.parent = Parent.transform;
+        jewelPopupObject.transform.localPosition = Vector3.zero;
+        jewelPopupObject.transform.localScale = Vector3.one;
+        jewelPopupObject.GetComponent<UIPanel>().alpha = 1f;
+    }
+}
