@@ -113,7 +113,7 @@ public abstract class Ability : MonoBehaviour
 	/// <summary>
 	/// Index into UsedSoundEffects; an index past the array end logs an error and plays nothing.
 	/// </summary>
-	protected void TryPlaySoundEffect(int index)
+	protected void TryPlaySoundEffect(int index = 0)
 	{
 		if (index < UsedSoundEffects.Length)
 		{

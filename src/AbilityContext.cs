@@ -60,7 +60,7 @@ public class AbilityContext {
 		if (NewTargetValidator != null && !NewTargetValidator(this, combatChallengeEntity)) return;
 		this.NewTargets.Add(combatChallengeEntity);
 	}
-	public void Execute(Action<AbilityContext> onFinished)
+	public void Execute(Action<AbilityContext> onFinished = null)
 	{
 		Ability a = InstancedMonoBehaviour<AbilityData>.Instance.GetAbility(this.SpellId);
 		a.Cast(this, onFinished);

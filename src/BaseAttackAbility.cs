@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Linq;
 using UnityEngine;
-using SimpleJSON;
 using Prilatix.SoundClip;
 using Random = UnityEngine.Random;
 
@@ -334,7 +333,7 @@ public class BaseAttackAbility : MeleeAbility
 		}
 		else
 		{
-			DamageTextHandler.Instance.DisplayText(caster, LocalizationData.GetData("NoEffect"));
+			DamageTextHandler.Instance.DisplayText(caster, LocalizationData.GetData("NoEffect"), Color.grey);
 		}
 	}
 

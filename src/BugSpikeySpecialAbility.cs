@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using SimpleJSON;
 using Random = UnityEngine.Random;
 
 public class BugSpikeySpecialAbility : MeleeAbility

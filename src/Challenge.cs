@@ -71,7 +71,7 @@ public class Challenge : MonoBehaviour
     /// Instant starts run synchronously and notify ChallengeObserver; the loaded path hands control
     /// to midLoadingScreenCallback instead and never calls OnStarted or enables the camera itself.
     /// </summary>
-    public void StartChallenge(bool instant, System.Action<Challenge> midLoadingScreenCallback = null, bool isRestart = false) {
+    public void StartChallenge(bool instant = true, System.Action<Challenge> midLoadingScreenCallback = null, bool isRestart = false) {
         if (InstancedMonoBehaviour<GameMenu>.Instance) {
             InstancedMonoBehaviour<GameMenu>.Instance.ChallengeHide();
         }

@@ -122,7 +122,7 @@ public class ChallengeGUI : InstancedMonoBehaviour<ChallengeGUI> {
 		CameraLock viewportCameraLock		= ViewportCamera.transform.parent.GetComponent<CameraLock>();
 
 		//setup challenge specific anchors
-		if (c.CombatChallengeType == UpdatedCombatChallenge.ECombatChallengeType.NORMAL) {
+		if (c.CombatChallengeType == UpdatedCombatChallenge.ECombatChallengeType.COMIC) {
 
 			SpiritBar.SetSpirit(PlayerInventory.Instance.CurrentSpirit, true);
 

@@ -33,7 +33,7 @@ public class ChallengeObserver : InstancedMonoBehaviour<ChallengeObserver>
 		}
 	}
 
-    public void OnStarted(Challenge obj, bool beforeInitialization)
+    public void OnStarted(Challenge obj, bool beforeInitialization = false)
     {
         // Cleared before listeners run so they see an empty history for the new encounter.
         ExecutedAbilities.Clear();

@@ -63,7 +63,7 @@ public class Chapter4_Scene2_PanelSelectionOnTrait : MonoBehaviour
 					if (arg2 == ChallengeOutcome.PLAYER_FLEE) {
 						humanTraitDefendPanel.SetActive(true);
 						InstancedMonoBehaviour<ComicInputHandler>.Instance.CurrentWaypoint = humanTraitDefendWaypoint;
-					} else if (arg2 == ChallengeOutcome.PLAYER_VICTORY) {
+					} else if (arg2 == ChallengeOutcome.PLAYER_WIN) {
 						humanTraitAttackPanel.SetActive(true);
 						InstancedMonoBehaviour<ComicInputHandler>.Instance.CurrentWaypoint = humanTraitAttackWaypoint;
 					}

@@ -342,12 +342,12 @@ public class ChapterBook : MonoBehaviour
 
 			LAHelpers.ExecuteIn(2f, () =>
 			                    {
-				CoverRenderer.FadeOut(duration : 1.25f, ctx : this);
+				CoverRenderer.FadeOut(speed : 1f / 1.25f, from : this);
 			}, this);
 
 			LAHelpers.ExecuteIn(2f, () =>
 			                    {
-				LockRenderer.FadeOut(1, duration: 1.25f, ctx : this);
+				LockRenderer.FadeOut(1, speed: 1f / 1.25f, from : this);
 			}, this);
 
 			foreach(ParticleSystem system in GetComponentsInChildren<ParticleSystem>())

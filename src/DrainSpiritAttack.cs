@@ -1,5 +1,4 @@
 using System;
-using Assets.HAF.Scripts.Data;
 using Prilatix.SoundClip;
 using UnityEngine;
 

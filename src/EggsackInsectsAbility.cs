@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using SolnoVik.V3.Gameplay.CombatChallenge.EntityImplementations;
 
 /// <summary>
 /// Hatches one insect into a free spawn spot on the eggsack caster.

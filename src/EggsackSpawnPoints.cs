@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using SolnoVik.V3.Gameplay.CombatChallenge.EntityImplementations;
 
 /// <summary>
 /// Scene data only: summoned insects and the spots they appear at.

@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using SolnoVik.V3.Gameplay.CombatChallenge.EntityImplementations;
 
 /// <summary>
 /// Melee strike that opens a timed prompt on one target and, unless the prompt fails, hits it and

@@ -1,5 +1,3 @@
-using Prilatix.AbilityTemplates.Abilities;
-using Prilatix.AbilityTemplates.Helper;
 using UnityEngine;
 
 public class IncreaseDamageTakenByAttackType : BaseBuff

@@ -271,7 +271,7 @@ public abstract class Item
     /// Inventory-screen effect. The base version reports completion right away so the menu never
     /// waits on it.
     /// </summary>
-    public virtual IEnumerator InventoryMenuCast(InventoryPartyIcon partySlot, Action castFinished)
+    public virtual IEnumerator InventoryMenuCast(InventoryPartyIcon partySlot, Action castFinished = null)
     {
         if (null != castFinished)
         {

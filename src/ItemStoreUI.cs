@@ -763,7 +763,7 @@ public class ItemStoreUI : MonoBehaviour
                 }
                 else
                 {
-                    InstancedMonoBehaviour<PlayerInventory>.Instance.AddItem(Item.CreatePotion(_selectedItem.Potion.TypeOfPotion), 1, updateLog: true);
+                    InstancedMonoBehaviour<PlayerInventory>.Instance.AddItem(Item.CreatePotion(_selectedItem.Potion.TypeOfPotion), 1, itemBought: true);
                     InstancedMonoBehaviour<PlayerInventory>.Instance.SaveItemInventory();
                 }
 

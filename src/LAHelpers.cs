@@ -66,7 +66,7 @@ public static class LAHelpers
         action();
     }
 
-    public static T Instantiate<T>(this UnityEngine.Object obj, T prefab, GameObject parent, Vector3 localPosition) where T : MonoBehaviour
+    public static T Instantiate<T>(this UnityEngine.Object obj, T prefab, GameObject parent, Vector3 localPosition = default(Vector3)) where T : MonoBehaviour
     {
         T reference = GameObject.Instantiate(prefab) as T;
         reference.transform.SetParent(parent.transform);

@@ -1,8 +1,6 @@
-using Prilatix.AbilityTemplates.Abilities;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Prilatix.AbilityTemplates.PopUpHelpers;
 
 public class NateCrystalBarrierBuff : BaseBuff
 {

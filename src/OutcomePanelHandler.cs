@@ -43,7 +43,7 @@ public class OutcomePanelHandler
         }
 
         // Activate objects.
-        if (outcome == ChallengeOutcome.PLAYER_WON)
+        if (outcome == ChallengeOutcome.PLAYER_WIN)
         {
             foreach (GameObject winActivateObject in this.ActivateOnWin)
             {
@@ -61,7 +61,7 @@ public class OutcomePanelHandler
         }
 
         // Present summary.
-        if (outcome == ChallengeOutcome.PLAYER_WON && this.OutcomeWin != null)
+        if (outcome == ChallengeOutcome.PLAYER_WIN && this.OutcomeWin != null)
         {
             this.OutcomeWin.FadeIn(InstancedMonoBehaviour<ActionWheel>.Instance);
         }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using SolnoVik.V3.Gameplay.CombatChallenge.EntityImplementations;
 
 public class PetrifyAttackBuff : BaseBuff
 {

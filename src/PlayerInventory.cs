@@ -57,7 +57,7 @@ public class PlayerInventory : InstancedMonoBehaviour<PlayerInventory>
 		
 	}
 	
-	public void GainSpirit(int amount)
+	public void GainSpirit(int amount = 1)
 	{
 		// Clamping handles negative amounts too, so this can also drain spirit without going below
 		// zero.

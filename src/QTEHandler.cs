@@ -289,21 +289,21 @@ public class QTEHandler : InstancedMonoBehaviour<QTEHandler>
 		TimerText.gameObject.SetActive (false);
 	}
 	
-	public QTESkill CreateQTETutorial (UpdatedCombatChallengeEntity target, int calculateCritChance, string id, QTESkill.QTEFinished onQTEFinished, int soundNum, float timeToRun)
+	public QTESkill CreateQTETutorial (UpdatedCombatChallengeEntity aimTarget, int priority, string name, QTESkill.QTEFinished newFinished = null, int heroNumber = 0, float time = 2f)
 	{
 		TutoBackground.gameObject.SetActive (true);
 		
-		QTESkill skill = QTESkills [id];
+		QTESkill skill = QTESkills [name];
 		
-		if (!HasTutorialBeenShown (id))
+		if (!HasTutorialBeenShown (name))
 		{
 			skill.IsShowingTutorial = true;
 			// This resets before the window is chosen, so the skill waits for this new close.
 			TutorialWindow.hasBeenClosed = false;
 			
 			// Save that this tutorial has been shown before and will just be shown as normal
-			_QTETutorialSeen [id] = true;
-			PlayerPrefs.SetInt (_playerPrefsPrefix + id, 1);
+			_QTETutorialSeen [name] = true;
+			PlayerPrefs.SetInt (_playerPrefsPrefix + name, 1);
 			PlayerPrefs.Save ();
 		}
 		
@@ -326,20 +326,20 @@ public class QTEHandler : InstancedMonoBehaviour<QTEHandler>
 		TutorialPropsParent.SetActive (true);
 		TutorialWindow.gameObject.SetActive (true);
 		
-		skill.Initialize (target, calculateCritChance, id, onQTEFinished, soundNum, timeToRun);
+		skill.Initialize (aimTarget, priority, name, newFinished, heroNumber, time);
 		// Target is set after Initialize, so any value Initialize assigns is replaced here.
-		skill.Target = target;
+		skill.Target = aimTarget;
 		return skill;
 	}
 	
-	public QTESkill CreateQTE (UpdatedCombatChallengeEntity target, int calculateCritChance, string id, QTESkill.QTEFinished onQTEFinished, int soundNum, float timeToRun)
+	public QTESkill CreateQTE (UpdatedCombatChallengeEntity aimTarget, int priority, string name, QTESkill.QTEFinished newFinished = null, int heroNumber = 0, float time = 2f)
 	{
-		QTESkill skill = QTESkills [id];
+		QTESkill skill = QTESkills [name];
 		// This is cleared before Initialize, so a tutorial flag left over from an earlier run does
 		// not carry into a normal run.
 		skill.IsShowingTutorial = false;
-		skill.Initialize (target, calculateCritChance, id, onQTEFinished, soundNum, timeToRun);
-		skill.Target = target;
+		skill.Initialize (aimTarget, priority, name, newFinished, heroNumber, time);
+		skill.Target = aimTarget;
 		
 		// Reveal normal QTE-ui props	
 		Background.gameObject.SetActive (true);

@@ -289,7 +289,7 @@ public class QTEOptions : QTESkill
 		foreach (global::UnityEngine.UI.Text text in texts)
 		{
 			// Color and alpha are reset together, so texts faded in an earlier round show again.
-			text.CrossFadeColor(global::UnityEngine.Color.black, 0f, ignoreTimeout: false, useAlpha: true);
+			text.CrossFadeColor(global::UnityEngine.Color.black, 0f, ignoreTimeScale: false, useAlpha: true);
 		}
 		Button[] options = Options;
 		foreach (Button button in options)
@@ -301,8 +301,8 @@ public class QTEOptions : QTESkill
 	public override void Initialize(UpdatedCombatChallengeEntity target, int calculateCritChance, string id, QTESkill.QTEFinished onQTEFinished, int soundNum, float timeToRun)
 	{
 		base.Initialize(target, calculateCritChance, id, onQTEFinished, soundNum, timeToRun);
-		// With no target, GYPSY is used so the Negotiate key still resolves.
-		_enemyTargetType = ((!(Target == null)) ? Target.type : UpdatedCombatChallengeEntity.Type.GYPSY);
+		// With no target, Guard, a humanoid type that Negotiate works on, is used so the Negotiate key still resolves.
+		_enemyTargetType = ((!(Target == null)) ? Target.type : UpdatedCombatChallengeEntity.Type.Guard);
 		Reset();
 		// The info text is placed above the middle option and then shifted by this panel's offset.
 		UIHelper.PlaceAboveUIElement(InstancedMonoBehaviour<QTEHandler>.Instance.InfoText.rectTransform, Options[1].image.rectTransform);

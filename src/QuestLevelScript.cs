@@ -91,7 +91,7 @@ public class QuestLevelScript : LevelScript
 
             if (reward is QuestRewardItem) 
             {
-                string item = ((QuestRewardItem)reward).RewardedItem;
+                Item item = ((QuestRewardItem)reward).RewardedItem;
                 PlayerInventory.Instance.AddItem(item, 1);
             }
             else if(reward is QuestRewardEquipment)

@@ -1,4 +1,3 @@
-using Prilatix.AbilityTemplates.Abilities;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -9,6 +9,8 @@ public struct RuntimeParameters
 	public GameObject targetGameObject;
 	public bool followGameObject;
 	public string runtimeName;
+	public string runtimeID;
+	public Transform targetTransform;
 
 	public RuntimeParameters (AudioNode audioNode, string runtimeName)
 	{

@@ -412,12 +412,12 @@ public class SceneScript_C1_P2Updated : LevelScript
         }
         if (InstancedMonoBehaviour<PlayerTeam>.Instance.GetCharacter("Nate").AdditionalAbilities.Contains("NATE_SUMMON_SHIELD"))
         {
-            handler.OutcomeFlee.FadeIn(null);
+            handler.OutcomeFlee.FadeIn();
             handler.OutcomeFlee.SetActive(true);
         }
         else
         {
-            handler.OutcomeWin.FadeIn(null);
+            handler.OutcomeWin.FadeIn();
             handler.OutcomeWin.SetActive(true);
         }
         

@@ -1,6 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
+using SolnoVik.V3.Gameplay.CombatChallenge.EntityImplementations;
 
 /// <summary>
 /// Summons a shadow minion at a free spawn spot on the boss, one per cast.

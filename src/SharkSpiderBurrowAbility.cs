@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using SolnoVik.V3.Gameplay.CombatChallenge.EntityImplementations;
 
 /// <summary>
 /// Burrows the shark spider underground and applies SharkSpiderBuff once the burrow animation is

@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using SolnoVik.V3.Gameplay.CombatChallenge.EntityImplementations;
 
 /// <summary>
 /// Brings a buried shark spider back to normal state and the idle animation.

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
+using SolnoVik.V3.Gameplay.CombatChallenge.EntityImplementations;
 
 public class SlimeCombatAI : DefaultCombatAI
 {

@@ -102,6 +102,7 @@ public class StatsMenuBase : InstancedMonoBehaviour<StatsMenuBase>
 
 	public class StatsSubMenu : MonoBehaviour
 	{
+		protected static StatsMenuBase Instance { get { return InstancedMonoBehaviour<StatsMenuBase>.Instance; } }
 		public virtual void StatsMenuOpened(){}
 		public virtual void SwitchedCharacter(PlayerCharacter toCharacter){}
 	}

@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using SolnoVik.V3.Gameplay.CombatChallenge.EntityImplementations;
 
 /// <summary>
 /// The machine picks one random arm and strikes one target. Each arm name has its own multiplier

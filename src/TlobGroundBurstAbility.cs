@@ -111,8 +111,6 @@ public class TlobGroundBurstAbility : AbilityWithLevels
 				{
 					// last enemy
 					yield return StartCoroutine(context.Challenge.DoBaseAttack(caster, targets[i],
-						isLowestDefense: false,
-						isMaxLevel: false,
 						type: DamageType.MAGIC,
 						damageMultiplier: multiplier,
 						gainSpirit: false));
@@ -120,8 +118,6 @@ public class TlobGroundBurstAbility : AbilityWithLevels
 				else
 				{
 					var coroutine = context.Challenge.DoBaseAttack(caster, targets[i],
-						isLowestDefense: false,
-						isMaxLevel: false,
 						type: DamageType.MAGIC,
 						damageMultiplier: multiplier,
 						gainSpirit: false);

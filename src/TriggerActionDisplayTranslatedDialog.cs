@@ -1,5 +1,4 @@
 #region NAMESPACES
-using Completed;
 using System;
 using UnityEngine;
 using System.Collections.Generic;

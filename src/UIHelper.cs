@@ -4,7 +4,7 @@ using System.Collections;
 using System;
 using UnityEngine.UI;
 
-public class UIHelper { 
+public static class UIHelper { 
     
     public enum AnchorType {
         TopLeft,         
@@ -69,7 +69,7 @@ public class UIHelper {
         toBePlaced.anchoredPosition = position;
     }
 
-    public static float GetWidth(RectTransform rect) { return rect.localScale.x * rect.sizeDelta.x; }
+    public static float GetWidth(this RectTransform rect) { return rect.localScale.x * rect.sizeDelta.x; }
     public static float GetHeight(RectTransform rect) { return rect.localScale.y * rect.sizeDelta.y; }
 
     public static float GetWidth(GameObject obj) { return GetWidth(GetGORect(obj)); }
@@ -205,7 +205,7 @@ public class UIHelper {
         
         yield break;
     }
-    public static IEnumerator ChangeScaleCoroutine(RectTransform rectTransform, float newScale, float time) {
+    public static IEnumerator ChangeScaleCoroutine(this RectTransform rectTransform, float newScale, float time) {
         float timer = 0;
         // The z scale is read as the start value, and all three axes are then set uniformly.
         float oldScale = rectTransform.localScale.z;

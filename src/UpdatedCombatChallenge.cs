@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Soomla.Store;
 using UnityEngine;
+using SolnoVik.V3.Gameplay.CombatChallenge.EntityImplementations;
 
 public class UpdatedCombatChallenge : Challenge
 {
@@ -801,13 +802,13 @@ public class UpdatedCombatChallenge : Challenge
 		Debug.Log("********************* Execution List Sorted End ********************");
 	}
 
-	public virtual IEnumerable<UpdatedCombatChallengeEntity> GetEntities(bool playerEntities, bool onlyAlive = true)
+	public virtual IEnumerable<UpdatedCombatChallengeEntity> GetEntities(bool onlyPlayerSide = true, bool onlyAlive = true)
 	{
 		foreach (UpdatedCombatChallengeEntity entity in CombatChallengeEntities)
 		{
-			// playerEntities=true leaves out AI allies flagged isOnlySupport, so team counts and
+			// onlyPlayerSide=true leaves out AI allies flagged isOnlySupport, so team counts and
 			// the loss check ignore them.
-			if ((!onlyAlive || entity.IsAlive) && (!playerEntities || !entity.CombatChallengeAI || !entity.CombatChallengeAI.isOnlySupport) && entity.OnPlayerTeam == playerEntities)
+			if ((!onlyAlive || entity.IsAlive) && (!onlyPlayerSide || !entity.CombatChallengeAI || !entity.CombatChallengeAI.isOnlySupport) && entity.OnPlayerTeam == onlyPlayerSide)
 			{
 				yield return entity;
 			}
@@ -849,7 +850,7 @@ public class UpdatedCombatChallenge : Challenge
 		return GetEntities(playerUnits).Count();
 	}
 
-	public IEnumerator DoBaseAttack(UpdatedCombatChallengeEntity attacker, UpdatedCombatChallengeEntity target, bool hitTapCircle, bool isCrit, DamageType type = DamageType.NORMAL, float damageMultiplier = 1f, bool gainSpirit = true, bool unblockableDamage = false, bool isRangeAttack = false, bool canEvade = false, string customPrefix = "", string customAffix = "", Color customColor = default(Color), bool randomDamageTextOffset = false)
+	public IEnumerator DoBaseAttack(UpdatedCombatChallengeEntity attacker, UpdatedCombatChallengeEntity target, bool hitTapCircle = false, bool isCrit = false, DamageType type = DamageType.NORMAL, float damageMultiplier = 1f, bool gainSpirit = true, bool unblockableDamage = false, bool isRangeAttack = false, bool canEvade = false, string customPrefix = "", string customAffix = "", Color customColor = default(Color), bool randomDamageTextOffset = false)
 	{
 		// Base damage is BaseDamage times damageMultiplier, truncated toward zero; e.g. 7 * 1.5 =
 		// 10.5 becomes 10. Target buffs may change it next, then the attacker's bonus, the tap
@@ -1144,7 +1145,7 @@ public class UpdatedCombatChallenge : Challenge
 					if (updatedCombatChallengeEntity.canDefend && currentContext.SpellId == "ATTACK")
 					{
 						Debug.Log("this entity can defend!");
-						updatedCombatChallengeEntity.setIstargeted(targeted: true);
+						updatedCombatChallengeEntity.setIstargeted(true);
 					}
 					InstancedMonoBehaviour<ChallengeObserver>.Instance.OnTargetSelectedForAbility(this, updatedCombatChallengeEntity);
 					if (currentContext.NewIsFinished)
@@ -1187,9 +1188,9 @@ public class UpdatedCombatChallenge : Challenge
 				{
 					if (tapReminder != null)
 					{
-						tapReminder.setStop(targeted: true);
+						tapReminder.setStop(true);
 						tapReminder.setRunTimer(false);
-						tapReminder.setResetTimer(targeted: true);
+						tapReminder.setResetTimer(true);
 					}
 					SelectActiveEntity(updatedCombatChallengeEntity);
 				}

@@ -125,7 +125,7 @@ public class UpdatedCombatChallengeCh4 : UpdatedCombatChallenge
         }
         else
         {
-            this.PlayerTurnStarted();
+            this.StartCoroutine(this.PlayerTurnStarted());
 
             foreach (UpdatedCombatChallengeEntity entity in this.GetEntities(true, false))
             {
@@ -241,8 +241,8 @@ public class UpdatedCombatChallengeCh4 : UpdatedCombatChallenge
     /// </summary>
     void fixEnemiesHPEnduranceRoundingErrors()
     {
-        // Does nothing without a handler or when the mode or type is NON.
-        if (!barricadeHandler || barricadeHandler.barricade.mode == Barricade.BarricadeMode.NON || barricadeHandler.barricade.type == Barricade.BarricadeType.NON)
+        // Does nothing without a handler or when the mode or type is NONE.
+        if (!barricadeHandler || barricadeHandler.barricade.mode == Barricade.BarricadeMode.NONE || barricadeHandler.barricade.type == Barricade.BarricadeType.NONE)
             return;
         // fix hp/endu rounding errors
         foreach (var it in this.GetEntities(false, false))

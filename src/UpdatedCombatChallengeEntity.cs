@@ -464,6 +464,8 @@ public class UpdatedCombatChallengeEntity : MonoBehaviour, IAbilityCaster
     private bool _useHitSoundForAllHits = true;
 
     protected int SilenceCount = 1;
+    public const float DEFAULT_CROSSFADE = 0.1f;
+    public enum EntityAnimation { IDLE, RUN, JUMP }
     protected EntityAnimation currentAnimationState;
     protected EntityAnimation currentState;
     private GameObject silencedEffect;

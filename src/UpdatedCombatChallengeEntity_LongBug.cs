@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using SolnoVik.V3.Gameplay.CombatChallenge.EntityImplementations;
 
 /// <summary>
 /// Long Bug plays a rush animation; an empty animation name logs an error and skips the wait.

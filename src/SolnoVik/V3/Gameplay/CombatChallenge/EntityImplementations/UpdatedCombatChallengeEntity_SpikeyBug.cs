@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using SolnoVik.V3.Gameplay.BuffSystem;
 
 namespace SolnoVik.V3.Gameplay.CombatChallenge.EntityImplementations
 {

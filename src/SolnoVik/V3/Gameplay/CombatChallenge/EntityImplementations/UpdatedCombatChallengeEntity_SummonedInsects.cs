@@ -1,4 +1,3 @@
-using SolnoVik.V3.Gameplay.CombatChallenge;
 using UnityEngine;
 
 namespace SolnoVik.V3.Gameplay.CombatChallenge.EntityImplementations

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using SolnoVik.V3.Gameplay.BuffSystem;
 
 namespace SolnoVik.V3.Gameplay.CombatChallenge.EntityImplementations
 {

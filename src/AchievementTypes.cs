@@ -1,0 +1,6 @@
+/// <summary>
+/// Kind of an achievement in AchievementManager.AchievementsInfo; no kind is named by the game yet.
+/// </summary>
+public enum AchievementTypes
+{
+}

@@ -1,0 +1,6 @@
+public enum DamageType
+{
+	NORMAL,
+	LIGHT,
+	MAGIC
+}

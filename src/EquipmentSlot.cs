@@ -1,0 +1,12 @@
+public enum EquipmentSlot
+{
+	NONE,
+	ARMOR,
+	HELMET,
+	ACCESSORY,
+	JITTE,
+	STAFF,
+	KNUCKLES,
+	KERCHIEF_SLOT,
+	NECKLACE_SLOT
+}

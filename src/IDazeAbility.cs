@@ -1,0 +1,6 @@
+using System.Collections;
+
+public interface IDazeAbility
+{
+	IEnumerator PlayDazeAnimation(AbilityContext context, UpdatedCombatChallengeEntity dazedEntity);
+}

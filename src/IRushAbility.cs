@@ -1,0 +1,6 @@
+using System.Collections;
+
+public interface IRushAbility
+{
+	IEnumerator PlayRushAnimation(AbilityContext context);
+}

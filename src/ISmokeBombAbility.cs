@@ -1,0 +1,8 @@
+using System.Collections;
+
+public interface ISmokeBombAbility
+{
+	IEnumerator PlayPreThrowAnimation(AbilityContext context);
+
+	IEnumerator PlayThrowAnimation(AbilityContext context);
+}

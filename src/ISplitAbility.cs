@@ -1,0 +1,8 @@
+using System.Collections;
+
+public interface ISplitAbility
+{
+	bool CanSplit { get; }
+
+	IEnumerator PlaySplitAnimation(AbilityContext context);
+}

@@ -1,0 +1,5 @@
+public enum MyaWeaponState
+{
+	BASIC,
+	AXE
+}

@@ -1,0 +1,6 @@
+public enum NateTransformationState
+{
+	BASIC,
+	WARRIOR,
+	PACIFIST
+}

@@ -1,0 +1,9 @@
+public enum PlayerEquipSlot
+{
+	WEAPON,
+	ARMOR,
+	HELMET,
+	ACCESSORY0,
+	ACCESSORY1,
+	ACCESSORY2
+}

@@ -1,0 +1,5 @@
+public enum SharkSpiderState
+{
+	NORMAL,
+	BURIED
+}

@@ -1,0 +1,41 @@
+// Plain stand-in for the Android/iOS native "rate us" dialog (MobileNativeRateUs, MNDialogResult), not the platform dialog: Start answers at once with HostAnswer; written from the game's caller ShareManager.cs.
+using System;
+using UnityEngine;
+
+public enum MNDialogResult
+{
+	RATED,
+	REMIND,
+	DECLINED
+}
+
+public class MobileNativeRateUs
+{
+	/// <summary>Host/test hook: the answer every dialog gives.</summary>
+	public static MNDialogResult HostAnswer = MNDialogResult.DECLINED;
+
+	string title;
+	string message;
+	public string appleId;
+	string _androidAppUrl;
+
+	public event Action<MNDialogResult> OnComplete;
+
+	public MobileNativeRateUs(string title, string message)
+	{
+		this.title = title;
+		this.message = message;
+	}
+
+	public void SetAndroidAppUrl(string url)
+	{
+		_androidAppUrl = url;
+	}
+
+	public void Start()
+	{
+		Debug.Log("[rate us] " + title + ": " + message + " -> " + HostAnswer);
+		if (OnComplete != null)
+			OnComplete(HostAnswer);
+	}
+}

@@ -1,0 +1,8 @@
+// Replacement for the NGUI UI library's UIRect (base of widgets and panels), written from the game's callers.
+using UnityEngine;
+
+public abstract class UIRect : MonoBehaviour
+{
+	/// <summary>Own alpha of the widget or panel (0..1).</summary>
+	public abstract float alpha { get; set; }
+}

@@ -1,0 +1,13 @@
+// Replacement for the NGUI UI library's UISprite, written from the game's callers: atlas, sprite name, fill amount.
+using UnityEngine;
+
+public class UISprite : UIWidget
+{
+	[SerializeField] UIAtlas mAtlas;
+	[SerializeField] string mSpriteName = "";
+	[SerializeField] float mFillAmount = 1f;
+
+	public UIAtlas atlas { get { return mAtlas; } set { mAtlas = value; } }
+	public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
+	public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp01(value); } }
+}
