@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 
 /// <summary>
-/// One-time news panel. It shows while "FirstLoad" is true and blocks every collider until the
+/// One-time news panel. It shows while the first-load flag is true and blocks every collider until the
 /// panel is dismissed.
 /// </summary>
 public class NewsPanel : MonoBehaviour
@@ -30,10 +30,10 @@ public class NewsPanel : MonoBehaviour
 		// The debug flag forces the panel to show on every run.
 		if (_debug)
         {
-            P31Prefs.setBool("FirstLoad", true);
+            P31Prefs.setBool(StartScreenHandler.FIRST_LOAD_KEY, true);
         }
 		
-		if(!P31Prefs.getBool("FirstLoad"))
+		if(!P31Prefs.getBool(StartScreenHandler.FIRST_LOAD_KEY))
         {
             // destroy self
             Destroy(gameObject);
@@ -55,7 +55,7 @@ public class NewsPanel : MonoBehaviour
 	void Close()
 	{
         // Set first load to false
-        P31Prefs.setBool("FirstLoad", false);
+        P31Prefs.setBool(StartScreenHandler.FIRST_LOAD_KEY, false);
 
         StartCoroutine(HideNews(.6f));
 	}

@@ -10,8 +10,7 @@ public class StartScreenHandler : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 	
-		// Always opens ChapterSelectionScreen; LanguageScreen and the editor flag are not read
-		// here.
-		Application.LoadLevel(ChapterSelectionScreen);
+		// A first start (no first-load flag yet) opens LanguageScreen, as does the editor when asked.
+		Application.LoadLevel(P31Prefs.hasKey(FIRST_LOAD_KEY) && !(EditorAlwaysGoesToLanguage && Application.isEditor) ? ChapterSelectionScreen : LanguageScreen);
 	}
 }

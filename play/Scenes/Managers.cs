@@ -1,0 +1,39 @@
+// The managers many scenes hold, built the same way everywhere.
+using UnityEngine;
+using UnityEngine.UI;
+using static Play.SceneKit;
+
+namespace Play
+{
+	public static class Managers
+	{
+		public static LocalizationData Localization() => Add<LocalizationData>(Root("LocalizationData"));
+
+		/// <summary>The party: Nate and Tlob, with Mya and Ixvanix out of it until their chapters are done.</summary>
+		public static PlayerTeam Party()
+		{
+			var go = Root("PlayerTeam");
+			var team = Add<PlayerTeam>(go);
+			Hero(go, "Nate", false);
+			Hero(go, "Tlob", false);
+			Hero(go, "Mya", true);
+			Hero(go, "Ixvanix", true);
+			return team;
+		}
+
+		public static PlayerCharacter Hero(GameObject team, string name, bool outOfParty) =>
+			Add<PlayerCharacter>(team, c => { c.Name = name; c.IsNotInParty = outOfParty; });
+
+		/// <summary>The store canvas, both stores closed.</summary>
+		public static StoreUIState StoreUI()
+		{
+			var go = Root("StoreUI");
+			Add<CanvasScaler>(go);
+			return Add<StoreUIState>(go, s =>
+			{
+				s.GemStoreUI = Add<GemStoreUI>(Inactive(go, "GemStoreUI"));
+				s.ItemStoreUI = Add<ItemStoreUI>(Inactive(go, "ItemStoreUI"));
+			});
+		}
+	}
+}
