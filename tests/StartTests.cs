@@ -15,5 +15,24 @@ namespace Tests
 			Assert.True(Logged("Loaded scene EmptyTransitionScene"));
 			Assert.Equal("Chapter1Part1_organized", Application.loadedLevelName);
 		}
+
+		[Fact]
+		public void FirstStartGoesToTheLanguageScreen()
+		{
+			Play(global::Play.Program.BootScene);
+			Assert.True(Logged("'LanguageScreen'") || Application.loadedLevelName == "LanguageScreen");
+			Assert.False(Logged("Loaded scene ChapterSelectionMenu"));
+		}
+
+		[Fact]
+		public void UnboughtOrUnreleasedChaptersLoadNothing()
+		{
+			Play(global::Play.Program.BootScene, "pref isFirstLoad 1", "pref STAGE_TWO 2", "wait 1.5",
+				"click ChapterSelection/Book2", "click ChapterSelection/Book4", "wait 4");
+			Assert.True(Logged("Buying CHAPTER 2"));
+			Assert.True(Logged("Chapter not yet released"));
+			Assert.Equal(1, PlayerPrefs.GetInt("UnlockedChapters"));
+			Assert.Equal("ChapterSelectionMenu", Application.loadedLevelName);
+		}
 	}
 }

@@ -33,6 +33,7 @@ namespace Play
 				ChapterSelectionMenuHandler.Chapters.THREE, ChapterSelectionMenuHandler.Chapters.FOUR };
 			for (int i = 0; i < chapters.Length; i++)
 				books.Add(Book(shelf, "Book" + (i + 1), chapters[i], new Vector3(-3 + 2 * i, 0, 0)));
+			books[3].HasBeenReleased = false;
 			for (int i = 0; i < books.Count; i++)
 			{
 				books[i].FutureChapters.AddRange(books.GetRange(i + 1, books.Count - i - 1));
