@@ -1,11 +1,20 @@
 // Replacement for the NGUI UI library's UIButton, written from the game's callers: UIButtonColor plus the
-// enabled state (which also switches the collider, as NGUI does) and the normal sprite of a sprite target.
+// enabled state (which also switches the collider, as NGUI does) and the normal sprite of a sprite target;
+// onClick holds the callbacks a scene wires in the inspector, run on OnClick while the button is enabled.
+using System.Collections.Generic;
 using UnityEngine;
 
 public class UIButton : UIButtonColor
 {
 	protected UISprite mSprite;
 	protected string mNormalSprite;
+
+	public List<EventDelegate> onClick = new List<EventDelegate>();
+
+	protected virtual void OnClick()
+	{
+		if (isEnabled) EventDelegate.Execute(onClick);
+	}
 
 	/// <summary>Enabled and with an enabled collider; setting it switches the collider and the Disabled state.</summary>
 	public override bool isEnabled
