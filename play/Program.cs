@@ -22,10 +22,11 @@ namespace Play
 			return 0;
 		}
 
-		/// <summary>A fresh engine with every scene and prefab of the game registered, and the script's prefs set.</summary>
+		/// <summary>A fresh engine with a fixed random seed (runs repeat), every scene and prefab of the game registered, and the script's prefs set.</summary>
 		public static void Start(InputScript script = null)
 		{
 			EngineHost.Reset();
+			UnityEngine.Random.InitState(1);
 			SceneRegistry.RegisterAll();
 			script?.ApplyPrefs();
 		}
