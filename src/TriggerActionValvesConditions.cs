@@ -4,7 +4,7 @@ using UnityEngine;
 public class TriggerActionValvesConditions : GenericTriggerAction
 {
     #region static
-    public static string staticValveName;
+    public static HashSet<string> staticValveNames = new HashSet<string>();
 
     public static int ValvesUsed;
     private static string _valvesUsedCountSaveString = "CH3_advMode_ValvesUsed";
@@ -21,9 +21,8 @@ public class TriggerActionValvesConditions : GenericTriggerAction
 
     public void Start()
     {
-        // The static name holds whichever valve ran Start last; ClearValveConditions resets only
-        // that valve's flag.
-        staticValveName = ValveName;
+        // Every valve that started is remembered, so ClearValveConditions resets each one's flag.
+        staticValveNames.Add(ValveName);
         ValvesUsed = PlayerPrefs.GetInt( _valvesUsedCountSaveString, 0 );
         _hasValveBeenUsed = PlayerPrefs.GetInt( _valveUsedPrefix + ValveName, 0 ) == 1;
 
@@ -67,6 +66,7 @@ public class TriggerActionValvesConditions : GenericTriggerAction
 	public static void ClearValveConditions()
 	{
         PlayerPrefs.SetInt(_valvesUsedCountSaveString, 0);
-        PlayerPrefs.SetInt(_valveUsedPrefix + staticValveName, 0);
+        foreach (string valveName in staticValveNames)
+            PlayerPrefs.SetInt(_valveUsedPrefix + valveName, 0);
 	}
 }
