@@ -47,9 +47,9 @@ public class MinigameHackManager : InstancedMonoBehaviour<MinigameHackManager> {
   public AudioClip SuccessSound;
   public AudioClip FailureSound;
 
-  private void Start() {
-    // Start appends the four level lists, so allKeys must be empty in the inspector or indices in
-    // SetTarget no longer match the press order; re-running Start would duplicate entries.
+  private void Awake() {
+    // Awake appends the four level lists before the first OnEnable resets the keys, so allKeys must
+    // be empty in the inspector or indices in SetTarget no longer match the press order.
     allKeys.AddRange(level1Keys);
     allKeys.AddRange(level2Keys);
     allKeys.AddRange(level3Keys);
