@@ -4,7 +4,7 @@ public class CategoryButton : MonoBehaviour {
 	public UILabel label;
 	
 	/// <summary>
-	/// Set by whoever builds the journal; this button does not read it.
+	/// Set by the drop-down menu; a press hands it to the journal.
 	/// </summary>
 	public JournalCategory category
     {
@@ -13,11 +13,12 @@ public class CategoryButton : MonoBehaviour {
     }
 
     /// <summary>
-    /// A press that is not a press down returns; nothing else is done here.
+    /// A press down shows the category in the journal; the release does nothing.
     /// </summary>
     void OnPress(bool isDown) { 
         if (!isDown)
             return;
+        Journal.Instance.ShowCategory(category);
     }
 
 

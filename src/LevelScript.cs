@@ -811,6 +811,9 @@ public class LevelScript : InstancedMonoBehaviour<LevelScript>
     /// </summary>
     protected virtual void LoadLevelData()
     {
+        if (Journal.Instance) {
+            Journal.Instance.LoadLevelData();
+        }
         if (InstancedMonoBehaviour<PlayerInventory>.Instance) {
             InstancedMonoBehaviour<PlayerInventory>.Instance.LoadLevelData();
         }
@@ -832,7 +835,9 @@ public class LevelScript : InstancedMonoBehaviour<LevelScript>
         foreach (PlayerCharacter memberCharacter in InstancedMonoBehaviour<PlayerTeam>.Instance.GetAllCharacters()) {
             memberCharacter.SaveLevelData();
         }
-        Debug.LogWarning("Journal needs to save here");
+        if (Journal.Instance) {
+            Journal.Instance.SaveLevelData();
+        }
         SavedObjectsState savedObjectState = FindObjectOfType<SavedObjectsState>();
         if (savedObjectState) {
             savedObjectState.SaveData();
