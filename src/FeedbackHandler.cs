@@ -10,12 +10,15 @@ public class FeedbackHandler
 		
 	}
 	/// <summary>
-	/// Only writes a log line; SendFeedbackToServer is never started.
+	/// Logs and starts SendFeedbackToServer on a sender object of its own (this class is no MonoBehaviour).
 	/// </summary>
 	public static void SendFeedback(string rating,string tablet, string phone, string desktop,string steam,string price, string comment)
 	{
 		Debug.Log("Sending feedback data");
+		new GameObject("FeedbackSender").AddComponent<Sender>().StartCoroutine(SendFeedbackToServer(rating, tablet, phone, desktop, steam, price, comment));
 	}
+
+	private class Sender : MonoBehaviour { }
 	private static IEnumerator SendFeedbackToServer(string rating,string tablet, string phone, string desktop,string steam,string price, string comment)
 	{
 		// Values are appended without URL encoding, so spaces or & in a comment break the query.

@@ -316,6 +316,9 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>A texture loaded from Resources: a blank 1x1 placeholder of the file.</summary>
+		private Texture2D() : this(1, 1) { }
+
 		public Texture2D(int width, int height)
 		{
 			_ownerId = GetInstanceID();

@@ -1,6 +1,7 @@
 // Stand-in for the engine's UnityEngine.UI (Graphic, MaskableGraphic, Image, Text, Selectable, Button, Slider,
 // CanvasScaler) and TextAnchor, written from the game's callers. Nothing is drawn: plain state; cross-fades run
 // on the loop's EngineTick and show in canvasRenderer (as in the engine, they leave Graphic.color alone).
+// A Button is tapped through a BoxCollider on its object standing for its rect.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -182,6 +183,23 @@ namespace UnityEngine.UI
 			{
 				_ownerId = GetInstanceID();
 				_onClick = value;
+			}
+		}
+
+		/// <summary>The engine's UI raycast, plainly: a release of mouse button 0 over the button's box clicks it. A
+		/// BoxCollider on its object stands for its rect; its enabled flag is not read (the UI uses no physics).</summary>
+		protected internal override void EngineTick()
+		{
+			Collider box = GetComponent<Collider>();
+			if (!Input.GetMouseButtonUp(0) || !interactable || box == null) return;
+			foreach (Camera cam in Camera.allCameras)
+			{
+				RaycastHit hit = new RaycastHit();
+				if ((cam.cullingMask & (1 << gameObject.layer)) != 0 && Physics.HitBox(box, cam.ScreenPointToRay(Input.mousePosition), float.PositiveInfinity, ref hit))
+				{
+					onClick.Invoke();
+					return;
+				}
 			}
 		}
 	}

@@ -92,6 +92,13 @@ namespace UnityEngine
             List<Object> list = Engine.FindObjects(type, false);
             return list.Count > 0 ? list[0] : null;
         }
-        public static Object[] FindObjectsOfType(Type type) { return Engine.FindObjects(type, true).ToArray(); }
+        // an array of the asked type, as the engine's (callers cast it: `as UIButton[]`)
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            List<Object> list = Engine.FindObjects(type, true);
+            Object[] result = (Object[])Array.CreateInstance(type, list.Count);
+            list.CopyTo(result);
+            return result;
+        }
     }
 }
