@@ -210,13 +210,13 @@ public class MinigameFishManager : MonoBehaviour
 
 		minigameTimer+= Time.deltaTime;
              
-		// guardTime is not updated here, so once the sleep time has passed, awareness drops by one
-		// every frame until it reaches 0.
+		// Awareness drops by one each time guardSleepTime passes without an increase.
 		if(minigameTimer - guardTime >= guardSleepTime) //If enough time has passed
 		{
 			if(guardAwareness > 0) //Guard slowly forgets about his theft.
 			{
 				guardAwareness--;
+				guardTime = minigameTimer;
 			}
 		}
 		GuardAlert();
