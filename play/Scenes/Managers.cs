@@ -33,6 +33,12 @@ namespace Play
 			{
 				s.GemStoreUI = Add<GemStoreUI>(Inactive(go, "GemStoreUI"));
 				s.ItemStoreUI = Add<ItemStoreUI>(Inactive(go, "ItemStoreUI"));
+				// what closing the stores switches off
+				s.GemStoreUI.ConfirmPurchasePopup = Add<ConfirmPurchaseScreen>(Inactive(s.GemStoreUI.gameObject, "ConfirmPurchasePopup"));
+				s.ItemStoreUI.BuyButton = Child(s.ItemStoreUI.gameObject, "BuyButton");
+				Add<Button>(s.ItemStoreUI.BuyButton);
+				s.ItemStoreUI.BuyButtonPressed = Inactive(s.ItemStoreUI.gameObject, "BuyButtonPressed");
+				s.ItemStoreUI.InsufficientGemsPopup = Inactive(s.ItemStoreUI.gameObject, "InsufficientGemsPopup");
 			});
 		}
 	}
