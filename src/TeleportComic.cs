@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Has no Started guard, so it teleports every time it is executed.
+/// Teleports once, then counts as finished so its collection can unregister.
 /// </summary>
 public class TeleportComic : ComicPanelEvent
 {
@@ -9,6 +9,9 @@ public class TeleportComic : ComicPanelEvent
 
 	public override void Execute ()
 	{
+		if (Started) return;
+		Started = true;
 		ComicInputHandler.Instance.TeleportTo(ToWaypoint);
+		Finished = true;
 	}
 }
