@@ -329,12 +329,12 @@ public class DialogSystem : InstancedMonoBehaviour<DialogSystem>
 
     public void SetSpeaker(IconPos pos, string icon)
     {
-        // An empty or unknown icon only resets the right portrait, whatever pos is given.
+        // An empty or unknown icon resets the portrait of the side given and turns both markers off.
         if (icon == DialogIcons.EMPTY || DialogSpeakerPortraitDatabase.GetSprite(icon) == null)
         {
             SpeechMarkerLeft.enabled = false;
             SpeechMarkerRight.enabled = false;
-            this.TalkerRight.sprite2D = DialogSpeakerPortraitDatabase.Empty.Sprite;
+            (pos == IconPos.LEFT ? this.TalkerLeft : this.TalkerRight).sprite2D = DialogSpeakerPortraitDatabase.Empty.Sprite;
             return;
         }
 
