@@ -15,20 +15,23 @@ public class SwitchSoundtrack : ComicPanelEvent
 		if(Started) return;
 		Started = true;
 
+		MultiTrackSoundClipMananger music = SoundManager.Instance.GetManager<MultiTrackSoundClipMananger>("MUSIC");
 		//fade
 		if(Fade)
 		{
-			SoundManager.Instance.GetManager<MultiTrackSoundClipMananger>("MUSIC").FadeToClip(Clip,Volume);
+			music.FadeToClip(Clip,Volume);
 		}
-		else //just play it
+		else //just play it, on the track that plays now (after a crossfade that is not ActiveSource)
 		{
-			SoundManager.Instance.GetManager<MultiTrackSoundClipMananger>("MUSIC").PlayClip(Clip,Volume);
+			music.ActiveSource = music.CurrentMainSource;
+			music.PlayClip(Clip,Volume);
 		}
 
-		//set the time
+		//set the time of the track that plays now
 		if(StartTime > 0)
 		{
-			SoundManager.Instance.GetManager<MultiTrackSoundClipMananger>("MUSIC").SkipToTime(StartTime);
+			music.ActiveSource = music.CurrentMainSource;
+			music.SkipToTime(StartTime);
 		}
 
 		//instant script
