@@ -123,6 +123,7 @@ public class Ch3_DrippingMiniGame_GameHandler : MonoBehaviour
 		//Deactivate Spawns for OldRamp
 		foreach( var s in Ramps[rampID].SpawnHandlers)
 		{
+			s.StopAllCoroutines();
 			s.Activated = false;
 		}
 	}
@@ -149,6 +150,7 @@ public class Ch3_DrippingMiniGame_GameHandler : MonoBehaviour
 			//Deactivate Spawns for this ramp
 			foreach( var s in r.SpawnHandlers)
 			{
+				s.StopAllCoroutines();
 				s.Activated = false;
 			}
 			

@@ -25,9 +25,8 @@ public class Ch3_DrippingMiniGame_NextWaypoint : MonoBehaviour {
 			var miniGH = FindObjectOfType<Ch3_DrippingMiniGame_GameHandler>();
 			CC.AbleToWalk = false;
 			
-			// This admits CurrentRamp equal to Ramps.Count - 1, after which the increment indexes
-			// one past the list.
-			if( miniGH.Ramps.Count >= miniGH.CurrentRamp+1)
+			// Only a ramp with another ramp after it moves on; the last ramp's trigger does nothing.
+			if( miniGH.CurrentRamp+1 < miniGH.Ramps.Count)
 			{
 				EnableTrigger = false;
 				

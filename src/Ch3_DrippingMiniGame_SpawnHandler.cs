@@ -32,7 +32,7 @@ public class Ch3_DrippingMiniGame_SpawnHandler : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Clearing Activated during this wait is undone when the wait ends.
+	/// The handler stops this wait when it deactivates the spawner, so a cleared Activated stays cleared.
 	/// </summary>
 	IEnumerator WaitAndStart()
 	{

@@ -160,8 +160,8 @@ public class InventoryMenuScreen : InstancedMonoBehaviour<InventoryMenuScreen>
     
     public void UseItemFromSlot(int fromSlot, InventoryPartyIcon partyIcon)
     {
-        // fromSlot indexes PlayerInventory.Items directly, not the paged list built for display.
-        Item item = PlayerInventory.Instance.Items[fromSlot];
+        // fromSlot is the bag slot's index on the shown page; the slot holds the item it shows.
+        Item item = InventorySlots[fromSlot].HoldingItem;
         
         if(item != null)
         {

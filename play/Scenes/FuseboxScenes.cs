@@ -25,7 +25,7 @@ namespace Play
 			Managers.Party();
 			Add<PlayerInventory>(Root("PlayerInventory"));
 			Add<ChallengeObserver>(Root("ChallengeObserver"));
-			Add<DialogSystem>(Root("DialogSystem"));
+			DrippingScenes.DialogBox();
 
 			// the comic camera sits orthographic half a screen above the waypoint (ComicInputHandler's offset)
 			var comicCamera = Camera("ComicCamera");

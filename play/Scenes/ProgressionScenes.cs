@@ -14,6 +14,8 @@ namespace Play
 		{
 			SceneKit.Register("StatsMenu", BuildStatsMenu);
 			EngineHost.RegisterPrefab(StatsMenuPrefabPath, StatsMenuPrefab);
+			EngineHost.RegisterPrefab(EquipmentSlotPrefabPath, EquipmentSlotPrefab);
+			EngineHost.RegisterPrefab(EquipmentPanelPrefabPath, EquipmentPanelPrefab);
 		}
 
 		public static void BuildStatsMenu()
@@ -26,12 +28,23 @@ namespace Play
 			GameMenu();
 		}
 
-		/// <summary>The main camera with NGUI's event camera on it.</summary>
+		/// <summary>The main camera with NGUI's event camera on it: orthographic, one unit a pixel, as NGUI's
+		/// interface is laid out (the screen spans x -640..640, y -360..360).</summary>
 		public static Camera UICamera()
 		{
 			var cam = Camera();
+			cam.orthographic = true;
+			cam.orthographicSize = Screen.height / 2f;
 			Add<UICamera>(cam.gameObject);
 			return cam;
+		}
+
+		/// <summary>A flat box (one unit deep) the UI camera's rays hit: a widget's collider.</summary>
+		public static BoxCollider Flat(GameObject go, float size)
+		{
+			var box = Box(go);
+			box.size = new Vector3(size, size, 1);
+			return box;
 		}
 
 		/// <summary>A party member as the scene's inspector holds it (stats object, trait list).</summary>
@@ -90,7 +103,7 @@ namespace Play
 		public static UIButton Button(GameObject parent, string name, Vector3 position, EventDelegate.Callback onClick)
 		{
 			var go = Child(parent, name, position);
-			Box(go);
+			Flat(go, 60);
 			Add<UISprite>(go);
 			var button = Add<UIButton>(go);
 			button.onClick.Add(new EventDelegate(onClick));
@@ -98,7 +111,7 @@ namespace Play
 		}
 
 		/// <summary>The menu bar: a menu button shows the strip of screen buttons (stats, inventory, store).</summary>
-		public static GameMenu GameMenu(GameObject inventoryMenu = null, GameObject storeUIPrefab = null)
+		public static GameMenu GameMenu(System.Func<GameObject, GameObject> inventoryScreen = null, GameObject storeUIPrefab = null)
 		{
 			var go = Root("GameMenu");
 			var menu = Add<GameMenu>(go);
@@ -107,14 +120,14 @@ namespace Play
 			menu.MenuParent = parent;
 			menu.ButtonsParent = buttons;
 			menu.MenuScreensParent = Child(go, "Screens");
-			menu.InventoryMenu = inventoryMenu ?? Inactive(menu.MenuScreensParent, "InventoryMenu");
+			menu.InventoryMenu = inventoryScreen != null ? inventoryScreen(menu.MenuScreensParent) : Inactive(menu.MenuScreensParent, "InventoryMenu");
 			menu.ExitMenu = Inactive(menu.MenuScreensParent, "ExitMenu");
 			menu.StoreUI = storeUIPrefab;
 			menu.StatsMenuPrefab = Resources.Load<GameObject>(StatsMenuPrefabPath);
-			Button(parent, "MenuButton", new Vector3(-4, 3, 0), menu.ToggleMenuButtons);
-			Button(buttons, "StatsButton", new Vector3(-2.5f, 3, 0), menu.ToggleStats);
-			Button(buttons, "InventoryButton", new Vector3(-1, 3, 0), menu.ToggleInventory);
-			Button(buttons, "StoreButton", new Vector3(0.5f, 3, 0), menu.ToggleStore);
+			Button(parent, "MenuButton", new Vector3(-600, 320, 0), menu.ToggleMenuButtons);
+			Button(buttons, "StatsButton", new Vector3(-520, 320, 0), menu.ToggleStats);
+			Button(buttons, "InventoryButton", new Vector3(-440, 320, 0), menu.ToggleInventory);
+			Button(buttons, "StoreButton", new Vector3(-360, 320, 0), menu.ToggleStore);
 			return menu;
 		}
 
@@ -169,12 +182,89 @@ namespace Play
 				}
 			}));
 
+			var equipment = Child(go, "Equipment", new Vector3(200, 0, 0));
+			subMenus.Add(EquipmentTab(equipment));
+
+			var tabs = Child(go, "Tabs");
+			subMenus.Add(Add<StatsSubMenuTabs>(tabs, t =>
+			{
+				t.SkillsTab = skills;
+				t.EquipmentTab = equipment;
+				t.Mover = Add<UIScrollView>(tabs);
+				Button(tabs, "SkillsTabButton", new Vector3(-100, -300, 0), t.SwitchToSkills);
+				Button(tabs, "EquipmentTabButton", new Vector3(0, -300, 0), t.SwitchToEquipment);
+			}));
+
+			Add<AudioSource>(go);
 			Add<StatsMenuBase>(go, b =>
 			{
+				b.equipSound = new AudioClip("equip", 0.5f);
 				b.SubMenus = subMenus;
 				b.TooltipBG = Add<UISprite>(Child(go, "TooltipBG"));
 				b.TooltipText = Add<UILabel>(Child(b.TooltipBG.gameObject, "TooltipText"));
 			});
+			return go;
+		}
+
+		/// <summary>The equipment tab: the selected hero's six typed slots and the pages of unequipped pieces.</summary>
+		static StatsSubMenuEquipment EquipmentTab(GameObject go)
+		{
+			return Add<StatsSubMenuEquipment>(go, e =>
+			{
+				e.EquipmentPanelPrefab = Resources.Load<GameObject>(EquipmentPanelPrefabPath).GetComponent<EquipmentSlotsPanel>();
+				e.EquipmentInventorySlotsParent = Child(go, "Slots", new Vector3(150, 100, 0)).transform;
+				e.PreviousPanelSprite = Button(go, "PreviousPanel", new Vector3(0, -200, 0), e.EquipmentPanelPrevious).GetComponent<UISprite>();
+				e.NextPanelSprite = Button(go, "NextPanel", new Vector3(300, -200, 0), e.EquipmentPanelNext).GetComponent<UISprite>();
+				e.WeaponSlot = EquipSlot(go, "WeaponSlot", new Vector3(-150, 150, 0), EquipmentSlot.JITTE, PlayerEquipSlot.WEAPON);
+				e.ArmorSlot = EquipSlot(go, "ArmorSlot", new Vector3(-150, 40, 0), EquipmentSlot.ARMOR, PlayerEquipSlot.ARMOR);
+				e.HeadSlot = EquipSlot(go, "HeadSlot", new Vector3(-150, -70, 0), EquipmentSlot.HELMET, PlayerEquipSlot.HELMET);
+				e.AccSlot0 = EquipSlot(go, "AccSlot0", new Vector3(-260, 150, 0), EquipmentSlot.ACCESSORY, PlayerEquipSlot.ACCESSORY0);
+				e.AccSlot1 = EquipSlot(go, "AccSlot1", new Vector3(-260, 40, 0), EquipmentSlot.ACCESSORY, PlayerEquipSlot.ACCESSORY1);
+				e.AccSlot2 = EquipSlot(go, "AccSlot2", new Vector3(-260, -70, 0), EquipmentSlot.ACCESSORY, PlayerEquipSlot.ACCESSORY2);
+			});
+		}
+
+		static EquipmentItemSlot EquipSlot(GameObject parent, string name, Vector3 position, EquipmentSlot type, PlayerEquipSlot slot)
+		{
+			var go = Child(parent, name, position);
+			var itemSlot = EquipmentItemSlot(go);
+			itemSlot.SlotType = type;
+			itemSlot.PlayerEquipmentSlotType = slot;
+			return itemSlot;
+		}
+
+		/// <summary>A slot: a drop box, its draggable icon (a button), and the level box with its "+n" text.</summary>
+		static EquipmentItemSlot EquipmentItemSlot(GameObject go)
+		{
+			Flat(go, 100);
+			var icon = Child(go, "Icon", new Vector3(0, 0, -1));
+			Flat(icon, 90);
+			var slot = Add<EquipmentItemSlot>(go, s =>
+			{
+				s.IconSprite = Add<UISprite>(icon);
+				s.LevelIndicatorBox = Add<UISprite>(Child(go, "LevelBox"));
+				s.LevelIndicatorText = Add<UILabel>(Child(s.LevelIndicatorBox.gameObject, "LevelText"));
+			});
+			Add<UIButton>(icon);
+			Add<EquipmentItem>(icon, i => i.ParentSlot = slot);
+			return slot;
+		}
+
+		public const string EquipmentSlotPrefabPath = "Play/EquipmentItemSlot";
+		public const string EquipmentPanelPrefabPath = "Play/EquipmentSlotsPanel";
+
+		static GameObject EquipmentSlotPrefab()
+		{
+			var go = new GameObject("EquipmentItemSlot");
+			EquipmentItemSlot(go);
+			return go;
+		}
+
+		/// <summary>A page of nine inventory slots (general slots, any piece).</summary>
+		static GameObject EquipmentPanelPrefab()
+		{
+			var go = new GameObject("EquipmentSlotsPanel");
+			go.AddComponent<EquipmentSlotsPanel>().EquipmentItemSlotPrefab = Resources.Load<GameObject>(EquipmentSlotPrefabPath).GetComponent<EquipmentItemSlot>();
 			return go;
 		}
 
