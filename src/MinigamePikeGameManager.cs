@@ -277,8 +277,7 @@ public class MinigamePikeGameManager : MonoBehaviour, IGenericCondition {
   }
 
   private float animPercentage(string animName) {
-    // Returns 0 to 100, so the later check above 0.9 passes once just under one percent of the
-    // throw has played.
+    // Returns 0 to 100.
     return (anim[animName].time / anim[animName].length) * 100;
   }
 
@@ -290,7 +289,7 @@ public class MinigamePikeGameManager : MonoBehaviour, IGenericCondition {
 
   private void OnTriggerStay(Collider collision) {
     if (collision.transform.tag == "Finish") {
-      if (animPercentage("Hook (throw)") > 0.9f) {
+      if (animPercentage("Hook (throw)") > 90f) {
         var trash = collision.transform.GetComponent<MinigamePikeTrashBehaviour>();
         // isCaught stops the same piece being scored twice while it stays in the trigger.
         var scrapCaught = trash.isCaught;
