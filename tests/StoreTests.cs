@@ -1,0 +1,55 @@
+// The store job: a potion bought for gems lands in the inventory; too few gems show the popup; a gem
+// pack through the market answers unpaid.
+using System.Linq;
+using Play;
+using Soomla.Store;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+	public class StoreTests : GameTest
+	{
+		static string Text(string path) => InputScript.Find(path).GetComponent<Text>().text;
+		static void Input(params string[] lines) => InputScript.Parse(lines).Play();
+
+		[Fact]
+		public void BuyingAPotionTakesItsPriceAndPutsItInTheInventory()
+		{
+			Play("Store", "pref soomla.balance.currency_gem 20", "click GameMenu/MenuParent/MenuButton", "wait 0.6", "click Buttons/StoreButton");
+			Assert.Equal("Small Healing Potion", Text("ItemStoreUI/ItemName"));
+			Assert.Equal("Owned: 0", Text("ItemStoreUI/OwnedCount"));
+			Input("click ItemStoreUI/BuyButton", "wait 1.5");
+			Assert.Equal(8, StoreInventory.GetItemBalance("currency_gem"));
+			Assert.Equal("8", Text("ItemStoreUI/GemCount"));
+			Assert.Equal("Owned: 1", Text("ItemStoreUI/OwnedCount"));
+			Assert.Equal(1, PlayerInventory.Instance.Items.OfType<HealingPotionSmall>().Single().StackCount);
+			Assert.Contains("HealingPotionSmall_1", PlayerPrefs.GetString("PlayerInventory"));
+			Assert.False(InputScript.Find("ItemStoreUI/BuyButton").transform.parent.Find("InsufficientGemsPopup").gameObject.activeSelf);
+
+			// 8 gems do not cover 12: the popup shows and nothing changes
+			Input("click ItemStoreUI/BuyButton", "wait 0.5");
+			Assert.True(InputScript.Find("ItemStoreUI/InsufficientGemsPopup").activeSelf);
+			Assert.Equal(8, StoreInventory.GetItemBalance("currency_gem"));
+			Assert.Equal("Owned: 1", Text("ItemStoreUI/OwnedCount"));
+		}
+
+		[Fact]
+		public void AGemPackThroughTheMarketIsCancelledAndChangesNoBalance()
+		{
+			PurchasableVirtualItem cancelled = null;
+			System.Action<PurchasableVirtualItem> onCancel = p => cancelled = p;
+			StoreEvents.OnMarketPurchaseCancelled += onCancel;
+			try
+			{
+				Play("Store", "pref soomla.balance.currency_gem 8", "click GameMenu/MenuParent/MenuButton", "wait 0.6", "click Buttons/StoreButton",
+					"click ItemStoreUI/GetGemsButton", "click GemPack_100/BuyPack", "click ConfirmPurchase/YesButton");
+				Assert.Equal("gems_100", cancelled?.ItemId);
+				Assert.Equal(8, StoreInventory.GetItemBalance("currency_gem"));
+				Assert.Equal("Gem Balance: 8", Text("GemStoreUI/GemBalance"));
+			}
+			finally { StoreEvents.OnMarketPurchaseCancelled -= onCancel; }
+		}
+	}
+}
