@@ -76,7 +76,7 @@ public class ChapterSelectionMenuHandler : InstancedMonoBehaviour<ChapterSelecti
 	/// </summary>
 	void Awake()
 	{
-		SelectLanguage("ENG");
+		SelectLanguage(LocalizationData.CurrentLanguageData.ID);
 		
 		Initialize();
 		
