@@ -274,7 +274,7 @@ public class SceneSaveState : InstancedMonoBehaviour<SceneSaveState> {
         for (int i = 0; i < _tutorialEntryData.Entries.Count; i++)
         {
             string key = _saveTutorialSeenStatePrefix + i;
-            PlayerPrefs.SetInt(key, _tutorialEntryData.Entries[i].HasBeenShown ? 1 : 0);
+            _tutorialEntryData.Entries[i].HasBeenShown = PlayerPrefs.GetInt(key) == 1;
         }
 
         Debug.Log("Loaded save state");

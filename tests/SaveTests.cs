@@ -1,0 +1,75 @@
+// The save job: the adventure's progress is saved and comes back on the next run; the session keeps values
+// across scene loads.
+using System.IO;
+using Play;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class SaveTests : GameTest
+	{
+		static readonly string[] PlayUntilSaved = File.ReadAllLines(Path.Combine(FindRepo(), "play", "input", "save.txt"));
+
+		static string FindRepo()
+		{
+			var dir = new DirectoryInfo(System.AppContext.BaseDirectory);
+			while (!File.Exists(Path.Combine(dir.FullName, "Game.sln"))) dir = dir.Parent;
+			return dir.FullName;
+		}
+
+		static T Get<T>(string path) where T : Component => InputScript.Find(path).GetComponent<T>();
+
+		static bool Shown(string path) => System.Linq.Enumerable.Any(EngineHost.AllGameObjects, g => g && g.activeInHierarchy && ("/" + InputScript.PathOf(g.transform)).EndsWith("/" + path));
+
+		/// <summary>A new run on the same PlayerPrefs folder: a fresh engine that reads the saved file.</summary>
+		void SecondRun()
+		{
+			global::Play.Program.Start();
+			EngineHost.Log = Log.Add;
+			Log.Clear();
+		}
+
+		[Fact]
+		public void TheNextRunStartsWhereTheSaveLeftTheAdventure()
+		{
+			Play(SaveScenes.Scene, PlayUntilSaved);
+			Assert.True(Logged("Saving scene state"));
+
+			SecondRun();
+			Play(SaveScenes.Scene, "wait 3", "click Room_2/Notice", "wait 1");
+			Assert.True(Logged("Loaded save state"));
+			Assert.Equal("Waypoint_2", ComicInputHandler.Instance.CurrentWaypoint.name);
+			Assert.True(PlayerInventory.Instance.HasQuestItem("C2_Horn"));
+			Assert.False(Get<TriggerBase>("Room_1/Chest").Enabled);
+			Assert.Equal(1, Get<TriggerBase>("Room_1/NPC").Stage);
+			Assert.True(Get<Chapter2ExplorationCamera>("Room_2/Camera_Room_2").RoomOpen);
+			Assert.False(Shown("Room_2/Scrap"));
+			Assert.False(Shown("Room_1/Chest/HornModel"));
+			// the tutorial seen is not shown again
+			Assert.True(Logged("ending"));
+			Assert.False(TutorialBox.Instance.Displaying);
+		}
+
+		[Fact]
+		public void ObjectsSavedForAnotherCountAreNotApplied()
+		{
+			Play(SaveScenes.Scene, PlayUntilSaved);
+			SecondRun();
+			EngineHost.LoadScene(SaveScenes.Scene);
+			Object.FindObjectOfType<SavedObjectsState>().ObjectsToSave.Add(InputScript.Find("LevelScript"));
+			EngineHost.Step();
+			Assert.True(Logged("Saved values does not match objects ot save count"));
+			Assert.True(Shown("Room_1/Chest/HornModel"));
+		}
+
+		[Fact]
+		public void SceneAShowsWhatSceneBKeptInTheSession()
+		{
+			Play("SessionManagerTestSceneB", "wait 0.5", "scene SessionManagerTestSceneA", "wait 0.5");
+			var a = Object.FindObjectOfType<SessionManagerTest_A>();
+			Assert.Equal(10, a.number);
+			Assert.Equal("This test is from scene B", a.text);
+		}
+	}
+}
