@@ -14,7 +14,7 @@ namespace Play
 		public const string Valve = "C3_DrippingMiniGame_Valve";
 		const string SlimePrefab = "Play/Ch3_DrippingMiniGame_Slime";
 		const string HealPrefab = "Play/Ch3_DrippingMiniGame_HealParticles";
-		const string DamageTextPrefab = "Play/DamageText";
+		const string DamageTextPrefab = "Play/Ch3_DrippingMiniGame_DamageText";
 
 		public static void Register()
 		{
