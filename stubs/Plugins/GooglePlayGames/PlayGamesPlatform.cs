@@ -12,7 +12,8 @@ namespace GooglePlayGames
 		{
 			get
 			{
-				if (_instance == null)
+				// A fresh engine (EngineHost.Reset) drops the active platform: a new one then, signed out.
+				if (_instance == null || Social.Active != _instance)
 					_instance = new PlayGamesPlatform();
 				return _instance;
 			}
