@@ -78,6 +78,9 @@ public class QTEHandler : InstancedMonoBehaviour<QTEHandler>
 		QTESkills.Add ("MyaCleave", MyaCleave);
 		QTESkills.Add ("DrainLife", DrainLife);
 		QTESkills.Add ("Thorns", Thorns);
+		QTESkills.Add ("Rush", Rush);
+		QTESkills.Add ("Silence", Silence);
+		QTESkills.Add ("Daze", Daze);
 		
 		// Add key name dictionary to keep track of shown tutorials
 		foreach (KeyValuePair<string, QTESkill> item in QTESkills)
@@ -503,6 +506,12 @@ public class QTEHandler : InstancedMonoBehaviour<QTEHandler>
 	[Header ("K-kan Skills")]
 	public QTEMultipleTap DrainLife;
 	public QTEThorns Thorns;
+
+	// Rush, Silence and Daze skills
+	[Header ("Rush, Silence and Daze")]
+	public QTETapCircle Rush;
+	public QTETapCircle Silence;
+	public QTETimerBar Daze;
 	// Public Hierarchy references for variables: End
 	#endregion
 }

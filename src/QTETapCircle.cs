@@ -114,7 +114,14 @@ public class QTETapCircle : QTESkill
     {
         if (isRunning)
         {
+            // Until a tap the run counts as failed, so a timeout inside UpdateTimer finishes once,
+            // as FAILED.
+            Result = QTEResult.FAILED;
             UpdateTimer();
+            if (!isRunning)
+            {
+                return;
+            }
             float timerPercent = Timer / timeToRun;
             // Reaching the full run time without a tap always ends the run as FAILED.
             if (timerPercent >= 1)

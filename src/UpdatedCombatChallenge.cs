@@ -747,9 +747,9 @@ public class UpdatedCombatChallenge : Challenge
 		}
 		bool done = false;
 		int i = 0;
-		// The loop runs until no unit with a turn left remains. Every decision that uses a turn
-		// lowers ActionsLeft, and the i++ > 50 test is only reached while done is true.
-		while (!done || i++ > 50)
+		// The loop runs until no unit with a turn left remains, at most 50 rounds, since a null
+		// decision or one that uses no turn leaves ActionsLeft as it was.
+		while (!done && i++ < 50)
 		{
 			// Player-side AI allies are asked before enemies, so their decisions come first in the
 			// list until AbilityContextSorter reorders it.

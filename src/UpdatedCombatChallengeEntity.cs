@@ -436,7 +436,7 @@ public class UpdatedCombatChallengeEntity : MonoBehaviour, IAbilityCaster
     public float getAttackedProbability = 1f;
     public bool IsStunned
     {
-        get { return isStunned; }
+        get { return Stunned; }
     }
     public bool IsDazed
     {

@@ -135,6 +135,11 @@ namespace Play
 			var db = go.AddComponent<AudioInfoDatabase>();
 			db.GeneralData = new List<AudioInfo>();
 			db.ChallengeData = new List<AudioInfo>();
+			// the combat job's sounds (CombatScenes)
+			foreach (var id in new[] { "ACTION_WHEEL_CHOOSE", "ACTION_WHEEL_ATTACK", "ACTION_WHEEL_DEFEND", "ACTION_WHEEL_SPELLS", "TARGET_ADDED", "SELECTED_NEW_ACTIVE_ENTITY" })
+				db.ChallengeData.Add(new AudioInfo { ID = id, Volume = 1f });
+			foreach (var id in new[] { "CHALLENGE_CLEARED_SCREEN_CLICK", "CHALLENGE_CLEARED_SCREEN_GET_ITEM", "CHALLENGE_RETRY_CLICKED" })
+				db.GeneralData.Add(new AudioInfo { ID = id, Volume = 1f });
 			db.ItemData = new List<AudioInfo>
 			{
 				new AudioInfo { ID = "HEALING_POTION_USED_INVENTORY", Volume = 0.5f },

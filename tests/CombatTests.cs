@@ -1,0 +1,67 @@
+// The turn-based combat of scene "CombatTest": Nate and Mya against a wolf.
+using System.IO;
+using System.Linq;
+using Play;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class CombatTests : GameTest
+	{
+		static readonly string[] Start = { "wait 0.5", "click StartCombat", "wait 1" };
+		static readonly string[] AttackWolf = { "wait 0.5", "click ActionWheel/Attack", "wait 0.3", "click CombatChallenge/Wolf" };
+
+		static string[] CombatScript() => File.ReadAllLines(Path.Combine(FindRepo(), "play", "input", "combat.txt"));
+
+		static string FindRepo()
+		{
+			var dir = new DirectoryInfo(System.AppContext.BaseDirectory);
+			while (!File.Exists(Path.Combine(dir.FullName, "Game.sln"))) dir = dir.Parent;
+			return dir.FullName;
+		}
+
+		static UpdatedCombatChallenge Fight => Object.FindObjectOfType<UpdatedCombatChallenge>() ?? Resources.FindObjectsOfTypeAll<UpdatedCombatChallenge>().First();
+
+		[Fact]
+		public void TheTappedHitAndTwoTurnsWinTheFightGiveTheWolfsXpAndEightGems()
+		{
+			var lines = CombatScript();
+			Play(CombatScenes.Scene, lines.Take(lines.Length - 2).ToArray());   // up to the cleared screen, before its closing click
+			Assert.True(Logged("Mya BaseAttack Damage: 4 TapResult: False"));
+			Assert.True(Logged("Nate BaseAttack Damage: 13 TapResult: True"));   // (2 x 5) x 1.5 - 2
+			Assert.True(Logged("Nate BaseAttack Damage: 8 TapResult: False"));
+			Assert.True(Logged("End challenge: PLAYER_WIN"));
+			Assert.Equal("25", InputScript.Find("ChallengeClearedMenuScreen/ExperiencePoints").GetComponent<UILabel>().text);
+			Assert.Equal("8", InputScript.Find("ChallengeClearedMenuScreen/GemAmount").GetComponent<UILabel>().text);
+			Assert.Equal(8, Soomla.Store.StoreInventory.GetItemBalance("currency_gem"));
+			Assert.Equal(2, PlayerTeam.Instance.Nate.Level);   // 25 XP, 20 needed at level 1
+		}
+
+		[Fact]
+		public void AStrongWolfWinsAndThePartysHealthIsRestored()
+		{
+			Play(CombatScenes.StrongWolfScene, Start.Concat(new[] { "click CombatChallenge/Nate", "wait 0.5", "click ActionWheel/Defend", "wait 0.5",
+				"click CombatChallenge/Mya", "wait 0.5", "click ActionWheel/Defend", "wait 12",
+				"click CombatChallenge/Mya", "wait 0.5", "click ActionWheel/Defend", "wait 12" }).ToArray());
+			Assert.True(Logged("End challenge: PLAYER_LOSS"));
+			Assert.True(InputScript.Find("DefeatScreen").activeSelf);
+			Assert.Equal(100, PlayerTeam.Instance.Nate.Hitpoints);
+			Assert.Equal(80, PlayerTeam.Instance.Mya.Hitpoints);
+		}
+
+		[Fact]
+		public void ASpellWithoutSpiritQueuesNothingAndTheDeadWolfCannotBeTargeted()
+		{
+			Play(CombatScenes.Scene, Start.Concat(new[] { "click CombatChallenge/Nate", "wait 0.5", "click ActionWheel/Spells", "wait 0.5", "click ActionWheel/Spell0", "wait 0.5" }).ToArray());
+			Assert.Equal("Not enough spirit!", InputScript.Find("UI Root/InfoBox/Label").GetComponent<UILabel>().text);
+			Assert.Null(Fight.getCurrentContext());
+			Assert.Equal(1, Fight.Nate.ActionsLeft);
+
+			var wolf = Fight.GetEntityByName("Wolf");
+			wolf.TakeDamage(wolf.Health);
+			Fight.ActionSelected("ATTACK", Fight.Nate);
+			Assert.False(Fight.getCurrentContext().NewTargetValidator(Fight.getCurrentContext(), wolf));
+		}
+	}
+}
