@@ -1,5 +1,6 @@
 // Chapter four's barricades: built at night on a spot, paid in scrap, saved for the day.
 using System.IO;
+using System.Linq;
 using Play;
 using UnityEngine;
 using Xunit;
@@ -8,7 +9,8 @@ namespace Tests
 {
 	public class BarricadeTests : GameTest
 	{
-		static readonly string[] Night = File.ReadAllLines(Path.Combine(System.AppContext.BaseDirectory, "../../../../play/input/barricade.txt"));
+		static readonly string[] Script = File.ReadAllLines(Path.Combine(System.AppContext.BaseDirectory, "../../../../play/input/barricade.txt"));
+		static readonly string[] Night = Script.TakeWhile(l => !l.StartsWith("scene ")).ToArray();
 
 		public BarricadeTests()
 		{
@@ -43,6 +45,25 @@ namespace Tests
 			Assert.Equal(Barricade.BarricadeType.NONE, InputScript.Find("BarricadeSpot").GetComponent<BarricadeHandler>().barricade.type);
 			Assert.True(InputScript.Find("BarricadeUI/Large/Disabled").activeSelf);
 			Assert.False(InputScript.Find("BarricadeUI/Small").transform.Find("Disabled").gameObject.activeSelf);
+		}
+	
+
+		[Fact]
+		public void ByDayTheBarricadeHoldsTwoRoundsWhileTheSentryFiresThenTheFightGoesOn()
+		{
+			Play(BarricadeScenes.NightScene, Script);
+			var challenge = Object.FindObjectOfType<UpdatedCombatChallengeCh4>();
+			Assert.Equal(2, challenge.barricadeCombatTotalRounds);
+			var rounds = Log.TakeWhile(l => !l.Contains("Starting camera transition")).ToList();
+			Assert.Equal(4, rounds.Count(l => l.Contains("attacking Barricade with Damage after buffs.OwnerAttacked = 0")));
+			Assert.DoesNotContain(rounds, l => l.Contains("attacking Nate") || l.Contains("attacking Mya"));
+			Assert.Contains(rounds, l => l.Contains("Executing context for Barricade with Ability: SENTRY"));
+
+			// the barricade is gone; the wolves lost the medium barricade's and the sentry's share (0.4 + 0.1 of 20)
+			Assert.False(challenge.transform.Find("Barricade").gameObject.activeSelf);
+			Assert.DoesNotContain(challenge.CombatChallengeEntities, e => e is UpdatedCombatChallengeEntity_Barricade);
+			Assert.Contains("Nate attacking Wolf1", string.Join("\n", Log));
+			Assert.Equal(10, challenge.transform.Find("Wolf2").GetComponent<UpdatedCombatChallengeEntity>().Health);
 		}
 	}
 }

@@ -1,5 +1,10 @@
 // Scenes of the barricade job: chapter four's night, where a tap on a barricade spot opens the barricade
-// panel (mode, size, sentries, paid in scrap) and Done saves the barricade and the night's progress.
+// panel (mode, size, sentries, paid in scrap) and Done saves the barricade and the night's progress; and the
+// day, where the saved barricade holds the enemies off for as many rounds as its size while its sentries fire,
+// before the fight goes on as the combat job's (CombatScenes' managers, interface and fighters).
+using System.Collections.Generic;
+using System.Linq;
+using SolnoVik.V3.Gameplay.CombatChallenge.EntityImplementations;
 using UnityEngine;
 using static Play.SceneKit;
 
@@ -8,11 +13,13 @@ namespace Play
 	public static class BarricadeScenes
 	{
 		public const string NightScene = "Ch4_AdvMode_night";
+		public const string DayScene = "Ch4_AdvMode_day_only4build_do_not_edit";
 		public const string BarricadeId = "BARRICADE_ROOM1_001";
 
 		public static void Register()
 		{
 			SceneKit.Register(NightScene, BuildNight);
+			SceneKit.Register(DayScene, BuildDay);
 		}
 
 		public static void BuildNight()
@@ -28,6 +35,54 @@ namespace Play
 			var spot = AdventureScenes.Trigger(room, "BarricadeSpot", new Vector3(0, -1, 0));
 			Add<TriggerActionBarricade>(spot.gameObject);
 			Handler(spot.gameObject);
+		}
+
+		/// <summary>The day: Nate and Mya behind the barricade of room one (its sentries the barricade's attack) against
+		/// two wolves; the StartCombat button starts the fight.</summary>
+		public static void BuildDay()
+		{
+			var ui = CombatScenes.Managers();
+			CombatScenes.Party(new[] { "Nate", "Tlob", "Mya" });
+			CombatScenes.Gui(ui);
+			Add<SentryGunAbility>(Child(EngineHost.AllGameObjects.First(g => g.GetComponent<AbilityData>() != null), "SENTRY"), a => { a.ID = "SENTRY"; a.TargetCount = 0; });
+
+			var challenge = Challenge("CombatChallenge", CombatScenes.FightCentre, 8, 8);
+			CombatScenes.Entity<UpdatedCombatChallengeEntity_Nate>(challenge, "Nate", new Vector3(-2, 0, 0));
+			CombatScenes.Entity<UpdatedCombatChallengeEntity_Mya>(challenge, "Mya", new Vector3(-4, 0, 0));
+			var barricade = CombatScenes.Entity<UpdatedCombatChallengeEntity_Barricade>(challenge, "Barricade", new Vector3(0, 0, 0));
+			barricade.AttackSkill = "SENTRY";
+			CombatScenes.Stats(barricade, strength: 0, defense: 0, speed: 1, hp: 100, xp: 0);
+			barricade.CombatChallengeAI = Add<DefaultCombatAI>(barricade.gameObject, ai => { ai.SkillData = new List<DefaultCombatAI.AISkillData>(); ai.SpecialSkillData = new List<DefaultCombatAI.AISkillData>(); });
+			Handler(barricade.gameObject);
+			for (int i = 0; i < 2; i++)
+			{
+				var wolf = CombatScenes.Entity<UpdatedCombatChallengeEntity_Wolf>(challenge, "Wolf" + (i + 1), new Vector3(3 + 2 * i, 0, 0), onPlayerTeam: false);
+				CombatScenes.Stats(wolf, strength: 4, defense: 2, speed: 3, hp: 20, xp: 25);
+				wolf.type = UpdatedCombatChallengeEntity.Type.Animal;
+			}
+			CombatScenes.StartButton(ui, challenge);
+		}
+
+		/// <summary>The chapter four challenge, set as CombatScenes.Challenge sets its own, with the camera view of the
+		/// barricade rounds.</summary>
+		public static UpdatedCombatChallengeCh4 Challenge(string name, Vector3 centre, int minGems, int maxGems)
+		{
+			var go = Root(name, centre);
+			var camera = Child(go, "ChallengeCamera", new Vector3(0, 1, -10));
+			var cam = Add<Camera>(camera, c => c.depth = 2);
+			var viewportCam = Add<Camera>(Child(camera, "ViewportCamera"), c => { c.depth = 1; c.enabled = false; });
+			var preFight = Add<Camera>(Child(go, "BarricadePreFightCamera", new Vector3(-1, 2, -8)), c => c.enabled = false);
+			return Add<UpdatedCombatChallengeCh4>(go, c =>
+			{
+				c.Camera = cam;
+				c.ViewportCamera = viewportCam;
+				c.barricadePreFightCamera = preFight;
+				c.CombatChallengeType = UpdatedCombatChallenge.ECombatChallengeType.ADVENTURE;
+				c.MinGemReward = minGems;
+				c.MaxGemReward = maxGems;
+				c.ItemRewardPercent = 0f;
+				c.OutcomePanelHandler = new OutcomePanelHandler { HandleMethod = string.Empty, ActivateOnWin = new List<GameObject>(), ActivateOnFlee = new List<GameObject>() };
+			});
 		}
 
 		/// <summary>A barricade's handler with id BARRICADE_ROOM1_001 and every placeholder (hidden until init shows them).</summary>
