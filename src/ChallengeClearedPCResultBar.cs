@@ -59,7 +59,7 @@ public class ChallengeClearedPCResultBar : MonoBehaviour
 				_levelUpLabelLocalization.ChangeKey("XPScreen_LevelUp");
 				LevelUpLabel.enabled = false;
 			}	
-			XPBar.fillAmount = PlayerTeam.Instance.Nate.ExperiencePercent;
+			XPBar.fillAmount = PlayerCharacterOwner.ExperiencePercent;
 
 			TraitIcon.alpha = 0;
 			if (_traitGained != Trait.TraitType.NONE)

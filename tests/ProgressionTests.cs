@@ -1,4 +1,6 @@
-// The progression job: levels from the character data, the saved level, the stats screen.
+// The progression job: a won fight levels Nate up from the character data, the save keeps it, the stats
+// screen shows level, stats and traits; a choice changes the traits.
+using System.IO;
 using System.Linq;
 using Play;
 using UnityEngine;
@@ -10,22 +12,56 @@ namespace Tests
 	{
 		static readonly string[] OpenStats = { "click GameMenu/MenuParent/MenuButton", "wait 0.6", "click Buttons/StatsButton", "wait 0.2" };
 
+		static string[] Script(string name) => File.ReadAllLines(Path.Combine(FindRepo(), "play", "input", name));
+
+		static string FindRepo()
+		{
+			var dir = new DirectoryInfo(System.AppContext.BaseDirectory);
+			while (!File.Exists(Path.Combine(dir.FullName, "Game.sln"))) dir = dir.Parent;
+			return dir.FullName;
+		}
+
 		static string Label(string path) => InputScript.Find(path).GetComponent<UILabel>().text;
+		static string Sprite(string path) => InputScript.Find(path).GetComponent<UISprite>().spriteName;
+		static void Input(params string[] lines) => InputScript.Parse(lines).Play();
 
 		[Fact]
-		public void StatsScreenShowsTheSavedLevelItsStatsAndTraits()
+		public void AWonFightLevelsNateUpAndTheStatsScreenShowsTheSavedLevel()
 		{
-			Play("StatsMenu", new[] { "pref Nate_Level 2", "pref Nate_CurrentXP 40" }.Concat(OpenStats).ToArray());
+			var lines = Script("combat.txt");
+			Play(ProgressionScenes.SavedFightScene, lines.Take(lines.Length - 2).ToArray());   // the cleared screen, bars filled
+			var team = PlayerTeam.Instance;
+			Assert.Equal(2, team.Nate.Level);
+			Assert.Equal(5, team.Nate.CurrentXp);
+			Assert.True(InputScript.Find("NateBar/LevelUp").GetComponent<UILabel>().enabled);
+			Assert.Equal(5f / 150f, InputScript.Find("NateBar/XPBar").GetComponent<UISprite>().fillAmount, 3);
+			// Tlob's bar (not shown: not in the fight) starts from his own XP, not Nate's
+			Assert.Equal(0f, Resources.FindObjectsOfTypeAll<ChallengeClearedPCResultBar>().First(b => b.name == "TlobBar").XPBar.fillAmount);
+
+			Input(lines.Skip(lines.Length - 2).ToArray());   // closing the screen saves
+			Assert.Equal(2, PlayerPrefs.GetInt("Nate_Level"));
+			Assert.Equal(5, PlayerPrefs.GetInt("Nate_CurrentXP"));
+
+			Input(new[] { "scene StatsMenu" }.Concat(OpenStats).ToArray());
 			var nate = PlayerTeam.Instance.Nate;
-			Assert.Equal(2, nate.Level);
 			Assert.Equal(120, nate.MaxHitpoints);
 			Assert.Equal("Lvl: 2", Label("Stats Menu(Clone)/Icon/Level"));
-			Assert.Equal("Nate", Label("Stats Menu(Clone)/Name/Label"));
-			Assert.Equal("12", Label("Stats Menu(Clone)/Attributes/Damage"));
-			Assert.Equal("star_5", InputScript.Find("Attributes/Strength/StarBackground0/Star").GetComponent<UISprite>().spriteName);
-			Assert.Equal("star_1", InputScript.Find("Attributes/Strength/StarBackground1/Star").GetComponent<UISprite>().spriteName);
+			Assert.Equal("12", Label("Stats Menu(Clone)/Attributes/Damage"));   // strength 6
+			Assert.Equal("star_5", Sprite("Attributes/Strength/StarBackground0/Star"));
+			Assert.Equal("star_1", Sprite("Attributes/Strength/StarBackground1/Star"));
 			Assert.Equal("66.7%", Label("Stats Menu(Clone)/Traits/LeftTraitValue"));
-			Assert.Equal("icon_crystal_wave", InputScript.Find("Skills/Spell0").GetComponent<UISprite>().spriteName);
+			Assert.Equal("icon_crystal_wave", Sprite("Skills/Spell0"));
+		}
+
+		[Fact]
+		public void AChoiceThatGivesATraitChangesTheTraitPercentages()
+		{
+			var lines = Script("progression.txt");
+			int comic = System.Array.IndexOf(lines, "scene Chapter2_Scene3-1");
+			Play("StatsMenu", lines.Skip(comic).ToArray());
+			Assert.Equal("WARRIOR:1", PlayerPrefs.GetString("Nate_Trait_0"));
+			Assert.Equal("75%", Label("Stats Menu(Clone)/Traits/LeftTraitValue"));
+			Assert.Equal("25%", Label("Stats Menu(Clone)/Traits/RightTraitValue"));
 		}
 
 		[Fact]

@@ -10,9 +10,14 @@ namespace Play
 	{
 		public const string StatsMenuPrefabPath = "Play/Stats Menu";
 
+		/// <summary>The combat job's fight whose outcome handler has the level script save the game, as a
+		/// chapter scene does after its fight (a name of its own, so "CombatTest" runs as that job left it).</summary>
+		public const string SavedFightScene = CombatScenes.Scene + "_Saved";
+
 		public static void Register()
 		{
 			SceneKit.Register("StatsMenu", BuildStatsMenu);
+			SceneKit.Register(SavedFightScene, () => CombatScenes.BuildCombatScene(4).OutcomePanelHandler.HandleMethod = "DoSceneSave");
 			EngineHost.RegisterPrefab(StatsMenuPrefabPath, StatsMenuPrefab);
 			EngineHost.RegisterPrefab(EquipmentSlotPrefabPath, EquipmentSlotPrefab);
 			EngineHost.RegisterPrefab(EquipmentPanelPrefabPath, EquipmentPanelPrefab);
@@ -59,7 +64,7 @@ namespace Play
 
 		public static Trait Trait(Trait.TraitType type, int value) => new Trait { traitName = type, traitValue = value };
 
-		/// <summary>PlayerTeam with Nate (level 1, Warrior 2, Pacifist 1, a jitte) and his crystal wave spell.</summary>
+		/// <summary>PlayerTeam with Nate (level 1, Warrior 2, Pacifist 1, a jitte) knowing the crystal wave; the spells he can learn.</summary>
 		public static PlayerTeam NateParty()
 		{
 			var go = Root("PlayerTeam");
@@ -75,6 +80,12 @@ namespace Play
 				a.ID = "NATE_CRYSTAL_WAVE";
 				a.Group = AbilityGroup.SPELLS;
 				a.IconName = "icon_crystal_wave";
+			});
+			Add<NegotiateAbility>(Child(abilities, "Negotiate"), a =>
+			{
+				a.ID = "NATE_NEGOTIATE";
+				a.Group = AbilityGroup.SPELLS;
+				a.IconName = "icon_negotiate";
 			});
 			return team;
 		}
