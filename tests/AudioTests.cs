@@ -30,6 +30,19 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheFightSwitchesToItsTrackPlaysItsHitSoundClipAndSwitchesBack()
+		{
+			var repo = new System.IO.DirectoryInfo(System.AppContext.BaseDirectory);
+			while (!System.IO.File.Exists(System.IO.Path.Combine(repo.FullName, "Game.sln"))) repo = repo.Parent;
+			Play(AudioScenes.CombatScene, System.IO.File.ReadAllLines(System.IO.Path.Combine(repo.FullName, "play", "input", "combat.txt")));
+
+			Assert.True(Logged("fading to soundclip:LAPP2_Battle"));
+			Assert.True(Logged("[audio] SoundClipPlayer(Clone) plays hit_generic"));
+			Assert.True(Logged("fading to soundclip:Adventure"));
+			Assert.Equal("Adventure", GameObject.Find("SoundManager/MUSIC").GetComponent<MultiTrackSoundClipMananger>().CurrentMainSource.clip.name);
+		}
+
+		[Fact]
 		public void AClipNameThatDoesNotExistPlaysNothing()
 		{
 			EngineHost.LoadScene(AudioScenes.Scene);

@@ -2,7 +2,8 @@
 // layers: the SoundManager with its clips and child managers (MUSIC crossfades between two sources), a UI
 // button playing a named clip, two comic panels switching the soundtrack, and the audio node tree that
 // Audio_Chapter3_Adv posts its music event to. The tree has no playing leaf (no node of the game takes a
-// RuntimePlayer voice), so a NodeListener under each child node logs what the tree hands on.
+// RuntimePlayer voice), so a NodeListener under each child node logs what the tree hands on. "CombatTestMusic" is
+// the combat job's fight with its own soundtrack and a SoundClip asset for hits.
 using System.Collections.Generic;
 using UnityEngine;
 using static Play.SceneKit;
@@ -25,9 +26,26 @@ namespace Play
 		public static readonly string[] ClipNames = { "get_item", "woodblock", "choice_wrong", "potion", "selectattack", "text_loop", "explore_theme", "battle_theme" };
 		public static readonly string[] Managers = { "UI", "SPELL", "TEXT", "HIT", "RUNNING", "BATTLEOVER" };
 
+		/// <summary>The combat job's fight with a soundtrack of its own and a hit sound.</summary>
+		public const string CombatScene = "CombatTestMusic";
+
 		public static void Register()
 		{
 			SceneKit.Register(Scene, BuildShabbaTest);
+			SceneKit.Register(CombatScene, BuildCombatWithMusic);
+			EngineHost.RegisterPrefab("SoundClipPlayer", () =>
+			{
+				var voice = new GameObject("SoundClipPlayer");
+				voice.AddComponent<AudioSource>();
+				voice.AddComponent<Prilatix.SoundClip.SoundClipPlayer>();
+				return voice;
+			});
+			EngineHost.RegisterPrefab("SoundClipPlaybackManager", () =>
+			{
+				var go = new GameObject("SoundClipPlaybackManager");
+				go.AddComponent<Prilatix.SoundClip.SoundClipPlaybackManager>().numberOfVoices = 4;
+				return go;
+			});
 			EngineHost.RegisterPrefab("RuntimePlayer", () =>
 			{
 				var voice = new GameObject("RuntimePlayer");
@@ -66,6 +84,26 @@ namespace Play
 			Panel(page, "Panel_Explore", new Vector3(1.5f, 2, 0), s => { s.Clip = Clip(sounds, "explore_theme"); s.Fade = false; s.Volume = 0.3f; s.StartTime = 2f; });
 
 			Nodes();
+		}
+
+		/// <summary>CombatScenes' fight: the challenge crossfades to its own track "LAPP2_Battle" (and back after the
+		/// cleared screen); a hit plays the SoundClip asset "GenericGettingHit" (one-shot SFX) on a pooled voice.</summary>
+		public static void BuildCombatWithMusic()
+		{
+			var challenge = CombatScenes.BuildCombatScene(4);
+			challenge.ChallengeSoundtrack = new AudioClip("LAPP2_Battle", 60f);
+			var hit = ScriptableObject.CreateInstance<Prilatix.SoundClip.SoundClip>();
+			hit.name = "GenericGettingHit";
+			hit.triggerMode = Prilatix.SoundClip.SoundClipTriggerMode.SFX;
+			hit.clipSettings = new Prilatix.SoundClip.ClipSettings { volume = 0.8f };
+			hit.sClips.Add(new AudioClip("hit_generic", 0.5f));
+			foreach (var go in EngineHost.AllGameObjects)
+			{
+				var abilities = go ? go.GetComponent<AbilityData>() : null;
+				if (abilities == null) continue;
+				abilities.GenericGettingHitSound = hit;
+				abilities.GenericGettingCritcallyHitSound = hit;
+			}
 		}
 
 		static AudioClip Clip(SoundManager sounds, string name) => sounds.Clips.Find(c => c.name == name);
