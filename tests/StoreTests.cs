@@ -36,6 +36,19 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AWeaponAlreadyOwnedIsNotBoughtAgain()
+		{
+			Play("Store", "pref soomla.balance.currency_gem 100", "click GameMenu/MenuParent/MenuButton", "wait 0.6", "click Buttons/StoreButton",
+				"click ItemStoreUI/WeaponsTab", "click ItemStoreUI/BuyButton", "wait 1.5");
+			Assert.Equal("Jitte", Text("ItemStoreUI/ItemName"));
+			Assert.Equal(76, StoreInventory.GetItemBalance("currency_gem"));
+			Input("click ItemStoreUI/BuyButton", "wait 1.5");
+			Assert.Equal(76, StoreInventory.GetItemBalance("currency_gem"));
+			Assert.Single(PlayerInventory.Instance.EquipmentInventory.AllItemsInInventory, e => e.ID == "JITTE_1");
+			Assert.Equal("Owned: 1", Text("ItemStoreUI/OwnedCount"));
+		}
+
+		[Fact]
 		public void AGemPackThroughTheMarketIsCancelledAndChangesNoBalance()
 		{
 			PurchasableVirtualItem cancelled = null;
