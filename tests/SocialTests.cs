@@ -23,7 +23,7 @@ namespace Tests
 			try
 			{
 				Play(SocialScenes.Scene, "pref isFirstLoad 1", "wait 2", "click NewsPanel/GotIt", "wait 1",
-					"click ComicPanel1", "wait 0.5", "click ShareCanvas/ShareButton", "click Twitter", "click Twitter");
+					"click ComicPanel1", "wait 0.5", "click ShareCanvas/ShareButton", "click Twitter", "click Twitter", "click Facebook");
 				Pushwoosh.Instance.ReceivePushForHost("{\"aps\":{\"alert\":\"Gems!\"},\"u\":\"{\\\"gs\\\":25}\"}");
 				InputScript.Parse(new[] { "wait 1.5", "tap", "wait 1.5", "tap", "wait 1",
 					"click FeedbackForm/Star4", "click FeedbackForm/Windows", "click FeedbackForm/SteamYes",
@@ -39,6 +39,7 @@ namespace Tests
 			Assert.StartsWith("Nate found the horn! #lapp #lightapprentice Play for free: http://play.example | ", NativeShare.LastShareForHost);
 			Assert.EndsWith("shareImage.png | http://play.example/share", NativeShare.LastShareForHost);
 			Assert.Equal(2, Log.Count(l => l == "[engine] OpenURL https://twitter.com/examplegame"));
+			Assert.True(Logged("[engine] OpenURL https://www.facebook.com/examplegame"));
 			Assert.Single(UnityEngine.Object.FindObjectsOfType<UIPanel>(), p => p.name == "JewelPopup(Clone)");
 			Assert.Equal(1, PlayerPrefs.GetInt("TwitterFollow"));
 			Assert.Equal(25, Soomla.Store.StoreInventory.GetItemBalance("currency_gem"));

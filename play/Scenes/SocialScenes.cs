@@ -1,5 +1,5 @@
 // Scenes of the social job: a comic panel whose tap slides in the share button, the Twitter and Tumblr
-// follow buttons with their jewel popup, the push reward, the one-time news panel and the feedback form.
+// follow buttons with their jewel popup, a social media button (Facebook), the push reward, the one-time news panel and the feedback form.
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -41,6 +41,9 @@ namespace Play
 			var popupParent = Root("PopupParent");
 			Follow<TwitterFeatures>("Twitter", new Vector3(-2, -2, 0), popupParent, (t, jewel) => { t.URL = "https://twitter.com/examplegame"; t.Jewel = jewel; t.Parent = popupParent; t.JewelPopup = Resources.Load<GameObject>(JewelPopupPrefab); });
 			Follow<TumblrFeatures>("Tumblr", new Vector3(-2, -3.5f, 0), popupParent, (t, jewel) => { t.URL = "http://examplegame.tumblr.com/"; t.Jewel = jewel; t.Parent = popupParent; t.JewelPopup = Resources.Load<GameObject>(JewelPopupPrefab); });
+			var facebook = Root("Facebook", new Vector3(-2, -0.5f, 0));
+			Box(facebook);
+			Add<SocialMediaButton>(facebook, b => Set(b, "_mediaNameTag", "Facebook"));
 			Add<PushNotifier>(Root("PushNotifier"));
 			PushReward();
 			News();
