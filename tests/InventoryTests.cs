@@ -39,6 +39,12 @@ namespace Tests
 			Assert.Equal("JITTE_1", nate.Equipment.Weapon.ID);
 			Assert.Equal("14-16", Label("Attributes/Damage"));
 			Assert.Contains("\"weapon\":1", PlayerPrefs.GetString("Nate_equipment"));
+
+			// dragged back into the bag: unequipped, the damage and the save follow
+			Input("drag WeaponSlot/Icon EquipmentItemSlot(Clone)");
+			Assert.Null(nate.Equipment.Weapon);
+			Assert.Equal("10", Label("Attributes/Damage"));
+			Assert.Contains("\"weapon\":0", PlayerPrefs.GetString("Nate_equipment"));
 		}
 
 		[Fact]
