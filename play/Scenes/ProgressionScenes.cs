@@ -244,7 +244,7 @@ namespace Play
 			return itemSlot;
 		}
 
-		/// <summary>A slot: a drop box, its draggable icon (a button), and the level box with its "+n" text.</summary>
+		/// <summary>A slot: a drop box, its draggable icon (a button selecting the slot), and the level box with its "+n" text.</summary>
 		static EquipmentItemSlot EquipmentItemSlot(GameObject go)
 		{
 			Flat(go, 100);
@@ -256,7 +256,7 @@ namespace Play
 				s.LevelIndicatorBox = Add<UISprite>(Child(go, "LevelBox"));
 				s.LevelIndicatorText = Add<UILabel>(Child(s.LevelIndicatorBox.gameObject, "LevelText"));
 			});
-			Add<UIButton>(icon);
+			Add<UIButton>(icon).onClick.Add(new EventDelegate(slot.OnClick));
 			Add<EquipmentItem>(icon, i => i.ParentSlot = slot);
 			return slot;
 		}
