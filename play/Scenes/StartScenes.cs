@@ -19,7 +19,7 @@ namespace Play
 
 		public static void BuildChapterSelection()
 		{
-			Camera();
+			var camera = Camera();
 			Managers.Localization();
 			var level = Root("LevelScript");
 			var backgrounds = Add<ChapterSelectionBackgrounds>(level, b => b.backgrounds.Add(Child(level, "Background1")));
@@ -51,6 +51,7 @@ namespace Play
 				h.FutureChaptersCompleted = Inactive(menu, "FutureChaptersCompleted");
 				h.Loading = Inactive(menu, "Loading");
 			});
+			QuestScenes.QuestScreen(camera);
 		}
 
 		/// <summary>A chapter book: its cover and lock fade off when it unlocks.</summary>
