@@ -27,7 +27,7 @@ namespace Play
 			var ui = Root("UI");
 			InfoBox(ui);
 			ItemSelectedObjects(ui);
-			ProgressionScenes.ClosedStore();
+			StoreScenes.StoreUI();
 			ProgressionScenes.GameMenu(InventoryScreen);
 		}
 

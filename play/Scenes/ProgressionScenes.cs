@@ -29,7 +29,7 @@ namespace Play
 			NateParty();
 			Add<LevelScript_Chapter2_Scene4>(Root("LevelScript"));
 			Add<PlayerInventory>(Root("PlayerInventory"), i => i.questItems = new List<NamedQuestItem>());
-			ClosedStore();
+			StoreScenes.StoreUI();
 			GameMenu();
 		}
 
@@ -88,26 +88,6 @@ namespace Play
 				a.IconName = "icon_negotiate";
 			});
 			return team;
-		}
-
-		/// <summary>The store canvas with what closing it touches; both stores closed.</summary>
-		public static StoreUIState ClosedStore()
-		{
-			var go = Root("StoreUI");
-			Add<UnityEngine.UI.CanvasScaler>(go);
-			return Add<StoreUIState>(go, s =>
-			{
-				var gems = Inactive(go, "GemStoreUI");
-				s.GemStoreUI = Add<GemStoreUI>(gems, g => g.ConfirmPurchasePopup = Add<ConfirmPurchaseScreen>(Inactive(gems, "ConfirmPurchase")));
-				var items = Inactive(go, "ItemStoreUI");
-				s.ItemStoreUI = Add<ItemStoreUI>(items, i =>
-				{
-					i.BuyButton = Child(items, "BuyButton");
-					Add<UnityEngine.UI.Button>(i.BuyButton);
-					i.BuyButtonPressed = Inactive(items, "BuyButtonPressed");
-					i.InsufficientGemsPopup = Inactive(items, "InsufficientGemsPopup");
-				});
-			});
 		}
 
 		/// <summary>A button the scene wires to a method, as NGUI's UIButton.onClick in the inspector.</summary>
