@@ -20,6 +20,8 @@ namespace Tests
 			Play("Store", "pref soomla.balance.currency_gem 20", "click GameMenu/MenuParent/MenuButton", "wait 0.6", "click Buttons/StoreButton");
 			Assert.Equal("Small Healing Potion", Text("ItemStoreUI/ItemName"));
 			Assert.Equal("Owned: 0", Text("ItemStoreUI/OwnedCount"));
+			// at level 1 only the small potions are listed (medium needs 6, large 12)
+			Assert.Equal(5, Object.FindObjectsOfType<BuyableItemButton>().Length);
 			Input("click ItemStoreUI/BuyButton", "wait 1.5");
 			Assert.Equal(8, StoreInventory.GetItemBalance("currency_gem"));
 			Assert.Equal("8", Text("ItemStoreUI/GemCount"));
