@@ -50,6 +50,7 @@ namespace Play
 				h.PreviousCompleteOkay = Inactive(menu, "PreviousCompleteOkay");
 				h.FutureChaptersCompleted = Inactive(menu, "FutureChaptersCompleted");
 				h.Loading = Inactive(menu, "Loading");
+				LanguageScenes.ChapterSelectionButtons(h);
 			});
 			QuestScenes.QuestScreen(camera);
 		}
