@@ -1,5 +1,6 @@
-// The inventory job: a potion dropped on a portrait heals and is used up, a weapon dragged on the
-// weapon slot changes the stats and is saved; potions that can't be used stay.
+// The inventory job: after a fight a potion dropped on Nate's portrait heals him and is used up, a weapon
+// dragged on his weapon slot changes his stats and is saved; potions that can't help stay.
+using System.IO;
 using System.Linq;
 using Play;
 using UnityEngine;
@@ -10,51 +11,59 @@ namespace Tests
 	public class InventoryTests : GameTest
 	{
 		static string Label(string path) => InputScript.Find(path).GetComponent<UILabel>().text;
-
-		/// <summary>Opens the inventory with the bag of the prefs; Nate is left at 40 of 100 as after a fight.</summary>
-		PlayerCharacter OpenInventory(params string[] prefs)
-		{
-			Play("Inventory", prefs.Concat(new[] { "click GameMenu/MenuParent/MenuButton", "wait 0.6", "click Buttons/InventoryButton" }).ToArray());
-			var nate = PlayerTeam.Instance.Nate;
-			nate.Hitpoints = 40;
-			return nate;
-		}
-
 		static void Input(params string[] lines) => InputScript.Parse(lines).Play();
 
-		[Fact]
-		public void APotionOnNateHealsHimAndAWeaponOnHisSlotRaisesHisDamage()
+		static string[] Script(string name)
 		{
-			var nate = OpenInventory("pref PlayerInventory [\"HealingPotionSmall_2\"]", "pref PlayerInventoryEquipmentItems [\"JITTE_1^1\"]");
-			Assert.Equal("2", Label("Cell0/Slot/Count"));
-			Input("drag Cell0/Slot NatePortrait", "wait 1.5");
-			Assert.Equal(90, nate.Hitpoints);
-			Assert.Equal("90/100", Label("NatePortrait/Health"));
-			Assert.Equal("1", Label("Cell0/Slot/Count"));
-			Assert.Equal(1, PlayerInventory.Instance.Items.Single().StackCount);
+			var dir = new DirectoryInfo(System.AppContext.BaseDirectory);
+			while (!File.Exists(Path.Combine(dir.FullName, "Game.sln"))) dir = dir.Parent;
+			return File.ReadAllLines(Path.Combine(dir.FullName, "play", "input", name));
+		}
 
-			Input("click Buttons/StatsButton", "click Tabs/EquipmentTabButton");
+		[Fact]
+		public void AfterAFightAPotionHealsNateAndAWeaponOnHisSlotRaisesHisDamage()
+		{
+			var lines = Script("inventory.txt");
+			int stats = System.Array.FindIndex(lines, l => l.StartsWith("# The game menu's stats screen"));
+			int inventory = System.Array.FindIndex(lines, l => l.StartsWith("# The inventory screen"));
+			Play(InventoryScenes.FightScene, lines.Take(stats).ToArray());
+			var nate = PlayerTeam.Instance.Nate;
+			Assert.Equal(40, nate.Hitpoints);
+			Assert.Equal(100, nate.MaxHitpoints);
+
+			int equip = System.Array.FindIndex(lines, l => l.StartsWith("drag EquipmentItemSlot"));
+			Input(lines.Skip(stats).Take(equip - stats).ToArray());
 			Assert.Equal("10", Label("Attributes/Damage"));
-			Input("drag EquipmentItemSlot(Clone)/Icon Equipment/WeaponSlot");
+			Input(lines.Skip(equip).Take(inventory - equip).ToArray());
 			Assert.Equal("JITTE_1", nate.Equipment.Weapon.ID);
 			Assert.Equal("14-16", Label("Attributes/Damage"));
 			Assert.Contains("\"weapon\":1", PlayerPrefs.GetString("Nate_equipment"));
+			Assert.Equal(nate.Equipment.Weapon.ItemData.Name, Label("ItemSelectedObjects/Name"));
 
-			// dragged back into the bag: unequipped, the damage and the save follow
-			Input("drag WeaponSlot/Icon EquipmentItemSlot(Clone)");
-			Assert.Null(nate.Equipment.Weapon);
-			Assert.Equal("10", Label("Attributes/Damage"));
-			Assert.Contains("\"weapon\":0", PlayerPrefs.GetString("Nate_equipment"));
+			Input(lines.Skip(inventory).ToArray());
+			Assert.Equal(90, nate.Hitpoints);
+			Assert.Equal("90/100", Label("NatePortrait/Health"));
+			Assert.Equal("1", Label("Cell0/Slot/Count"));
+			Assert.Equal(1, PlayerInventory.Instance.Items.OfType<HealingPotionSmall>().Single().StackCount);
+			Assert.Equal(1, PlayerInventory.Instance.Items.OfType<SpiritPotionSmall>().Single().StackCount);
+			Assert.Equal("This item can only be used in a fight.", Label("InfoBox/Label"));
+		}
+
+		/// <summary>Opens the inventory scene's inventory with the bag of the prefs.</summary>
+		PlayerCharacter OpenInventory(params string[] prefs)
+		{
+			Play("Inventory", prefs.Concat(new[] { "click GameMenu/MenuParent/MenuButton", "wait 0.6", "click Buttons/InventoryButton" }).ToArray());
+			return PlayerTeam.Instance.Nate;
 		}
 
 		[Fact]
-		public void APotionThatCannotHelpIsNotUsedUp()
+		public void APotionOnNateAtFullHealthIsNotUsedUp()
 		{
-			var nate = OpenInventory("pref PlayerInventory [\"HealingPotionSmall_1\",\"SpiritPotionSmall_1\"]");
-			nate.Hitpoints = nate.MaxHitpoints;
-			Input("drag Cell0/Slot NatePortrait", "drag Cell1/Slot NatePortrait", "wait 1");
-			Assert.Equal(new[] { 1, 1 }, PlayerInventory.Instance.Items.Select(i => i.StackCount));
-			Assert.Equal("This item can only be used in a fight.", Label("InfoBox/Label"));
+			var nate = OpenInventory("pref PlayerInventory [\"HealingPotionSmall_1\"]");
+			Assert.Equal(nate.MaxHitpoints, nate.Hitpoints);
+			Input("drag Cell0/Slot NatePortrait", "wait 1");
+			Assert.Equal(1, PlayerInventory.Instance.Items.Single().StackCount);
+			Assert.Equal("1", Label("Cell0/Slot/Count"));
 		}
 
 		[Fact]
@@ -63,10 +72,24 @@ namespace Tests
 			// the small healing potion sits in a quick slot, so the bag shows the spirit potion first
 			var nate = OpenInventory("pref PlayerInventory [\"HealingPotionSmall_1\",\"SpiritPotionSmall_1\",\"HealingPotionMedium_1\"]",
 				"pref PlayerInventoryEquipped [\"HealingPotionSmall\"]");
+			nate.Hitpoints = 40;
 			Input("drag Cell1/Slot NatePortrait", "wait 2");
 			Assert.True(nate.Hitpoints > 40);
 			Assert.DoesNotContain(PlayerInventory.Instance.Items, i => i is HealingPotionMedium);
 			Assert.Equal(2, PlayerInventory.Instance.Items.Count);
+		}
+
+		[Fact]
+		public void AWeaponDraggedBackIntoTheBagIsUnequipped()
+		{
+			Play("Inventory", "pref PlayerInventoryEquipmentItems [\"JITTE_1^1\"]", "click GameMenu/MenuParent/MenuButton", "wait 0.6",
+				"click Buttons/StatsButton", "click Tabs/EquipmentTabButton", "drag EquipmentItemSlot(Clone)/Icon Equipment/WeaponSlot");
+			var nate = PlayerTeam.Instance.Nate;
+			Assert.NotNull(nate.Equipment.Weapon);
+			Input("drag WeaponSlot/Icon EquipmentItemSlot(Clone)");
+			Assert.Null(nate.Equipment.Weapon);
+			Assert.Equal("10", Label("Attributes/Damage"));
+			Assert.Contains("\"weapon\":0", PlayerPrefs.GetString("Nate_equipment"));
 		}
 	}
 }

@@ -50,6 +50,7 @@ namespace Tests
 			Assert.Equal("star_5", Sprite("Attributes/Strength/StarBackground0/Star"));
 			Assert.Equal("star_1", Sprite("Attributes/Strength/StarBackground1/Star"));
 			Assert.Equal("66.7%", Label("Stats Menu(Clone)/Traits/LeftTraitValue"));
+			Input("click Tabs/SkillsTabButton");   // the last tab opened is remembered (static): the spells tab
 			Assert.Equal("icon_crystal_wave", Sprite("Skills/Spell0"));
 		}
 

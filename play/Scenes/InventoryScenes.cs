@@ -12,6 +12,7 @@ namespace Play
 		public static void Register()
 		{
 			SceneKit.Register("Inventory", BuildInventory);
+			SceneKit.Register(FightScene, BuildFightAndInventory);
 			EngineHost.RegisterPrefab("_ItemDatabase", ItemDatabase);
 			EngineHost.RegisterPrefab("_AudioInfoDatabase", AudioInfoDatabase);
 		}
@@ -28,6 +29,34 @@ namespace Play
 			InfoBox(ui);
 			ItemSelectedObjects(ui);
 			StoreScenes.StoreUI();
+			ProgressionScenes.GameMenu(InventoryScreen);
+		}
+
+		/// <summary>The combat job's fight against a wolf strong enough to hurt (strength 36) and worth 10 XP (no
+		/// level-up, which would heal), in a scene that also holds the store canvas (it loads the saved inventory)
+		/// and the game menu with the inventory screen.</summary>
+		public const string FightScene = "CombatTest_Inventory";
+
+		public static void BuildFightAndInventory()
+		{
+			CombatScenes.BuildCombatScene(36).GetComponentInChildren<SolnoVik.V3.Gameplay.CombatChallenge.EntityImplementations.UpdatedCombatChallengeEntity_Wolf>(true).enemyExpGiven = 10;
+			// each hero's two traits, as the stats screen shows them (the fight's party has none)
+			var pairs = new Dictionary<string, Trait.TraitType[]>
+			{
+				{ "Nate", new[] { Trait.TraitType.WARRIOR, Trait.TraitType.PACIFIST } },
+				{ "Tlob", new[] { Trait.TraitType.CARETAKER, Trait.TraitType.SORCERER } },
+				{ "Mya", new[] { Trait.TraitType.DANCER, Trait.TraitType.AMAZON } },
+			};
+			foreach (var hero in Resources.FindObjectsOfTypeAll<PlayerTeam>()[0].GetAllCharacters())
+				foreach (var type in pairs[hero.Name])
+					hero.Traits.Add(new Trait { traitName = type });
+			StoreScenes.StoreUI();
+			ItemSelectedObjects(Root("MenuUI"));
+			// the menu's own camera (pixel units, its own layer), under the fight's interface camera
+			const int menuLayer = ProgressionScenes.MenuLayer;
+			var cam = Root("MenuCamera", new Vector3(0, 0, -10));
+			Add<Camera>(cam, c => { c.orthographic = true; c.orthographicSize = Screen.height / 2f; c.depth = 5; c.cullingMask = 1 << menuLayer; });
+			Add<UICamera>(cam, u => u.eventReceiverMask = 1 << menuLayer);
 			ProgressionScenes.GameMenu(InventoryScreen);
 		}
 

@@ -44,6 +44,16 @@ namespace Play
 			return cam;
 		}
 
+		/// <summary>The layer of the game menu and its screens (their prefabs too), so a scene with cameras of its
+		/// own (a fight) can give the menu a camera that sees only it.</summary>
+		public const int MenuLayer = 8;
+
+		public static void SetLayer(Transform t, int layer)
+		{
+			t.gameObject.layer = layer;
+			foreach (Transform child in t) SetLayer(child, layer);
+		}
+
 		/// <summary>A flat box (one unit deep) the UI camera's rays hit: a widget's collider.</summary>
 		public static BoxCollider Flat(GameObject go, float size)
 		{
@@ -119,6 +129,7 @@ namespace Play
 			Button(buttons, "StatsButton", new Vector3(-520, 320, 0), menu.ToggleStats);
 			Button(buttons, "InventoryButton", new Vector3(-440, 320, 0), menu.ToggleInventory);
 			Button(buttons, "StoreButton", new Vector3(-360, 320, 0), menu.ToggleStore);
+			SetLayer(go.transform, MenuLayer);
 			return menu;
 		}
 
@@ -182,8 +193,8 @@ namespace Play
 				t.SkillsTab = skills;
 				t.EquipmentTab = equipment;
 				t.Mover = Add<UIScrollView>(tabs);
-				Button(tabs, "SkillsTabButton", new Vector3(-100, -300, 0), t.SwitchToSkills);
-				Button(tabs, "EquipmentTabButton", new Vector3(0, -300, 0), t.SwitchToEquipment);
+				Button(tabs, "SkillsTabButton", new Vector3(-100, -230, 0), t.SwitchToSkills);
+				Button(tabs, "EquipmentTabButton", new Vector3(0, -230, 0), t.SwitchToEquipment);
 			}));
 
 			Add<AudioSource>(go);
@@ -194,6 +205,7 @@ namespace Play
 				b.TooltipBG = Add<UISprite>(Child(go, "TooltipBG"));
 				b.TooltipText = Add<UILabel>(Child(b.TooltipBG.gameObject, "TooltipText"));
 			});
+			SetLayer(go.transform, MenuLayer);
 			return go;
 		}
 
@@ -248,6 +260,7 @@ namespace Play
 		{
 			var go = new GameObject("EquipmentItemSlot");
 			EquipmentItemSlot(go);
+			SetLayer(go.transform, MenuLayer);
 			return go;
 		}
 
@@ -256,6 +269,7 @@ namespace Play
 		{
 			var go = new GameObject("EquipmentSlotsPanel");
 			go.AddComponent<EquipmentSlotsPanel>().EquipmentItemSlotPrefab = Resources.Load<GameObject>(EquipmentSlotPrefabPath).GetComponent<EquipmentItemSlot>();
+			go.layer = MenuLayer;
 			return go;
 		}
 
