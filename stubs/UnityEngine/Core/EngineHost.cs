@@ -8,10 +8,6 @@ namespace UnityEngine
 {
     public static class EngineHost
     {
-        // The engine's runtime serializes with BinaryFormatter (SceneSaveState, PlayerPrefsSerializer); .NET apps
-        // turn it off unless asked, so the stand-in asks before any game code runs.
-        static EngineHost() { AppContext.SetSwitch("System.Runtime.Serialization.EnableUnsafeBinaryFormatterSerialization", true); }
-
         public static float FrameStep = 0.02f;
         public static Action<string> Log = Console.WriteLine;
 
