@@ -27,7 +27,7 @@ namespace Play
 			var waypoints = ComicScenes.Chapter(2);
 			ComicScenes.CustomCode(ComicScenes.Collection(waypoints[1]), "LoadNextPart");
 
-			var ui = TutorialScenes.UIRoot();
+			var ui = AdventureScenes.UIRoot();
 			var menu = TutorialScenes.Menu(ui);
 			Button(ui, "AchievementsButton", new Vector3(6, 4, 0), menu.ShowGameCenterAchievements);
 			var signIn = Button(ui, "SignInButton", new Vector3(6, 2.5f, 0), null);
@@ -40,7 +40,7 @@ namespace Play
 		public static GameObject Button(GameObject ui, string name, Vector3 localPosition, EventDelegate.Callback onClick)
 		{
 			var go = Child(ui, name, localPosition);
-			go.layer = TutorialScenes.UILayer;
+			go.layer = AdventureScenes.UILayer;
 			Box(go, 1f);
 			var button = Add<UIButton>(go);
 			if (onClick != null) EventDelegate.Add(button.onClick, onClick);

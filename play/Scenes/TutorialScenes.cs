@@ -9,7 +9,6 @@ namespace Play
 {
 	public static class TutorialScenes
 	{
-		public const int UILayer = 5;
 		public const string StatsMenuPrefab = "Tutorial/StatsMenu";
 
 		public static void Register()
@@ -29,7 +28,7 @@ namespace Play
 			Managers.Party();
 			Add<PlayerInventory>(Root("PlayerInventory"), i => i.questItems = new List<NamedQuestItem>());
 			Managers.StoreUI();
-			var ui = UIRoot();
+			var ui = AdventureScenes.UIRoot();
 			Menu(ui);
 			TutorialBox(ui, "TUTORIAL_", Entry("Welcome", true, 0, 1));
 
@@ -58,13 +57,13 @@ namespace Play
 				d.LocalizationPrefix = prefix;
 				d.Entries.AddRange(entries);
 			});
-			var go = UI(ui, "TutorialBox");
+			var go = AdventureScenes.UI(ui, "TutorialBox");
 			return Add<TutorialBox>(go, box =>
 			{
 				box.Panel = Add<UIPanel>(go);
-				box.Label = Add<UILabel>(UI(go, "Label", new Vector3(0, 1, 0)));
-				box.PageLabel = Add<UILabel>(UI(go, "PageLabel", new Vector3(0, -2, 0)));
-				box.Image = Add<UITexture>(UI(go, "Image", new Vector3(0, 3, 0)));
+				box.Label = Add<UILabel>(AdventureScenes.UI(go, "Label", new Vector3(0, 1, 0)));
+				box.PageLabel = Add<UILabel>(AdventureScenes.UI(go, "PageLabel", new Vector3(0, -2, 0)));
+				box.Image = Add<UITexture>(AdventureScenes.UI(go, "Image", new Vector3(0, 3, 0)));
 				box.PrevButton = Button(go, "PrevButton", new Vector3(-3, -3, 0), box.PreviousPage);
 				box.NextButton = Button(go, "NextButton", new Vector3(3, -3, 0), box.NextPage);
 				box.PlaySoundOnOpen = new AudioClip("tutorial_open", 0.3f);
@@ -73,27 +72,9 @@ namespace Play
 
 		static GameObject Button(GameObject parent, string name, Vector3 localPosition, EventDelegate.Callback onClick)
 		{
-			var go = UI(parent, name, localPosition);
+			var go = AdventureScenes.UI(parent, name, localPosition);
 			Box(go, 0.8f);
 			EventDelegate.Add(Add<UIButton>(go).onClick, onClick);
-			return go;
-		}
-
-		/// <summary>The NGUI root on the UI layer with its camera (above the comic camera, UICamera on it).</summary>
-		public static GameObject UIRoot()
-		{
-			var root = Root("UI Root", new Vector3(0, 100, 0));
-			root.layer = UILayer;
-			var camera = UI(root, "Camera", new Vector3(0, 0, -10));
-			Add<Camera>(camera, c => { c.orthographic = true; c.orthographicSize = 5; c.depth = 10; c.cullingMask = 1 << UILayer; });
-			Add<UICamera>(camera, c => c.eventReceiverMask = 1 << UILayer);
-			return root;
-		}
-
-		static GameObject UI(GameObject parent, string name, Vector3 localPosition = default)
-		{
-			var go = Child(parent, name, localPosition);
-			go.layer = UILayer;
 			return go;
 		}
 
@@ -111,15 +92,15 @@ namespace Play
 		/// <summary>The in-game menu with its buttons hidden and its screens closed.</summary>
 		public static GameMenu Menu(GameObject ui)
 		{
-			var go = UI(ui, "GameMenu");
+			var go = AdventureScenes.UI(ui, "GameMenu");
 			return Add<GameMenu>(go, m =>
 			{
-				m.MenuParent = UI(go, "Menu");
-				m.ButtonsParent = UI(m.MenuParent, "Buttons", new Vector3(0, 200, 0));
-				m.MenuScreensParent = UI(m.MenuParent, "Screens");
-				m.InventoryMenu = UI(m.MenuScreensParent, "InventoryMenu");
+				m.MenuParent = AdventureScenes.UI(go, "Menu");
+				m.ButtonsParent = AdventureScenes.UI(m.MenuParent, "Buttons", new Vector3(0, 200, 0));
+				m.MenuScreensParent = AdventureScenes.UI(m.MenuParent, "Screens");
+				m.InventoryMenu = AdventureScenes.UI(m.MenuScreensParent, "InventoryMenu");
 				m.InventoryMenu.SetActive(false);
-				m.ExitMenu = UI(m.MenuScreensParent, "ExitMenu");
+				m.ExitMenu = AdventureScenes.UI(m.MenuScreensParent, "ExitMenu");
 				m.ExitMenu.SetActive(false);
 				m.StatsMenuPrefab = Resources.Load<GameObject>(StatsMenuPrefab);
 			});
