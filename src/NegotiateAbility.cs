@@ -145,7 +145,7 @@ public class NegotiateAbility : Ability
                 yield return new WaitForEndOfFrame();
             }
             // The quest item is used up only after the negotiation window closes.
-            InstancedMonoBehaviour<PlayerInventory>.Instance.RemoveQuestItem("QuestItem_C2_Meat");
+            InstancedMonoBehaviour<PlayerInventory>.Instance.RemoveQuestItem("C2_Meat");
             yield return new WaitForSeconds(1.5f);
         }
         Finish(context);

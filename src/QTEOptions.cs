@@ -236,10 +236,14 @@ public class QTEOptions : QTESkill
 
 	/// <summary>
 	/// The correct slot is drawn first, then one wrong slot at random, and the last remaining index
-	/// gets the other wrong text. Listeners are added on each call and nothing here removes them.
+	/// gets the other wrong text. The listeners of the previous round are removed first.
 	/// </summary>
 	private void SetupText()
 	{
+		foreach (Button option in Options)
+		{
+			option.onClick.RemoveAllListeners();
+		}
 		global::System.Collections.Generic.List<int> list = new global::System.Collections.Generic.List<int>(new int[3] { 0, 1, 2 });
 		int goodOption = list[global::UnityEngine.Random.Range(0, list.Count)];
 		list.Remove(goodOption);

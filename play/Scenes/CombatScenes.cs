@@ -64,11 +64,11 @@ namespace Play
 		/// <summary>The singletons a fight dereferences: localization, inventory, observer, sounds (UI, TEXT, MUSIC,
 		/// BATTLEOVER), the comic camera, the abilities, the input handler, the level script with its overlays, the
 		/// adventure camera and GUI lock, the effects; and AdventureScenes' UI root with the dialog, info and
-		/// negotiate boxes. Returns the UI root.</summary>
-		public static GameObject Managers()
+		/// negotiate boxes; the party starts with the given spirit. Returns the UI root.</summary>
+		public static GameObject Managers(int spirit = 0)
 		{
 			Play.Managers.Localization();
-			Add<PlayerInventory>(Root("PlayerInventory"));
+			Add<PlayerInventory>(Root("PlayerInventory"), i => i.CurrentSpirit = spirit);
 			Add<ChallengeObserver>(Root("ChallengeObserver"));
 			Sounds();
 			var comic = AdventureScenes.ComicCamera();
@@ -168,6 +168,7 @@ namespace Play
 				a.SpiritCost = 2;
 				a.Group = AbilityGroup.SPELLS;
 				a.IconName = "icon_negotiate";
+				a.UsedSoundEffects = new Prilatix.SoundClip.SoundClip[1];   // one slot, no clip (missing art)
 			});
 			return data;
 		}
@@ -430,10 +431,13 @@ namespace Play
 		// ---------------------------------------------------------------- prefabs and data
 
 		/// <summary>The QTE canvas the ChallengeGUI instantiates: timer, info text, backgrounds, tutorial windows and
-		/// fingers, and one object a QTE skill (inactive until used).</summary>
+		/// fingers, and one object a QTE skill (inactive until used). It lies on the UI layer in the UI camera's view,
+		/// in front of the NGUI widgets.</summary>
 		static GameObject QTEHandlerCanvas()
 		{
 			var go = new GameObject("QTEHandler", typeof(RectTransform));
+			go.layer = AdventureScenes.UILayer;
+			go.transform.position = new Vector3(0, 100, -1);
 			var h = go.AddComponent<QTEHandler>();
 			h.TimerText = Graphic<Text>(go, "TimerText");
 			h.TimerDial = Graphic<Image>(go, "TimerDial");
@@ -486,6 +490,7 @@ namespace Play
 		static GameObject Rect(GameObject parent, string name)
 		{
 			var go = new GameObject(name, typeof(RectTransform));
+			go.layer = AdventureScenes.UILayer;
 			go.transform.SetParent(parent.transform, false);
 			return go;
 		}
@@ -535,7 +540,8 @@ namespace Play
 			return c;
 		}
 
-		/// <summary>Three answer buttons with their texts and arrows, and the three portraits.</summary>
+		/// <summary>Three answer buttons (boxes standing for their rects, side by side) with their texts and arrows,
+		/// and the three portraits.</summary>
 		static QTEOptions Options(GameObject parent, string name)
 		{
 			var o = Skill<QTEOptions>(parent, name);
@@ -546,6 +552,8 @@ namespace Play
 			for (int i = 0; i < 3; i++)
 			{
 				var option = Rect(o.gameObject, "Option" + i);
+				option.transform.localPosition = new Vector3(-3 + 3 * i, -1, 0);
+				option.AddComponent<BoxCollider>().size = new Vector3(2.5f, 1, 1);
 				option.AddComponent<Image>();
 				o.Options[i] = option.AddComponent<Button>();
 				o.Options[i].image = option.GetComponent<Image>();
@@ -553,9 +561,9 @@ namespace Play
 				o.Arrows[i] = Graphic<Image>(option, "Arrow");
 			}
 			o.InfoTextLocation = Rect(o.gameObject, "InfoTextLocation");
-			o.PortraitStart = Rect(o.gameObject, "PortraitStart");
-			o.PortraitSuccess = Rect(o.gameObject, "PortraitSuccess");
-			o.PortraitFailure = Rect(o.gameObject, "PortraitFailure");
+			o.PortraitStart = Graphic<Image>(o.gameObject, "PortraitStart").gameObject;
+			o.PortraitSuccess = Graphic<Image>(o.gameObject, "PortraitSuccess").gameObject;
+			o.PortraitFailure = Graphic<Image>(o.gameObject, "PortraitFailure").gameObject;
 			return o;
 		}
 
