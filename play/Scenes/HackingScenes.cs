@@ -116,9 +116,20 @@ namespace Play
 		public static ComicWaypoint Comic(string panelName, out Collider panelCollider)
 		{
 			Add<ChallengeObserver>(Root("ChallengeObserver"));
-			var waypoints = Root("Waypoints");
+			var waypoint = ComicAt("Waypoint_" + panelName);
+
+			var panel = Root(panelName);
+			panel.transform.localScale = new Vector3(10f * Screen.width / Screen.height, 10, 1);
+			panelCollider = Box(panel);
+			((BoxCollider)panelCollider).size = new Vector3(1, 1, 0.01f);
+			return waypoint;
+		}
+
+		/// <summary>The comic camera over one waypoint and the input handler that turns taps into panel events.</summary>
+		public static ComicWaypoint ComicAt(string waypointName)
+		{
 			// The handler puts the comic camera one orthographic size above the waypoint: at z -2, in front of the panel.
-			var waypoint = Add<ComicWaypoint>(Child(waypoints, "Waypoint_" + panelName, new Vector3(0, -5, 0)), w => w.BackupNextWaypoints = new List<ComicWaypoint>());
+			var waypoint = Add<ComicWaypoint>(Child(Root("Waypoints"), waypointName, new Vector3(0, -5, 0)), w => w.BackupNextWaypoints = new List<ComicWaypoint>());
 
 			var cameraGo = Root("Comic Camera", new Vector3(0, 0, -2));
 			cameraGo.tag = "MainCamera";
@@ -129,13 +140,7 @@ namespace Play
 				c.LeftBlackPanel = Child(cameraGo, "LeftBlackPanel");
 			});
 
-			var panel = Root(panelName);
-			panel.transform.localScale = new Vector3(10f * Screen.width / Screen.height, 10, 1);
-			panelCollider = Box(panel);
-			((BoxCollider)panelCollider).size = new Vector3(1, 1, 0.01f);
-
-			var input = Root("Comic Input Handler");
-			Add<ComicInputHandler>(input, h =>
+			Add<ComicInputHandler>(Root("Comic Input Handler"), h =>
 			{
 				h.ComicCamera = cameraGo;
 				h.CurrentWaypoint = waypoint;

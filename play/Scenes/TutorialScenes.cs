@@ -1,7 +1,6 @@
 // Scene of the tutorials job: a comic panel whose tap events open the tutorial "Welcome" (two pages)
 // in the tutorial box, with the managers the box calls (sound, game menu, level script).
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using static Play.SceneKit;
 
@@ -34,7 +33,7 @@ namespace Play
 
 			// The comic: one panel at its waypoint; its first tap shows the tutorial, its second tap
 			// (another event of the panel) asks for the same tutorial again.
-			var waypoint = Comic();
+			var waypoint = AdventureTap.ComicAt("Waypoint_1");
 			var panel = Root("Panel_1");
 			Add<ComicPanelEventCollection>(panel, c => { c.Waypoint = waypoint; c.Events = new List<ComicPanelEvent>(); });
 			Add<TutorialEvent>(Child(panel, "WelcomeTutorial"), e => { e.TutorialId = "Welcome"; e.ExecuteIndex = 0; });
@@ -104,28 +103,6 @@ namespace Play
 				m.ExitMenu.SetActive(false);
 				m.StatsMenuPrefab = Resources.Load<GameObject>(StatsMenuPrefab);
 			});
-		}
-
-		/// <summary>The comic camera over one waypoint and the input handler that turns taps into panel events.</summary>
-		public static ComicWaypoint Comic()
-		{
-			var waypoint = Add<ComicWaypoint>(Child(Root("Waypoints"), "Waypoint_1", new Vector3(0, -5, 0)), w => w.BackupNextWaypoints = new List<ComicWaypoint>());
-			var cameraGo = Root("Comic Camera", new Vector3(0, 0, -2));
-			cameraGo.tag = "MainCamera";
-			Add<Camera>(cameraGo, c => { c.orthographic = true; c.orthographicSize = 5; });
-			Add<ComicCamera>(cameraGo, c =>
-			{
-				c.RightBlackPanel = Child(cameraGo, "RightBlackPanel");
-				c.LeftBlackPanel = Child(cameraGo, "LeftBlackPanel");
-			});
-			Add<ComicInputHandler>(Root("Comic Input Handler"), h =>
-			{
-				h.ComicCamera = cameraGo;
-				h.CurrentWaypoint = waypoint;
-				h.EventCollection = new List<ComicPanelEventCollection>();
-				typeof(ComicInputHandler).GetField("_waypointSets", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(h, new WaypointSet[0]);
-			});
-			return waypoint;
 		}
 	}
 
