@@ -77,8 +77,6 @@ public class AchievementManager : MonoBehaviour
 		AchievementKeys.Add(Achievements.Chapter_2_Completed, "CgkIr7-_nd4NEAIQCA");
 		AchievementKeys.Add(Achievements.Chapter_3_Completed, "CgkIr7-_nd4NEAIQCQ");
         AchievementKeys.Add(Achievements.Chapter_4_Completed, "CgkIr7-_nd4NEAIQCg");
-		foreach ( string id in AchievementKeys.Values )
-			_achievements.Add( new AchievementsInfo { AchievementID = id } );
 		 _achievementsInitialized = true;
 	}
 

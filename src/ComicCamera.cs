@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using SolnoVik.V3.Gameplay.CombatChallenge;
 
 /// <summary>
 /// Sits on the Main Camera of the game and controls the positioning of the camera and the special material on the

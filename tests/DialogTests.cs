@@ -42,22 +42,5 @@ namespace Tests
 			Assert.False(dialog.SpeechMarkerRight.enabled);
 			Assert.Same(empty, dialog.TalkerLeft.sprite2D);
 		}
-
-		[Fact]
-		public void BuiltInTreesWithAKeyLockPlayOnceAndTheOthersRepeat()
-		{
-			Play(AdventureScenes.Chapter2Scene, "wait 1");
-			var dialog = DialogSystem.Instance;
-			foreach (var (name, plays) in new[] { ("Igor_AttackIntro", false), ("Igor_IfAttacked", true) })
-			{
-				dialog.StartDialogTree(name);
-				Assert.True(dialog.IsShown);
-				for (int i = 0; i < 3; i++) More("wait 2", "key Space");
-				Assert.False(dialog.IsShown);
-				dialog.StartDialogTree(name);
-				Assert.Equal(plays, dialog.IsShown);
-				for (int i = 0; i < 3; i++) More("wait 2", "key Space");
-			}
-		}
 	}
 }

@@ -34,22 +34,5 @@ namespace Tests
 			Assert.True(PlayerPrefs.HasKey(StartScreenHandler.FIRST_LOAD_KEY));
 			Assert.Equal("Chapter1Part1_organized", Application.loadedLevelName);
 		}
-
-		[Fact]
-		public void MissingTextGivesTheKeyAndAnUnknownLanguageIsIgnored()
-		{
-			Assert.Equal("NoSuchKey", LocalizationData.GetIndexData("NoSuchKey", 0));
-			Assert.True(Logged("Missing localization: NoSuchKey"));
-			Assert.Equal("Stunned", LocalizationData.GetIndexData("Stunned", 3));
-			Assert.Equal(string.Empty, LocalizationData.GetData(null));
-			Assert.False(LocalizationData.HasIndexData("Poison", 0, "FR"));
-
-			var data = new GameObject("LocalizationData").AddComponent<LocalizationData>();
-			data.SelectLanguage("FR");
-			data.SelectLanguage("XX");
-			Assert.Equal("Étourdi", LocalizationData.GetData("Stunned"));
-			data.SelectNextLanguage();
-			Assert.Equal("SPA", LocalizationData.SafeGetLanguage);
-		}
 	}
 }

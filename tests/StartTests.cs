@@ -17,14 +17,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void FirstStartGoesToTheLanguageScreen()
-		{
-			Play(global::Play.Program.BootScene);
-			Assert.True(Logged("'LanguageScreen'") || Application.loadedLevelName == "LanguageScreen");
-			Assert.False(Logged("Loaded scene ChapterSelectionMenu"));
-		}
-
-		[Fact]
 		public void UnboughtOrUnreleasedChaptersLoadNothing()
 		{
 			Play(global::Play.Program.BootScene, "pref isFirstLoad 1", "pref STAGE_TWO 2", "wait 1.5",

@@ -1,7 +1,6 @@
 // Stand-in for the game's survey server, not the service: listens on 127.0.0.1 at the port given as the first
-// argument (or SURVEY_SERVER_PORT, default 5081), prints every request's query fields and answers "OK"; with a
-// second argument N it stops after N requests. The game reaches it through the engine stand-in's WWW setting
-// UNITY_WWW_HOST_MAP, e.g. UNITY_WWW_HOST_MAP=survey.example=127.0.0.1:5081.
+// argument (default 5081), prints every request's query fields and answers "OK". The game reaches it through the
+// engine stand-in's WWW setting UNITY_WWW_HOST_MAP, e.g. UNITY_WWW_HOST_MAP=survey.example=127.0.0.1:5081.
 using System;
 using System.Net;
 using System.Text;
@@ -10,13 +9,12 @@ public static class SurveyServer
 {
 	public static int Main(string[] args)
 	{
-		string port = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("SURVEY_SERVER_PORT") ?? "5081";
-		int left = args.Length > 1 ? int.Parse(args[1]) : -1;
+		string port = args.Length > 0 ? args[0] : "5081";
 		HttpListener listener = new HttpListener();
 		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 		listener.Start();
 		Console.WriteLine("[survey] listening on 127.0.0.1:" + port);
-		while (left != 0)
+		while (true)
 		{
 			HttpListenerContext context = listener.GetContext();
 			StringBuilder line = new StringBuilder("[survey] received " + context.Request.Url.AbsolutePath + ":");
@@ -27,9 +25,6 @@ public static class SurveyServer
 			byte[] answer = Encoding.UTF8.GetBytes("OK");
 			context.Response.OutputStream.Write(answer, 0, answer.Length);
 			context.Response.Close();
-			if (left > 0) left--;
 		}
-		listener.Stop();
-		return 0;
 	}
 }

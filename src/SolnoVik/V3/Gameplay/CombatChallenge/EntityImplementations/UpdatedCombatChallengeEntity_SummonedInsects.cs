@@ -1,3 +1,4 @@
+using SolnoVik.V3.Gameplay.CombatChallenge;
 using UnityEngine;
 
 namespace SolnoVik.V3.Gameplay.CombatChallenge.EntityImplementations
