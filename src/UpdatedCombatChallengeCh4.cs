@@ -189,10 +189,11 @@ public class UpdatedCombatChallengeCh4 : UpdatedCombatChallenge
             }
 
         }
-        // While rounds remain the player's turn is skipped and enemies act again; stuns are
-        // reapplied each round.
+        // While rounds remain the player's turn is skipped, the barricade gets its action back
+        // (its sentry fires each round) and enemies act again; stuns are reapplied each round.
         if( barricadeCombatRound > 0)
         {
+            barricadeEntity.ActionsLeft = 1;
             AITurnStarted();
 
             foreach (UpdatedCombatChallengeEntity enemy in GetEntities(false))

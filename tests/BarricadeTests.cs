@@ -57,7 +57,9 @@ namespace Tests
 			var rounds = Log.TakeWhile(l => !l.Contains("Starting camera transition")).ToList();
 			Assert.Equal(4, rounds.Count(l => l.Contains("attacking Barricade with Damage after buffs.OwnerAttacked = 0")));
 			Assert.DoesNotContain(rounds, l => l.Contains("attacking Nate") || l.Contains("attacking Mya"));
-			Assert.Contains(rounds, l => l.Contains("Executing context for Barricade with Ability: SENTRY"));
+			// the sentry fires once in each of the two rounds
+			var sentries = string.Join("\n", rounds).Split("Combat Begins!!").Skip(1).Select(r => r.Split("Executing context for Barricade with Ability: SENTRY").Length - 1);
+			Assert.Equal(new[] { 1, 1 }, sentries);
 
 			// the barricade is gone; the wolves lost the medium barricade's and the sentry's share (0.4 + 0.1 of 20)
 			Assert.False(challenge.transform.Find("Barricade").gameObject.activeSelf);
