@@ -46,6 +46,15 @@ namespace Tests
 			Assert.True(InputScript.Find("BarricadeUI/Large/Disabled").activeSelf);
 			Assert.False(InputScript.Find("BarricadeUI/Small").transform.Find("Disabled").gameObject.activeSelf);
 		}
+
+		[Fact]
+		public void ClearThenAnotherSizeCountsTheSpotOnce()
+		{
+			Play(BarricadeScenes.NightScene, "pref ScrapAmount 35", "wait 1.5", "click Room_1/BarricadeSpot", "wait 0.5", "click BarricadeUI/Medium", "wait 0.3",
+				"click BarricadeUI/Clear", "wait 0.3", "click BarricadeUI/Small", "wait 0.3", "click BarricadeUI/Done", "wait 0.5");
+			Assert.Equal(25, PlayerPrefs.GetInt("ScrapAmount"));
+			Assert.Equal(1, PlayerPrefs.GetInt("BarricadesPut"));
+		}
 	
 
 		[Fact]
