@@ -227,7 +227,10 @@ public class BarricadeUI : InstancedMonoBehaviour<BarricadeUI>
         {
             Scrap.Instance.scrapAmount += Barricade.SCRAP_COST_LARGE;
         }
-        if (barricade.type != Barricade.BarricadeType.NONE) { BarricadeHandler.BarricadeCount --; }
+        if (barricade.type != Barricade.BarricadeType.NONE)
+        {
+            BarricadeHandler.BarricadeCount --;
+        }
         barricade.type = Barricade.BarricadeType.NONE;
 
         // Sentries
