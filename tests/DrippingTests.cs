@@ -14,10 +14,12 @@ namespace Tests
 		static Ch3_DrippingMiniGame_GameHandler Handler => Object.FindObjectOfType<Ch3_DrippingMiniGame_GameHandler>();
 
 		[Fact]
-		public void NateDiesOnceThenClimbsTheRampsAndTheValveCompletesIt()
+		public void NateDiesOnRampOneThenClimbsFromRampZeroAndTheValveCompletesIt()
 		{
 			Play(DrippingScenes.Scene, Script);
 			Assert.True(Logged("Nate died") && Logged("Minigame restarted!") && Logged("SPELL plays tlob_Heal"));
+			// after the restart only ramp 0's Nate walks: ramp 1's takes over at its start
+			Assert.Contains(Log.SkipWhile(l => !l.Contains("Minigame restarted!")), l => l.EndsWith("ramp 1, Nate at x 196.0"));
 			Assert.Equal(2, Handler.CurrentRamp);
 			Assert.True(InputScript.Find("Room_16/ValvePlaced").activeSelf);
 			Assert.StartsWith("Well done!", Object.FindObjectOfType<DialogSystem>().TextLabel.text);
@@ -38,7 +40,7 @@ namespace Tests
 		public void AnEarlyTapMovesNoOneAndTheFakeRampStopsDripping()
 		{
 			// the script up to the hand-over, then a long wait: the fake ramp's late spawner must not start
-			var start = Script.TakeWhile(l => !l.StartsWith("tap 560")).ToList();
+			var start = Script.TakeWhile(l => !l.StartsWith("# up ramp 0")).ToList();
 			start.Add("wait 25");
 			Play(DrippingScenes.Scene, start.ToArray());
 			var ramps = Handler.Ramps;

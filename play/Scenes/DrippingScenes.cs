@@ -24,13 +24,13 @@ namespace Play
 			EngineHost.RegisterPrefab(DamageTextPrefab, DamageText);
 		}
 
-		/// <summary>A slime: falls, slides off the ramp, hurts the ramp Nate on contact.</summary>
+		/// <summary>A slime: falls, slides off the ramp, hurts the ramp Nate on contact. Its body is not kinematic:
+		/// the engine sends collision messages only where one body of the pair is not.</summary>
 		static GameObject Slime()
 		{
 			var go = new GameObject("Slime");
 			var body = go.AddComponent<Rigidbody>();
 			body.useGravity = false;
-			body.isKinematic = true;
 			go.AddComponent<BoxCollider>().size = Vector3.one * 0.5f;
 			var enemy = go.AddComponent<Ch3_DrippingMiniGame_DropEnemy>();
 			enemy.Speed = 3f;
@@ -149,7 +149,16 @@ namespace Play
 			var level = Root("Room_16", centre);
 			var dialogs = Root("Dialogs");
 
-			// three ramps, one above the other; each has its controller (the tap surface), the walk surface, the ramp Nate and spawners
+			// three ramps, one above the other; each has its waypoint on the room camera (ramp 0's is the base), its
+			// controller (the tap surface), the walk surface, the ramp Nate and spawners; each end moves to the next waypoint
+			var waypoints = new List<ComicWaypoint> { wp1 };
+			for (int i = 1; i < 3; i++)
+			{
+				var wp = Add<ComicWaypoint>(Child(wp1.transform.parent.gameObject, "wp_Ramp" + i, wp1.transform.localPosition));
+				room.RenderActiveAtWaypoints.Add(wp);
+				room.InputActiveAtWaypoints.Add(wp);
+				waypoints.Add(wp);
+			}
 			var ramps = new List<RampLevel>();
 			var final = Inactive(level, "ValvePlaced");
 			Ch3_DrippingMiniGame_GameCompleted completed = null;
@@ -178,7 +187,7 @@ namespace Play
 				{
 					w.CameraCollider = room.CameraCollider;
 					w.CurrentCamera = roomCamera;
-					w.ThisWaypoint = wp1;
+					w.ThisWaypoint = waypoints[i];
 				});
 				var spawners = new List<Ch3_DrippingMiniGame_SpawnHandler>();
 				// the drops are staggered: the second spawner starts late
@@ -198,7 +207,9 @@ namespace Play
 				end.GetComponent<BoxCollider>().isTrigger = true;
 				Add<TriggerBase>(end);
 				level_.NextWaypointTrigger = Add<Ch3_DrippingMiniGame_NextWaypoint>(end, n => n.CC = cc);
-				if (i == 2)
+				if (i < 2)
+					Add<TriggerActionMoveAndOpenRooms>(end, m => m.Waypoint = waypoints[i + 1]);
+				else
 				{
 					// a tap on the end sends PlaceValve
 					Add<TriggerActionSendMessage>(end, a => { a.Target = end; a.Message = "PlaceValve"; });
@@ -251,6 +262,13 @@ namespace Play
 			var start = FuseboxScenes.Trigger(bottom, "StartMiniGame", new Vector3(4, 0, 0));
 			start.OneTimeUse = true;
 			Add<TriggerActionSendMessage>(start.gameObject, a => { a.Target = handlerGo; a.Message = "DisplayStartDialog"; });
+
+			// the current ramp and where its Nate stands (or that he walks)
+			Watch.Add("ramps", () =>
+			{
+				var ramp = ramps[handler.CurrentRamp];
+				return "ramp " + handler.CurrentRamp + ", Nate " + (!ramp.NateObject.activeSelf ? "hidden" : ramp.CharController.Running ? "walking" : "at x " + ramp.NateObject.transform.position.x.ToString("0.0"));
+			});
 		}
 
 		/// <summary>A bottom character: a NavMeshAgent walking its waypoint triggers.</summary>
