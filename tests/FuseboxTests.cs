@@ -34,6 +34,7 @@ namespace Tests
 			Assert.True(InputScript.Find("Room_1/ValvesFinalActive").activeSelf);
 
 			Play(FuseboxScenes.Scene, "wait 1", "click Room_1/ExitToPart4", "wait 1");
+			Assert.True(Logged("Loaded scene Chapter3_Scene_4"));
 			Play(FuseboxScenes.Scene, "wait 1", "click Room_1/ValveA", "wait 0.5", "click Room_1/ValveB", "wait 0.5");
 			Assert.Equal(2, PlayerPrefs.GetInt("CH3_advMode_ValvesUsed"));
 		}

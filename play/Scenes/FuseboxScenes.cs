@@ -116,6 +116,15 @@ namespace Play
 			// the way out of the adventure part: the level script's LoadPart4
 			var exit = Trigger(room, "ExitToPart4", new Vector3(4, -4, 0));
 			Add<TriggerActionSendMessage>(exit.gameObject, a => { a.Target = level; a.Message = "LoadPart4"; });
+
+			// the lights (on or off), the screen's colour, and the game's puzzle and valve state
+			Watch.Add("fusebox", () =>
+			{
+				var color = screenRenderer.material.color;
+				string lights = "";
+				foreach (var light in new[] { puzzle.Light01, puzzle.Light02, puzzle.Light03 }) lights += light.Enabled ? " on" : " off";
+				return "lights" + lights + ", screen " + (color == Color.red ? "red" : color == Color.green ? "green" : color.ToString()) + ", Completed " + puzzle.Completed + ", ValvesUsed " + TriggerActionValvesConditions.ValvesUsed;
+			});
 		}
 
 		static FuseBoxPuzzleLight Light(GameObject box, string name)

@@ -15,6 +15,7 @@ namespace Play
 			SceneKit.Register("ChapterSelectionMenu", BuildChapterSelection);
 			SceneKit.Register("EmptyTransitionScene", BuildTransition);
 			SceneKit.Register("Chapter1Part1_organized", () => Root("Chapter1Part1_organized"));
+			SceneKit.Register("Chapter3_Scene_4", () => Root("Chapter3_Scene_4"));
 		}
 
 		public static void BuildChapterSelection()
