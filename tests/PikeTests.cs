@@ -22,7 +22,7 @@ namespace Tests
 		[Fact]
 		public void AThrowBeforeNateIsThereIsIgnoredAndOneWithNothingInReachMisses()
 		{
-			Play(PikeScenes.Scene, "wait 4", "click NateTrigger", "click RiverTrigger", "wait 0.9");
+			Play(PikeScenes.Scene, "wait 4", "click NateTrigger", "wait 0.4", "click RiverTrigger", "wait 0.5");
 			Assert.False(Logged("Pike thrown"));
 			InputScript.Parse(new[] { "click RiverTrigger", "wait 1.2" }).Play();
 			Assert.True(Logged("Pike thrown"));
