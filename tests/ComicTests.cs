@@ -11,7 +11,7 @@ namespace Tests
 		public void ReadingTheChapterGivesTheChosenTraitAndMovesOnToTheNextScene()
 		{
 			Play("Chapter2_Scene3-1", "wait 1", "tap", "wait 0.3", "tap", "wait 2", "tap", "wait 1.5", "tap", "wait 0.5",
-				"click Warrior", "wait 0.5", "tap", "wait 1.5", "tap");
+				"click Warrior", "wait 1.5", "click Pacifist", "wait 1.5", "tap");   // the faded-out Pacifist takes no tap: the camera moves on
 			Assert.Equal("WARRIOR:1", PlayerPrefs.GetString("Nate_Trait_0"));
 			Assert.Equal("PACIFIST:0", PlayerPrefs.GetString("Nate_Trait_1"));
 			Assert.Equal(LevelScript_Chapter2_Scene3_1.SaveID, PlayerPrefs.GetInt("STAGE_TWO"));

@@ -120,7 +120,8 @@ public class UICamera : MonoBehaviour
 	}
 
 	/// <summary>Object under the screen point: raycast through each active UICamera whose screen rectangle holds
-	/// the point, highest depth first; sets lastHit (empty when nothing is hit).</summary>
+	/// the point, highest depth first, nearest hit first, skipping hits whose widget (or nearest UIRect above the
+	/// collider) is faded out (final alpha 0); sets lastHit (empty when nothing is hit).</summary>
 	static GameObject Raycast(Vector2 pos)
 	{
 		List<UICamera> cams = new List<UICamera>();
@@ -131,9 +132,10 @@ public class UICamera : MonoBehaviour
 		{
 			Camera cam = uc.cachedCamera;
 			if (!cam.pixelRect.Contains(pos)) continue;
-			RaycastHit hit;
-			if (Physics.Raycast(cam.ScreenPointToRay(new Vector3(pos.x, pos.y, 0f)), out hit, cam.farClipPlane - cam.nearClipPlane, uc.eventReceiverMask))
+			foreach (RaycastHit hit in Physics.RaycastAll(cam.ScreenPointToRay(new Vector3(pos.x, pos.y, 0f)), cam.farClipPlane - cam.nearClipPlane, uc.eventReceiverMask))
 			{
+				UIRect rect = NGUITools.FindInParents<UIRect>(hit.collider.gameObject);
+				if (rect != null && rect.finalAlpha < 0.001f) continue;
 				currentCamera = cam;
 				lastHit = hit;
 				return hit.collider.gameObject;
