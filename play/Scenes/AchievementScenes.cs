@@ -23,7 +23,7 @@ namespace Play
 		{
 			Add<AchievementManager>(Root("AchievementManager"));
 			Add<LevelScript_Chapter2_Scene6>(Root("LevelScript"));
-			Managers.StoreUI();
+			StoreScenes.StoreUI();
 			var waypoints = ComicScenes.Chapter(2);
 			ComicScenes.CustomCode(ComicScenes.Collection(waypoints[1]), "LoadNextPart");
 

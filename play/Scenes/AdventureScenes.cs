@@ -341,7 +341,7 @@ namespace Play
 		/// GameMenu (menu button, button strip, inventory/stats/exit screens), the store canvas, the tutorial box.</summary>
 		public static GameMenu Menu(GameObject ui)
 		{
-			StoreUI();
+			StoreScenes.StoreUI();
 			var guiManager = UI(ui, "GUIManager");
 			var gameGui = UI(guiManager, "GameGUIElements");
 			Scrap(ui, gameGui);
@@ -373,26 +373,6 @@ namespace Play
 
 			TutorialBox(ui);
 			return menu;
-		}
-
-		/// <summary>The store canvas, both stores closed, with what closing them hides.</summary>
-		public static StoreUIState StoreUI()
-		{
-			var go = Root("StoreUI");
-			Add<UnityEngine.UI.CanvasScaler>(go);
-			var gems = Inactive(go, "GemStoreUI");
-			var items = Inactive(go, "ItemStoreUI");
-			return Add<StoreUIState>(go, s =>
-			{
-				s.GemStoreUI = Add<GemStoreUI>(gems, g => g.ConfirmPurchasePopup = Add<ConfirmPurchaseScreen>(Inactive(gems, "ConfirmPurchasePopup")));
-				s.ItemStoreUI = Add<ItemStoreUI>(items, i =>
-				{
-					i.BuyButton = Child(items, "BuyButton");
-					Add<UnityEngine.UI.Button>(i.BuyButton);
-					i.BuyButtonPressed = Inactive(items, "BuyButtonPressed");
-					i.InsufficientGemsPopup = Inactive(items, "InsufficientGemsPopup");
-				});
-			});
 		}
 
 		/// <summary>The inventory screen, closed: twelve bag cells, three equipped slots, the description labels.</summary>

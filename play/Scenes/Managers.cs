@@ -1,6 +1,5 @@
 // The managers many scenes hold, built the same way everywhere.
 using UnityEngine;
-using UnityEngine.UI;
 using static Play.SceneKit;
 
 namespace Play
@@ -23,23 +22,5 @@ namespace Play
 
 		public static PlayerCharacter Hero(GameObject team, string name, bool outOfParty) =>
 			Add<PlayerCharacter>(team, c => { c.Name = name; c.IsNotInParty = outOfParty; });
-
-		/// <summary>The store canvas, both stores closed.</summary>
-		public static StoreUIState StoreUI()
-		{
-			var go = Root("StoreUI");
-			Add<CanvasScaler>(go);
-			return Add<StoreUIState>(go, s =>
-			{
-				s.GemStoreUI = Add<GemStoreUI>(Inactive(go, "GemStoreUI"));
-				s.ItemStoreUI = Add<ItemStoreUI>(Inactive(go, "ItemStoreUI"));
-				// what closing the stores switches off
-				s.GemStoreUI.ConfirmPurchasePopup = Add<ConfirmPurchaseScreen>(Inactive(s.GemStoreUI.gameObject, "ConfirmPurchasePopup"));
-				s.ItemStoreUI.BuyButton = Child(s.ItemStoreUI.gameObject, "BuyButton");
-				Add<Button>(s.ItemStoreUI.BuyButton);
-				s.ItemStoreUI.BuyButtonPressed = Inactive(s.ItemStoreUI.gameObject, "BuyButtonPressed");
-				s.ItemStoreUI.InsufficientGemsPopup = Inactive(s.ItemStoreUI.gameObject, "InsufficientGemsPopup");
-			});
-		}
 	}
 }

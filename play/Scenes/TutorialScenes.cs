@@ -26,7 +26,7 @@ namespace Play
 			// closing the game menu's screens closes the store, which saves the inventory's equipment
 			Managers.Party();
 			Add<PlayerInventory>(Root("PlayerInventory"), i => i.questItems = new List<NamedQuestItem>());
-			Managers.StoreUI();
+			StoreScenes.StoreUI();
 			var ui = AdventureScenes.UIRoot();
 			Menu(ui);
 			TutorialBox(ui, "TUTORIAL_", Entry("Welcome", true, 0, 1));
