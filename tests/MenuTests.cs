@@ -1,4 +1,4 @@
-// The in-game menu job: the button strip opens one screen at a time; the info box shows queued messages in turn.
+// The in-game menu job: the button strip opens one screen (inventory, stats, store) at a time; the info box shows queued messages in turn.
 using Play;
 using UnityEngine;
 using Xunit;
@@ -23,6 +23,12 @@ namespace Tests
 			Assert.False(menu.InventoryMenu.activeSelf);
 			Assert.Equal("Nate", GameObject.Find("Screens/StatsMenu(Clone)/Name").GetComponent<UILabel>().text);
 			More("click Buttons/StatsButton");
+			Assert.False(menu.AnyMenuDisplayed);
+			More("click Buttons/StoreButton");                                // the item store: no gems yet, the five potions of level 1
+			Assert.True(StoreUIState.Instance.ItemStoreUI.gameObject.activeSelf);
+			Assert.Equal("0", StoreUIState.Instance.ItemStoreUI.DisplayedGemCount.text);
+			Assert.Equal(5, Object.FindObjectsOfType<BuyableItemButton>().Length);
+			More("click Buttons/StoreButton");
 			Assert.False(menu.AnyMenuDisplayed);
 
 			More("click Room_1/Chest", "wait 0.2", "click Room_1/Gate", "wait 0.4", "click Room_1/Gate");
