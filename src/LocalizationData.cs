@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using System.Text.Json;
+using LitJson;
 using UnityEngine;
 
 /// <summary>
@@ -16,8 +16,6 @@ public class LocalizationData : MonoBehaviour
     private static LocalizationLanguageData _languages;
 
     private static Dictionary<string, Dictionary<string, List<string>>> _strings;
-
-    private static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions { IncludeFields = true };
 
     private class LanguageList
     {
@@ -36,7 +34,7 @@ public class LocalizationData : MonoBehaviour
                 GameObject holder = new GameObject("LocalizationLanguageData");
                 DontDestroyOnLoad(holder);
                 _languages = holder.AddComponent<LocalizationLanguageData>();
-                _languages.Languages = JsonSerializer.Deserialize<LanguageList>(data.text, JsonOptions).Languages;
+                _languages.Languages = JsonMapper.ToObject<LanguageList>(data.text).Languages;
             }
             return _languages;
         }
@@ -49,7 +47,7 @@ public class LocalizationData : MonoBehaviour
             if (_strings == null)
             {
                 TextAsset data = Resources.Load<TextAsset>("Localization/strings");
-                _strings = JsonSerializer.Deserialize<Dictionary<string, Dictionary<string, List<string>>>>(data.text, JsonOptions);
+                _strings = JsonMapper.ToObject<Dictionary<string, Dictionary<string, List<string>>>>(data.text);
             }
             return _strings;
         }
