@@ -1,5 +1,4 @@
 // Replacement for Soomla's SoomlaStore: initialization from the game's IStoreAssets and a plain stand-in for the platform billing (not the service: market purchases are answered unpaid).
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace Soomla.Store
@@ -8,9 +7,6 @@ namespace Soomla.Store
 	{
 		const string TAG = "SOOMLA SoomlaStore";
 		const string RestoredKey = "soomla.store.transactionsRestored";
-
-		/// <summary>Test hook: when true the stand-in billing answers a market purchase as paid. Default false; nothing in the game or play/ sets it.</summary>
-		public static bool MarketAnswersPaidForTests;
 
 		public static bool Initialized { get; private set; }
 
@@ -54,19 +50,12 @@ namespace Soomla.Store
 			StoreEvents.MarketItemsRefreshFinished(StoreInfo.MarketItems());
 		}
 
-		/// <summary>The stand-in billing: cancelled (unpaid) unless a test set MarketAnswersPaidForTests.</summary>
+		/// <summary>The stand-in billing: every market purchase is cancelled (unpaid).</summary>
 		internal static void BuyWithMarket(PurchasableVirtualItem pvi, string payload)
 		{
 			StoreEvents.MarketPurchaseStarted(pvi);
-			if (!MarketAnswersPaidForTests)
-			{
-				SoomlaUtils.LogDebug(TAG, "no billing here: market purchase of " + pvi.ItemId + " cancelled");
-				StoreEvents.MarketPurchaseCancelled(pvi);
-				return;
-			}
-			StoreInventory.GiveItem(pvi.ItemId, 1);
-			StoreEvents.MarketPurchase(pvi, payload, new Dictionary<string, string>());
-			StoreEvents.ItemPurchased(pvi, payload);
+			Debug.Log("[billing] no billing here: market purchase of " + pvi.ItemId + " cancelled");
+			StoreEvents.MarketPurchaseCancelled(pvi);
 		}
 	}
 }

@@ -35,7 +35,6 @@ namespace Soomla.Store
 		internal static void ItemPurchased(PurchasableVirtualItem pvi, string payload) { OnItemPurchased?.Invoke(pvi, payload); }
 		internal static void MarketPurchaseStarted(PurchasableVirtualItem pvi) { OnMarketPurchaseStarted?.Invoke(pvi); }
 		internal static void MarketPurchaseCancelled(PurchasableVirtualItem pvi) { OnMarketPurchaseCancelled?.Invoke(pvi); }
-		internal static void MarketPurchase(PurchasableVirtualItem pvi, string payload, Dictionary<string, string> extra) { OnMarketPurchase?.Invoke(pvi, payload, extra); }
 		internal static void MarketItemsRefreshFinished(List<MarketItem> items) { OnMarketItemsRefreshFinished?.Invoke(items); }
 		internal static void RestoreTransactionsStarted() { OnRestoreTransactionsStarted?.Invoke(); }
 		internal static void RestoreTransactionsFinished(bool success) { OnRestoreTransactionsFinished?.Invoke(success); }
