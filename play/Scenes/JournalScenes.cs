@@ -34,7 +34,8 @@ namespace Play
 			Add<LevelScript_Chapter2_Scene4>(level);
 			var next = Child(level, "NextPart", new Vector3(3, -3, 0));
 			Box(next, 0.5f);
-			Add<UIButton>(next).onClick.Add(new EventDelegate(() => level.SendMessage("LoadNextPart")));
+			var loadNextPart = Add<CustomCodeEvent>(next, e => { e.Target = level; e.MethodName = "LoadNextPart"; });
+			Add<ExecuteComicEventOnClick>(next, e => e.Events = new List<ComicPanelEvent> { loadNextPart });
 		}
 
 		/// <summary>The drop-down at the top of the screen: its button, and the parent the category buttons slide in.</summary>

@@ -20,7 +20,7 @@ namespace Play
 			{
 				var popup = new GameObject("JewelPopup");
 				popup.AddComponent<UIPanel>().alpha = 0f;
-				popup.AddComponent<UILabel>().text = "+5 gems for following us!";
+				popup.AddComponent<UILabel>().text = "Thanks for following us!";
 				return popup;
 			});
 			EngineHost.RegisterPrefab(WrapPartPrefab, () =>

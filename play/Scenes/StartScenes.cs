@@ -25,7 +25,6 @@ namespace Play
 			var backgrounds = Add<ChapterSelectionBackgrounds>(level, b => b.backgrounds.Add(Child(level, "Background1")));
 			Add<ChapterSelectionMenuLevelScript>(level, l => l.backgrounds = backgrounds);
 			Managers.Party();
-			Add<PlayerInventory>(Root("PlayerInventory"));
 			StoreScenes.StoreUI();
 
 			var shelf = Root("ChapterSelection");
