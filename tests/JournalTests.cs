@@ -47,6 +47,7 @@ namespace Tests
 			Assert.Equal(2, markers.Count);
 			Assert.False(markers["nate01"]);
 			Assert.True(markers["tlob01"]);
+			Assert.Contains(ShownButtons(), b => b.buttonLabel.text == "Tlob");
 		}
 	}
 }

@@ -30,6 +30,7 @@ namespace Tests
 			Play(global::Play.Program.BootScene, "pref isFirstLoad 1", "pref STAGE_TWO 2", "wait 1.5",
 				"click ChapterSelection/Book2", "click ChapterSelection/Book4", "wait 4");
 			Assert.True(Logged("Buying CHAPTER 2"));
+			Assert.True(Logged("market purchase of chapter2_ID cancelled"));
 			Assert.True(Logged("Chapter not yet released"));
 			Assert.Equal(1, PlayerPrefs.GetInt("UnlockedChapters"));
 			Assert.Equal("ChapterSelectionMenu", Application.loadedLevelName);

@@ -20,6 +20,7 @@ namespace Tests
 			Play("Store", "pref soomla.balance.currency_gem 20", "click GameMenu/MenuParent/MenuButton", "wait 0.6", "click Buttons/StoreButton");
 			Assert.Equal("Small Healing Potion", Text("ItemStoreUI/ItemName"));
 			Assert.Equal("Owned: 0", Text("ItemStoreUI/OwnedCount"));
+			Assert.False(Logged("Missing localization"));
 			// at level 1 only the small potions are listed (medium needs 6, large 12)
 			Assert.Equal(5, Object.FindObjectsOfType<BuyableItemButton>().Length);
 			Input("click ItemStoreUI/BuyButton", "wait 1.5");
@@ -53,18 +54,11 @@ namespace Tests
 		[Fact]
 		public void AGemPackThroughTheMarketIsCancelledAndChangesNoBalance()
 		{
-			PurchasableVirtualItem cancelled = null;
-			System.Action<PurchasableVirtualItem> onCancel = p => cancelled = p;
-			StoreEvents.OnMarketPurchaseCancelled += onCancel;
-			try
-			{
-				Play("Store", "pref soomla.balance.currency_gem 8", "click GameMenu/MenuParent/MenuButton", "wait 0.6", "click Buttons/StoreButton",
-					"click ItemStoreUI/GetGemsButton", "click GemPack_100/BuyPack", "click ConfirmPurchase/YesButton");
-				Assert.Equal("gems_100", cancelled?.ItemId);
-				Assert.Equal(8, StoreInventory.GetItemBalance("currency_gem"));
-				Assert.Equal("Gem Balance: 8", Text("GemStoreUI/GemBalance"));
-			}
-			finally { StoreEvents.OnMarketPurchaseCancelled -= onCancel; }
+			Play("Store", "pref soomla.balance.currency_gem 8", "click GameMenu/MenuParent/MenuButton", "wait 0.6", "click Buttons/StoreButton",
+				"click ItemStoreUI/GetGemsButton", "click GemPack_100/BuyPack", "click ConfirmPurchase/YesButton");
+			Assert.True(Logged("market purchase of gems_100 cancelled"));
+			Assert.Equal(8, StoreInventory.GetItemBalance("currency_gem"));
+			Assert.Equal("Gem Balance: 8", Text("GemStoreUI/GemBalance"));
 		}
 	}
 }
