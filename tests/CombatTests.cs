@@ -39,13 +39,18 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AStrongWolfWinsAndThePartysHealthIsRestored()
+		public void AStrongWolfWinsAndRetryOnTheDefeatScreenGoesBackToTheAdventureWithThePartysHealthRestored()
 		{
-			Play(CombatScenes.StrongWolfScene, Start.Concat(new[] { "click CombatChallenge/Nate", "wait 0.5", "click ActionWheel/Defend", "wait 0.5",
-				"click CombatChallenge/Mya", "wait 0.5", "click ActionWheel/Defend", "wait 12",
-				"click CombatChallenge/Mya", "wait 0.5", "click ActionWheel/Defend", "wait 12" }).ToArray());
+			var lines = File.ReadAllLines(Path.Combine(FindRepo(), "play", "input", "combat-lose.txt"));
+			Play(CombatScenes.StrongWolfScene, lines.Take(lines.Length - 2).ToArray());   // up to the Retry tap
 			Assert.True(Logged("End challenge: PLAYER_LOSS"));
-			Assert.True(InputScript.Find("DefeatScreen").activeSelf);
+			Assert.True(InputScript.Find("DefeatScreen/RetryMessageButton").activeInHierarchy);
+
+			Log.Clear();
+			InputScript.Parse(lines.Skip(lines.Length - 2)).Play();
+			Assert.Equal(new[] { "[audio] UI plays woodblock", "Creating fader on AdventureModeChallengeBlackout", "[audio] MUSIC plays Adventure" },
+				Log.Where(l => l.StartsWith("[audio]") || l.StartsWith("Creating fader")));
+			Assert.False(RetryMessageButton.Instance.gameObject.activeSelf);   // the defeat screen hid its buttons
 			Assert.Equal(100, PlayerTeam.Instance.Nate.Hitpoints);
 			Assert.Equal(80, PlayerTeam.Instance.Mya.Hitpoints);
 		}

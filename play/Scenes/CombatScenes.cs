@@ -6,6 +6,7 @@
 //   CombatScenes.Gui(ui)           ChallengeGUI (its QTEHandler prefab), ActionWheel, damage texts, cleared/defeat screens
 //   CombatScenes.Challenge(...)    an UpdatedCombatChallenge with its camera; Entity(...) adds a fighter to it
 //   CombatScenes.StartButton(...)  the interface button that starts a challenge
+//   CombatScenes.GameMenu(...)     the game menu with its camera, and the store canvas (the defeat screen's buttons use them)
 //   CombatScenes.BuildCombatScene(wolfStrength) all of them together, as "CombatTest".
 // Layout: the fight stands around (50, 0, 0), seen by the challenge camera (depth 2) at z = -10; the NGUI interface
 // is AdventureScenes' UI root (UI layer, its UI camera depth 10). The action wheel sits under a "Wheel" object scaled
@@ -21,7 +22,7 @@ namespace Play
 	public static class CombatScenes
 	{
 		public const string Scene = "CombatTest";
-		/// <summary>The same fight with a wolf of strength 200: it ends on the defeat screen.</summary>
+		/// <summary>The same fight with a wolf of strength 200, and the game menu: it ends on the defeat screen.</summary>
 		public const string StrongWolfScene = "CombatTestStrongWolf";
 		public const string QTEHandlerPrefab = "Play/QTEHandler";
 		public const string EffectPrefab = "Play/Effect";
@@ -32,7 +33,7 @@ namespace Play
 		public static void Register()
 		{
 			SceneKit.Register(Scene, () => BuildCombatScene(4));
-			SceneKit.Register(StrongWolfScene, () => BuildCombatScene(200));
+			SceneKit.Register(StrongWolfScene, () => { BuildCombatScene(200); GameMenu(); });
 			EngineHost.RegisterPrefab(QTEHandlerPrefab, QTEHandlerCanvas);
 			EngineHost.RegisterPrefab(EffectPrefab, () => new GameObject("Effect"));
 			EngineHost.RegisterPrefab(DamageTextPrefab, DamageText);
@@ -241,13 +242,19 @@ namespace Play
 			});
 		}
 
+		/// <summary>An object scaled to NGUI's pixel units (0.02 world units a pixel), for widgets the game places in pixels.</summary>
+		static GameObject Pixels(GameObject ui, string name)
+		{
+			var scale = AdventureScenes.UI(ui, name);
+			scale.transform.localScale = Vector3.one * 0.02f;
+			return scale;
+		}
+
 		/// <summary>The action wheel under "Wheel" (NGUI pixel units): UPPER_0 Defend, UPPER_1 Spells, UPPER_2 Attack,
 		/// Items, Return, the signature button and three spell buttons SPELL_0..2, each with a CostLabel.</summary>
 		public static ActionWheel Wheel(GameObject ui)
 		{
-			var scale = AdventureScenes.UI(ui, "Wheel");
-			scale.transform.localScale = Vector3.one * 0.02f;
-			var go = AdventureScenes.UI(scale, "ActionWheel");
+			var go = AdventureScenes.UI(Pixels(ui, "Wheel"), "ActionWheel");
 			var anchor = Add<UIAnchor>(go, a => a.runOnlyOnce = false);
 			return Add<ActionWheel>(go, w =>
 			{
@@ -317,25 +324,40 @@ namespace Play
 			});
 		}
 
-		/// <summary>The defeat screen, hidden, with its retry, quest and store buttons.</summary>
+		/// <summary>The defeat screen, hidden, under "Defeat" (NGUI pixel units, as DefeatScreen.Start places it at the
+		/// screen's right), with its retry button (its click sound), quest and store buttons one under the other.</summary>
 		public static DefeatScreen DefeatScreen(GameObject ui)
 		{
-			var go = AdventureScenes.UI(ui, "DefeatScreen");
+			var go = AdventureScenes.UI(Pixels(ui, "Defeat"), "DefeatScreen");
 			var screen = Add<DefeatScreen>(go);
-			Add<RetryMessageButton>(DefeatButton(go, "RetryMessageButton"));
-			Add<QuestButtonDefeat>(DefeatButton(go, "QuestButtonDefeat"));
-			Add<StoreButtonDefeat>(DefeatButton(go, "StoreButtonDefeat"));
+			var retry = DefeatButton(go, "RetryMessageButton", -100);
+			Add<UIPlayManagedSound>(retry);
+			Add<RetryMessageButton>(retry);
+			Add<QuestButtonDefeat>(DefeatButton(go, "QuestButtonDefeat", -250));
+			Add<StoreButtonDefeat>(DefeatButton(go, "StoreButtonDefeat", -400));
 			go.SetActive(false);
 			return screen;
 		}
 
-		static GameObject DefeatButton(GameObject screen, string name)
+		static GameObject DefeatButton(GameObject screen, string name, float y)
 		{
-			var go = AdventureScenes.UI(screen, name);
-			Box(go);
+			var go = AdventureScenes.UI(screen, name, new Vector3(-150, y, 0));
+			Box(go, 100f);
 			Add<UISprite>(go);
 			Add<UIButton>(go);
 			return go;
+		}
+
+		/// <summary>The game menu and the store canvas of a fight scene: the menu has its own camera (pixel units, its
+		/// own layer) under the fight's interface camera; inventoryScreen builds its inventory screen.</summary>
+		public static GameMenu GameMenu(System.Func<GameObject, GameObject> inventoryScreen = null)
+		{
+			StoreScenes.StoreUI();
+			const int menuLayer = ProgressionScenes.MenuLayer;
+			var cam = Root("MenuCamera", new Vector3(0, 0, -10));
+			Add<Camera>(cam, c => { c.orthographic = true; c.orthographicSize = Screen.height / 2f; c.depth = 5; c.cullingMask = 1 << menuLayer; });
+			Add<UICamera>(cam, u => u.eventReceiverMask = 1 << menuLayer);
+			return ProgressionScenes.GameMenu(inventoryScreen);
 		}
 
 		/// <summary>The box the negotiation lines play in.</summary>

@@ -50,14 +50,8 @@ namespace Play
 			foreach (var hero in Resources.FindObjectsOfTypeAll<PlayerTeam>()[0].GetAllCharacters())
 				foreach (var type in pairs[hero.Name])
 					hero.Traits.Add(new Trait { traitName = type });
-			StoreScenes.StoreUI();
 			ItemSelectedObjects(Root("MenuUI"));
-			// the menu's own camera (pixel units, its own layer), under the fight's interface camera
-			const int menuLayer = ProgressionScenes.MenuLayer;
-			var cam = Root("MenuCamera", new Vector3(0, 0, -10));
-			Add<Camera>(cam, c => { c.orthographic = true; c.orthographicSize = Screen.height / 2f; c.depth = 5; c.cullingMask = 1 << menuLayer; });
-			Add<UICamera>(cam, u => u.eventReceiverMask = 1 << menuLayer);
-			ProgressionScenes.GameMenu(InventoryScreen);
+			CombatScenes.GameMenu(InventoryScreen);
 		}
 
 		/// <summary>The sound managers the menus play through ("UI", "SPELL"), with blank clips.</summary>
