@@ -10,15 +10,11 @@ namespace Tests
 {
 	public class NegotiateTests : GameTest
 	{
-		static readonly string[] CastAndDefend = { "wait 0.5", "click StartCombat", "wait 1",
-			"click CombatChallenge/Nate", "wait 0.5", "click ActionWheel/Spells", "wait 0.5", "click ActionWheel/Spell0", "wait 1",
-			"click CombatChallenge/Mya", "wait 0.5", "click ActionWheel/Defend", "wait 4" };
-
-		static string[] NegotiateScript()
+		static string[] NegotiateScript(string name = "negotiate.txt")
 		{
 			var dir = new DirectoryInfo(System.AppContext.BaseDirectory);
 			while (!File.Exists(Path.Combine(dir.FullName, "Game.sln"))) dir = dir.Parent;
-			return File.ReadAllLines(Path.Combine(dir.FullName, "play", "input", "negotiate.txt"));
+			return File.ReadAllLines(Path.Combine(dir.FullName, "play", "input", name));
 		}
 
 		static string Label(string path) => InputScript.Find(path).GetComponent<UILabel>().text;
@@ -46,7 +42,7 @@ namespace Tests
 		[Fact]
 		public void NegotiatingWithTheWolfShowsOptionsNoValidAndTheTurnGoesOn()
 		{
-			Play(NegotiateScenes.WolfScene, CastAndDefend.Concat(new[] { "wait 8" }).ToArray());
+			Play(NegotiateScenes.WolfScene, NegotiateScript("negotiate-wolf.txt"));
 			Assert.True(Logged("Executing context for Wolf with Ability: ATTACK"));
 			Assert.True(Logged("PLAYER TURN"));
 			Assert.Equal("Nobody here to Negotiate!", Label("UI Root/InfoBox/Label"));
