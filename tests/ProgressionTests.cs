@@ -26,10 +26,11 @@ namespace Tests
 		static void Input(params string[] lines) => InputScript.Parse(lines).Play();
 
 		[Fact]
-		public void AWonFightLevelsNateUpAndTheStatsScreenShowsTheSavedLevel()
+		public void WonFightsOnOneSaveLevelNateUpAndTheStatsScreenShowsTheSavedProgress()
 		{
-			var lines = Script("combat.txt");
-			Play(ProgressionScenes.SavedFightScene, lines.Take(lines.Length - 2).ToArray());   // the cleared screen, bars filled
+			var lines = Script("progression.txt");
+			var fight = lines.Take(System.Array.LastIndexOf(lines, "click ChallengeClearedMenuScreen") + 2).ToArray();   // up to the screen closed
+			Play(ProgressionScenes.SavedFightScene, fight.Take(fight.Length - 2).ToArray());   // the cleared screen, bars filled
 			var team = PlayerTeam.Instance;
 			Assert.Equal(2, team.Nate.Level);
 			Assert.Equal(5, team.Nate.CurrentXp);
@@ -38,9 +39,10 @@ namespace Tests
 			// Tlob's bar (not shown: not in the fight) starts from his own XP, not Nate's
 			Assert.Equal(0f, Resources.FindObjectsOfTypeAll<ChallengeClearedPCResultBar>().First(b => b.name == "TlobBar").XPBar.fillAmount);
 
-			Input(lines.Skip(lines.Length - 2).ToArray());   // closing the screen saves
+			Input(fight.Skip(fight.Length - 2).ToArray());   // closing the screen saves, the win's WARRIOR point too
 			Assert.Equal(2, PlayerPrefs.GetInt("Nate_Level"));
 			Assert.Equal(5, PlayerPrefs.GetInt("Nate_CurrentXP"));
+			Assert.Equal("WARRIOR:1", PlayerPrefs.GetString("Nate_Trait_0"));
 
 			Input(new[] { "scene StatsMenu" }.Concat(OpenStats).ToArray());
 			var nate = PlayerTeam.Instance.Nate;
@@ -49,9 +51,20 @@ namespace Tests
 			Assert.Equal("12", Label("Stats Menu(Clone)/Attributes/Damage"));   // strength 6
 			Assert.Equal("star_5", Sprite("Attributes/Strength/StarBackground0/Star"));
 			Assert.Equal("star_1", Sprite("Attributes/Strength/StarBackground1/Star"));
-			Assert.Equal("66.7%", Label("Stats Menu(Clone)/Traits/LeftTraitValue"));
+			Assert.Equal("75%", Label("Stats Menu(Clone)/Traits/LeftTraitValue"));   // the scene's Warrior 2, Pacifist 1 and the saved point
 			Input("click Tabs/SkillsTabButton");   // the last tab opened is remembered (static): the spells tab
 			Assert.Equal("icon_crystal_wave", Sprite("Skills/Spell0"));
+
+			// a second fight on the same save starts from it: 25 XP more on the level-2 row, a second WARRIOR point
+			Input(new[] { "scene " + ProgressionScenes.SavedFightScene }.Concat(fight).ToArray());
+			Assert.Equal(2, PlayerPrefs.GetInt("Nate_Level"));
+			Assert.Equal(30, PlayerPrefs.GetInt("Nate_CurrentXP"));
+			Assert.Equal(30f / 150f, Resources.FindObjectsOfTypeAll<ChallengeClearedPCResultBar>().First(b => b.name == "NateBar").XPBar.fillAmount, 3);
+			Assert.Equal(2, PlayerPrefs.GetInt("Nate_TraitCount"));
+			Assert.Equal("WARRIOR:2", PlayerPrefs.GetString("Nate_Trait_0"));
+			Input(new[] { "scene StatsMenu" }.Concat(OpenStats).ToArray());
+			Assert.Equal("Lvl: 2", Label("Stats Menu(Clone)/Icon/Level"));
+			Assert.Equal("80%", Label("Stats Menu(Clone)/Traits/LeftTraitValue"));
 		}
 
 		[Fact]

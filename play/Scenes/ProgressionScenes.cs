@@ -11,13 +11,27 @@ namespace Play
 		public const string StatsMenuPrefabPath = "Play/Stats Menu";
 
 		/// <summary>The combat job's fight whose outcome handler has the level script save the game, as a
-		/// chapter scene does after its fight (a name of its own, so "CombatTest" runs as that job left it).</summary>
+		/// chapter scene does after its fight (a name of its own, so "CombatTest" runs as that job left it).
+		/// Its level script is a chapter scene's, which loads the save as the scene starts.</summary>
 		public const string SavedFightScene = CombatScenes.Scene + "_Saved";
+
+		static void BuildSavedFight()
+		{
+			CombatScenes.BuildCombatScene(4).OutcomePanelHandler.HandleMethod = "DoSceneSave";
+			var plain = Resources.FindObjectsOfTypeAll<LevelScript>()[0];
+			Add<LevelScript_Chapter2_Scene4>(plain.gameObject, l =>
+			{
+				l.AdventureCombatLoseOverlay = plain.AdventureCombatLoseOverlay;
+				l.AdventureModeChallengeBlackout = plain.AdventureModeChallengeBlackout;
+				l.AdventureModeChallengeBorder = plain.AdventureModeChallengeBorder;
+			});
+			Object.DestroyImmediate(plain);
+		}
 
 		public static void Register()
 		{
 			SceneKit.Register("StatsMenu", BuildStatsMenu);
-			SceneKit.Register(SavedFightScene, () => CombatScenes.BuildCombatScene(4).OutcomePanelHandler.HandleMethod = "DoSceneSave");
+			SceneKit.Register(SavedFightScene, BuildSavedFight);
 			EngineHost.RegisterPrefab(StatsMenuPrefabPath, StatsMenuPrefab);
 			EngineHost.RegisterPrefab(EquipmentSlotPrefabPath, EquipmentSlotPrefab);
 			EngineHost.RegisterPrefab(EquipmentPanelPrefabPath, EquipmentPanelPrefab);
