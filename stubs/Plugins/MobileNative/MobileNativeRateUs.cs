@@ -1,4 +1,4 @@
-// Plain stand-in for the Android/iOS native "rate us" dialog (MobileNativeRateUs, MNDialogResult), not the platform dialog: Start answers at once with HostAnswer; written from the game's caller ShareManager.cs.
+// Plain stand-in for the Android/iOS native "rate us" dialog (MobileNativeRateUs, MNDialogResult), not the platform dialog: Start answers at once that the player declined; written from the game's caller ShareManager.cs.
 using System;
 using UnityEngine;
 
@@ -11,9 +11,6 @@ public enum MNDialogResult
 
 public class MobileNativeRateUs
 {
-	/// <summary>Host/test hook: the answer every dialog gives.</summary>
-	public static MNDialogResult HostAnswer = MNDialogResult.DECLINED;
-
 	string title;
 	string message;
 	public string appleId;
@@ -34,8 +31,8 @@ public class MobileNativeRateUs
 
 	public void Start()
 	{
-		Debug.Log("[rate us] " + title + ": " + message + " -> " + HostAnswer);
+		Debug.Log("[rate us] " + title + ": " + message + " -> " + MNDialogResult.DECLINED);
 		if (OnComplete != null)
-			OnComplete(HostAnswer);
+			OnComplete(MNDialogResult.DECLINED);
 	}
 }

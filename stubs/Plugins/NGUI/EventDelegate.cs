@@ -64,16 +64,4 @@ public class EventDelegate
 		return del;
 	}
 
-	public static void Add(List<EventDelegate> list, EventDelegate ev) { if (ev != null && !list.Contains(ev)) list.Add(ev); }
-
-	public static void Set(List<EventDelegate> list, Callback callback)
-	{
-		list.Clear();
-		list.Add(new EventDelegate(callback));
-	}
-
-	public static bool Remove(List<EventDelegate> list, Callback callback)
-	{
-		return list.RemoveAll(d => d != null && d.mCallback == callback) > 0;
-	}
 }

@@ -12,7 +12,6 @@ public class InvGameItem
 	public int itemLevel = 1;
 	InvBaseItem mBaseItem;
 
-	public InvGameItem(int id) { mBaseItemID = id; }
 	public InvGameItem(int id, InvBaseItem bi) { mBaseItemID = id; mBaseItem = bi; }
 
 	public int baseItemID { get { return mBaseItemID; } }

@@ -31,16 +31,6 @@ public static class NGUITools
 		return Random.Range(min, max + 1);
 	}
 
-	public static bool GetActive(GameObject go) { return go != null && go.activeInHierarchy; }
-
-	/// <summary>New child of parent with the parent's layer and an identity local transform.</summary>
-	public static GameObject AddChild(GameObject parent)
-	{
-		GameObject go = new GameObject();
-		Attach(parent, go);
-		return go;
-	}
-
 	/// <summary>Instance of prefab under parent, with the parent's layer and an identity local transform.</summary>
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{

@@ -1,4 +1,4 @@
-// Replacement for the NGUI UI library's UIPanel, written from the game's callers: alpha, depth and the clip range.
+// Replacement for the NGUI UI library's UIPanel, written from the game's callers: alpha and the clip range.
 using UnityEngine;
 
 public class UIPanel : UIRect
@@ -7,8 +7,6 @@ public class UIPanel : UIRect
 	public Vector4 mClipRange = Vector4.zero;
 
 	[SerializeField] float mAlpha = 1f;
-	[SerializeField] int mDepth = 0;
 
 	public override float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
-	public int depth { get { return mDepth; } set { mDepth = value; } }
 }

@@ -17,9 +17,6 @@ public abstract class UITweener : MonoBehaviour
 	float mElapsed = 0f;
 	bool mForward = true;
 
-	/// <summary>Progress 0..1 of the tween.</summary>
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
-
 	protected void Update()
 	{
 		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
@@ -43,24 +40,6 @@ public abstract class UITweener : MonoBehaviour
 	}
 
 	public void Sample(float factor, bool isFinished) { OnUpdate(Mathf.Clamp01(factor), isFinished); }
-
-	public void PlayForward() { Play(true); }
-	public void PlayReverse() { Play(false); }
-
-	public void Play(bool forward)
-	{
-		mForward = forward;
-		mElapsed = 0f;
-		enabled = true;
-	}
-
-	/// <summary>Back to the start of the current direction (from when forward, to when reversed).</summary>
-	public void ResetToBeginning()
-	{
-		mElapsed = 0f;
-		mFactor = mForward ? 0f : 1f;
-		Sample(mFactor, false);
-	}
 
 	protected abstract void OnUpdate(float factor, bool isFinished);
 

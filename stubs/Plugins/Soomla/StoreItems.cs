@@ -126,11 +126,6 @@ namespace Soomla.Store
 			MarketItem = new MarketItem(productId, price);
 		}
 
-		public PurchaseWithMarket(MarketItem marketItem)
-		{
-			MarketItem = marketItem;
-		}
-
 		public override double GetPrice()
 		{
 			return MarketItem.Price;

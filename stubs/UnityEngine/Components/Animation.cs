@@ -34,19 +34,10 @@ namespace UnityEngine
 	{
 		public AnimationClip() { }
 
-		/// <summary>Stand-in hook: builds a named clip of the given length in seconds.</summary>
-		public AnimationClip(string name, float length, WrapMode wrapMode = WrapMode.Default)
-		{
-			this.name = name;
-			this.length = length;
-			this.wrapMode = wrapMode;
-		}
-
 		/// <summary>Length in seconds (settable in the stand-in so scene builders can give it one).</summary>
 		public float length { get; set; }
 		public float frameRate { get; set; } = 60f;
 		public WrapMode wrapMode { get; set; } = WrapMode.Default;
-		public bool legacy { get; set; } = true;
 	}
 
 	public sealed class AnimationState : TrackedReference
@@ -196,12 +187,6 @@ namespace UnityEngine
 			return new List<AnimationState>(States).GetEnumerator();
 		}
 
-		public AnimationClip GetClip(string name)
-		{
-			AnimationState s = this[name];
-			return s == null ? null : s.clip;
-		}
-
 		public bool isPlaying
 		{
 			get
@@ -310,17 +295,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void Stop(string name)
-		{
-			AnimationState s = this[name];
-			_touched = true;
-			if (s != null)
-			{
-				s.enabled = false;
-				s.time = 0f;
-			}
-		}
-
 		public void Rewind()
 		{
 			foreach (AnimationState s in States)
@@ -358,8 +332,6 @@ namespace UnityEngine
 
 	public struct AnimatorClipInfo
 	{
-		public AnimationClip clip { get; internal set; }
-		public float weight { get; internal set; }
 	}
 
 	/// <summary>Plain-state Animator: remembers the played state and the parameters.</summary>
@@ -387,7 +359,6 @@ namespace UnityEngine
 			}
 		}
 
-		public float speed { get; set; } = 1f;
 		public string currentStateName { get; private set; }
 
 		public void Play(string stateName)
@@ -403,16 +374,5 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) { Parameters[name] = value; }
 		public void SetInteger(string name, int value) { Parameters[name] = value; }
 
-		public bool GetBool(string name)
-		{
-			object v;
-			return Parameters.TryGetValue(name, out v) && v is bool && (bool)v;
-		}
-
-		public int GetInteger(string name)
-		{
-			object v;
-			return Parameters.TryGetValue(name, out v) && v is int ? (int)v : 0;
-		}
 	}
 }

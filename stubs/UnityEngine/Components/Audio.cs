@@ -20,9 +20,6 @@ namespace UnityEngine
 
 		/// <summary>Length in seconds (settable in the stand-in).</summary>
 		public float length { get; set; }
-		public int frequency { get; set; } = 44100;
-		public int channels { get; set; } = 1;
-		public int samples { get { return (int)(length * frequency); } }
 	}
 
 	public sealed class AudioSettings
@@ -72,8 +69,6 @@ namespace UnityEngine
 		public float pitch { get; set; } = 1f;
 		public float panStereo { get; set; }
 		public bool loop { get; set; }
-		public bool mute { get; set; }
-		public int priority { get; set; } = 128;
 		public float time { get; set; }
 		public AudioMixerGroup outputAudioMixerGroup { get; set; }
 
@@ -142,18 +137,6 @@ namespace UnityEngine
 			_scheduledEnd = double.PositiveInfinity;
 		}
 
-		public void Pause()
-		{
-			Own();
-			if (_playing)
-				_paused = true;
-		}
-
-		public void UnPause()
-		{
-			_paused = false;
-		}
-
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
 		{
 			if (clip == null)
@@ -217,17 +200,6 @@ namespace UnityEngine.Audio
 	public class AudioMixer : Object
 	{
 		private readonly List<AudioMixerGroup> _groups = new List<AudioMixerGroup>();
-
-		/// <summary>Stand-in hook: adds a group under parent (null: at the top).</summary>
-		public AudioMixerGroup CreateGroup(string name, AudioMixerGroup parent = null)
-		{
-			AudioMixerGroup g = new AudioMixerGroup();
-			g.name = name;
-			g.audioMixer = this;
-			g.path = parent == null ? name : parent.path + "/" + name;
-			_groups.Add(g);
-			return g;
-		}
 
 		/// <summary>The groups whose path contains subPath, and their sub-groups.</summary>
 		public AudioMixerGroup[] FindMatchingGroups(string subPath)

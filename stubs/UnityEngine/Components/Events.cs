@@ -18,10 +18,6 @@ namespace UnityEngine.Events
 			Listeners.Clear();
 		}
 
-		public int GetListenerCount()
-		{
-			return Listeners.Count;
-		}
 	}
 
 	public class UnityEvent : UnityEventBase
@@ -30,11 +26,6 @@ namespace UnityEngine.Events
 		{
 			if (call != null)
 				Listeners.Add(call);
-		}
-
-		public void RemoveListener(UnityAction call)
-		{
-			Listeners.Remove(call);
 		}
 
 		public void Invoke()
@@ -46,16 +37,6 @@ namespace UnityEngine.Events
 
 	public abstract class UnityEvent<T0> : UnityEventBase
 	{
-		public void AddListener(UnityAction<T0> call)
-		{
-			if (call != null)
-				Listeners.Add(call);
-		}
-
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			Listeners.Remove(call);
-		}
 
 		public void Invoke(T0 arg0)
 		{

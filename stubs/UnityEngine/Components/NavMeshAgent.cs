@@ -25,20 +25,7 @@ namespace UnityEngine
 		public float stoppingDistance { get; set; }
 		public bool updateRotation { get; set; } = true;
 		public bool isStopped { get; set; }
-		public bool pathPending { get { return false; } }
-		public bool hasPath { get { return _hasPath; } }
 		public Vector3 velocity { get; private set; }
-
-		public Vector3 destination
-		{
-			get { return _destination; }
-			set { SetDestination(value); }
-		}
-
-		public float remainingDistance
-		{
-			get { return _hasPath ? Vector3.Distance(transform.position, _destination) : 0f; }
-		}
 
 		public bool SetDestination(Vector3 target)
 		{
@@ -52,17 +39,6 @@ namespace UnityEngine
 		{
 			isStopped = true;
 			velocity = new Vector3(0f, 0f, 0f);
-		}
-
-		public void Resume()
-		{
-			isStopped = false;
-		}
-
-		public bool Warp(Vector3 newPosition)
-		{
-			transform.position = newPosition;
-			return true;
 		}
 
 		protected internal override void EngineTick()

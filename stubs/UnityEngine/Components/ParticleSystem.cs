@@ -15,9 +15,6 @@ namespace UnityEngine
 		public Color startColor { get; set; } = Color.white;
 		public float time { get; set; }
 
-		public bool isPlaying { get { return _playing; } }
-		public bool isStopped { get { return !_playing; } }
-
 		public bool enableEmission
 		{
 			get { return _emissionEnabled; }

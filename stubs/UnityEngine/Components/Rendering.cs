@@ -85,12 +85,6 @@ namespace UnityEngine
 			set { SetTextureOffset("_MainTex", value); }
 		}
 
-		public Vector2 mainTextureScale
-		{
-			get { return GetTextureScale("_MainTex"); }
-			set { SetTextureScale("_MainTex", value); }
-		}
-
 		public Color GetColor(string propertyName)
 		{
 			Own();
@@ -99,15 +93,6 @@ namespace UnityEngine
 		}
 
 		public void SetColor(string propertyName, Color color) { Own(); _colors[propertyName] = color; }
-
-		public float GetFloat(string propertyName)
-		{
-			Own();
-			float f;
-			return _floats.TryGetValue(propertyName, out f) ? f : 0f;
-		}
-
-		public void SetFloat(string propertyName, float value) { Own(); _floats[propertyName] = value; }
 
 		public Texture GetTexture(string propertyName)
 		{
@@ -127,21 +112,8 @@ namespace UnityEngine
 
 		public void SetTextureOffset(string propertyName, Vector2 offset) { Own(); _offsets[propertyName] = offset; }
 
-		public Vector2 GetTextureScale(string propertyName)
-		{
-			Own();
-			Vector2 v;
-			return _scales.TryGetValue(propertyName, out v) ? v : new Vector2(1f, 1f);
-		}
-
 		public void SetTextureScale(string propertyName, Vector2 scale) { Own(); _scales[propertyName] = scale; }
 
-		public bool HasProperty(string propertyName)
-		{
-			Own();
-			return _colors.ContainsKey(propertyName) || _floats.ContainsKey(propertyName)
-				|| _textures.ContainsKey(propertyName) || _offsets.ContainsKey(propertyName) || _scales.ContainsKey(propertyName);
-		}
 	}
 
 	/// <summary>Renderer: a Component with enabled (as in the engine). material/materials copy the shared ones on first access.</summary>
@@ -167,11 +139,6 @@ namespace UnityEngine
 		}
 
 		public bool enabled { get; set; } = true;
-
-		public bool isVisible
-		{
-			get { return enabled && gameObject != null && gameObject.activeInHierarchy; }
-		}
 
 		public Material sharedMaterial
 		{
@@ -284,10 +251,6 @@ namespace UnityEngine
 			Positions[index] = position;
 		}
 
-		public Vector3 GetPosition(int index)
-		{
-			return index < Positions.Count ? Positions[index] : new Vector3(0f, 0f, 0f);
-		}
 	}
 
 	public class Texture : Object
@@ -326,22 +289,6 @@ namespace UnityEngine
 			this.height = height;
 			_pixels = new Color[Math.Max(0, width * height)];
 		}
-
-		public Color GetPixel(int x, int y)
-		{
-			if (x < 0 || y < 0 || x >= width || y >= height)
-				return new Color(0f, 0f, 0f, 0f);
-			return Pixels[y * width + x];
-		}
-
-		public void SetPixel(int x, int y, Color color)
-		{
-			if (x < 0 || y < 0 || x >= width || y >= height)
-				return;
-			Pixels[y * width + x] = color;
-		}
-
-		public void Apply() { }
 
 		/// <summary>A real PNG (8-bit RGBA) of the pixel array.</summary>
 		public byte[] EncodeToPNG()
@@ -414,14 +361,7 @@ namespace UnityEngine
 
 	public class RenderTexture : Texture
 	{
-		public RenderTexture(int width, int height, int depth)
-		{
-			this.width = width;
-			this.height = height;
-			this.depth = depth;
-		}
 
-		public int depth { get; set; }
 		public static RenderTexture active { get; set; }
 	}
 
@@ -464,8 +404,5 @@ namespace UnityEngine
 
 	public class Light : Behaviour
 	{
-		public Color color { get; set; } = Color.white;
-		public float intensity { get; set; } = 1f;
-		public float range { get; set; } = 10f;
 	}
 }

@@ -22,8 +22,6 @@ namespace UnityEngine
 
 		public Color GetColor() { return _color; }
 		public void SetColor(Color color) { _color = color; }
-		public float GetAlpha() { return _color.a; }
-		public void SetAlpha(float alpha) { _color = new Color(_color.r, _color.g, _color.b, alpha); }
 	}
 }
 
@@ -61,7 +59,6 @@ namespace UnityEngine.UI
 
 		public Color color { get; set; } = Color.white;
 		public virtual Material material { get; set; }
-		public CanvasRenderer canvasRenderer { get { return _canvasRenderer; } }
 
 		public RectTransform rectTransform
 		{
@@ -126,8 +123,6 @@ namespace UnityEngine.UI
 		private float _fillAmount = 1f;
 
 		public Sprite sprite { get; set; }
-		public Type type { get; set; }
-		public bool preserveAspect { get; set; }
 
 		public float fillAmount
 		{
@@ -139,8 +134,6 @@ namespace UnityEngine.UI
 	public class Text : MaskableGraphic
 	{
 		public string text { get; set; } = "";
-		public int fontSize { get; set; } = 14;
-		public TextAnchor alignment { get; set; } = TextAnchor.UpperLeft;
 	}
 
 	public class Selectable : UIBehaviour

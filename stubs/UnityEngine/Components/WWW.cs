@@ -28,7 +28,6 @@ namespace UnityEngine
 		}
 
 		public string url { get; private set; }
-		public bool isDone { get { return Finish(); } }
 		public override bool keepWaiting { get { return !Finish(); } }
 
 		private bool Finish()
@@ -40,7 +39,6 @@ namespace UnityEngine
 			}
 			return _done;
 		}
-		public byte[] bytes { get { return _done ? _bytes : new byte[0]; } }
 		public string text { get { return _done ? System.Text.Encoding.UTF8.GetString(_bytes) : ""; } }
 		public string error { get { return _done ? _error : null; } }
 

@@ -39,11 +39,6 @@ namespace UnityEngine
             Engine.RequestLoad(name);
         }
         public static AsyncOperation LoadLevelAsync(string levelName) { return Engine.RequestLoadAsync(levelName); }
-        public static AsyncOperation LoadLevelAsync(int index)
-        {
-            string name = Engine.SceneName(index);
-            return Engine.RequestLoadAsync(name ?? ("#" + index));
-        }
 
         public static void OpenURL(string url) { EngineHost.Log("[engine] OpenURL " + url); }
     }

@@ -18,8 +18,6 @@ namespace UnityEngine
         public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000f;
         public int cullingMask = -1;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         public RenderTexture targetTexture;
         Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
         float m_Aspect = -1f;
@@ -39,7 +37,6 @@ namespace UnityEngine
                 return first;
             }
         }
-        public static Camera current { get { return s_Current; } }
         public static Camera[] allCameras
         {
             get
@@ -50,7 +47,6 @@ namespace UnityEngine
                 return list.ToArray();
             }
         }
-        public static int allCamerasCount { get { return allCameras.Length; } }
 
         public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
         public Rect pixelRect
@@ -118,7 +114,6 @@ namespace UnityEngine
             Rect r = pixelRect;
             return new Vector3(r.width == 0f ? 0f : (position.x - r.x) / r.width, r.height == 0f ? 0f : (position.y - r.y) / r.height, position.z);
         }
-        public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
         public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
 
         public Ray ViewportPointToRay(Vector3 position)

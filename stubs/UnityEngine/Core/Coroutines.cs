@@ -29,8 +29,6 @@ namespace UnityEngine
         internal bool m_IsDone;
         internal float m_Progress;
         public bool allowSceneActivation = true;
-        public bool isDone { get { return m_IsDone; } }
-        public float progress { get { return m_Progress; } }
     }
 
     public sealed class Coroutine : YieldInstruction

@@ -21,16 +21,6 @@ namespace UnityEngine
             double end = Time.s_UnscaledTime + seconds - 1e-6;
             while (Time.s_UnscaledTime < end) Engine.Step();
         }
-        public static bool RunUntil(Func<bool> done, float maxSeconds)
-        {
-            double end = Time.s_UnscaledTime + maxSeconds - 1e-6;
-            while (true)
-            {
-                if (done()) return true;
-                if (Time.s_UnscaledTime >= end) return false;
-                Engine.Step();
-            }
-        }
 
         public static void SetMousePosition(Vector3 screenPos) { Input.s_MousePosition = screenPos; }
         public static void SetMouseButton(int button, bool down) { if (button >= 0 && button < Input.s_Mouse.Length) Input.s_Mouse[button] = down; }
@@ -61,7 +51,6 @@ namespace UnityEngine
         static readonly List<string> s_SceneNames = new List<string>();
         static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
         static string s_PendingScene;
-        static AsyncOperation s_PendingAsync;
         static readonly List<KeyValuePair<string, AsyncOperation>> s_AsyncLoads = new List<KeyValuePair<string, AsyncOperation>>();
         internal static string s_LoadedLevelName = "";
         internal static int s_LoadedLevel = 0;
@@ -288,7 +277,6 @@ namespace UnityEngine
             s_Scenes[name] = build;
         }
         internal static string SceneName(int index) { return index >= 0 && index < s_SceneNames.Count ? s_SceneNames[index] : null; }
-        internal static int SceneCount { get { return s_SceneNames.Count; } }
 
         internal static bool CheckScene(string name)
         {

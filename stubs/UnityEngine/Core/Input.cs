@@ -45,7 +45,6 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return s_KeysPrev.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return s_KeysUp.Contains(key); }
 
         public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
         public static int touchCount { get { return s_Touches.Length; } }

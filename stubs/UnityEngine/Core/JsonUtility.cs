@@ -86,17 +86,6 @@ namespace UnityEngine
 
     public static class JsonUtility
     {
-        public static string ToJson(object obj) { return ToJson(obj, false); }
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            if (obj == null) return "";
-            using (MemoryStream ms = new MemoryStream())
-            {
-                using (Utf8JsonWriter w = new Utf8JsonWriter(ms, new JsonWriterOptions { Indented = prettyPrint }))
-                    WriteObject(w, obj, 0);
-                return Encoding.UTF8.GetString(ms.ToArray());
-            }
-        }
         public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
         public static object FromJson(string json, Type type)
         {

@@ -142,11 +142,6 @@ namespace UnityEngine
         {
             NoReceiver(SendTo(go, name, value, hasValue), name, options);
         }
-        internal static void Broadcast(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
-        {
-            bool received = BroadcastRec(go, name, value, hasValue);
-            NoReceiver(received, name, options);
-        }
         static bool BroadcastRec(GameObject go, string name, object value, bool hasValue)
         {
             if (!go.activeInHierarchy) return false;
@@ -154,13 +149,6 @@ namespace UnityEngine
             foreach (Transform child in go.m_Transform.m_Children.ToArray())
                 if (BroadcastRec(child.m_GameObject, name, value, hasValue)) r = true;
             return r;
-        }
-        internal static void Upwards(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
-        {
-            bool received = false;
-            for (Transform t = go.m_Transform; t != null; t = t.m_Parent)
-                if (SendTo(t.m_GameObject, name, value, hasValue)) received = true;
-            NoReceiver(received, name, options);
         }
 
         // engine messages (OnTriggerEnter, OnMouseDown...): to every component, even disabled ones

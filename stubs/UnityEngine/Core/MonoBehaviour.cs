@@ -44,16 +44,11 @@ namespace UnityEngine
             return Coroutines.Start(this, routine, methodName);
         }
         public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, routine, null, null); }
-        public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, null, routine, null); }
         public void StopCoroutine(string methodName) { Coroutines.Stop(this, null, null, methodName); }
         public void StopAllCoroutines() { Coroutines.StopAll(this); }
 
-        public void Invoke(string methodName, float time) { Invokes.Add(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Invokes.Add(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Invokes.Cancel(this, null); }
-        public void CancelInvoke(string methodName) { Invokes.Cancel(this, methodName); }
-        public bool IsInvoking() { return Invokes.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return Invokes.IsInvoking(this, methodName); }
 
         public static void print(object message) { Debug.Log(message); }
     }
@@ -73,11 +68,6 @@ namespace UnityEngine
         {
             foreach (Entry e in s_List) if (e.owner == (object)owner && (name == null || e.name == name)) e.dead = true;
             s_List.RemoveAll(e => e.dead);
-        }
-        internal static bool IsInvoking(MonoBehaviour owner, string name)
-        {
-            foreach (Entry e in s_List) if (!e.dead && e.owner == (object)owner && (name == null || e.name == name)) return true;
-            return false;
         }
         internal static void Run()
         {

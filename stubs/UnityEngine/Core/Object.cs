@@ -15,12 +15,9 @@ namespace UnityEngine
         public Object() { m_InstanceID = ++s_NextInstanceID; }
 
         internal void NewInstanceID() { m_InstanceID = ++s_NextInstanceID; }
-        internal static void ResetIDs() { s_NextInstanceID = 0; }
 
         public virtual string name { get { return m_Name; } set { m_Name = value ?? ""; } }
         public int GetInstanceID() { return m_InstanceID; }
-
-        internal bool IsAlive { get { return !m_Destroyed; } }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_Destroyed; }
 
@@ -49,7 +46,6 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             Engine.QueueDestroy(obj, t);
         }
-        public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
         public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
         public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
 
@@ -64,10 +60,8 @@ namespace UnityEngine
         // ---- instantiation ----
         public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, false, Vector3.zero, Quaternion.identity, false); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Instantiate(original, null, false, position, rotation, true); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Instantiate(original, parent, false, position, rotation, true); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 
         // a plain memberwise copy for assets (materials...) that are not scene objects
         internal Object ShallowCopy()

@@ -15,13 +15,11 @@ namespace UnityEngine
         public float distance { get; set; }
         public Collider collider { get { return m_Collider; } }
         public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-        public Rigidbody rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
     }
 
     public struct LayerMask
     {
         int m_Mask;
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
         public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
     }
@@ -29,7 +27,6 @@ namespace UnityEngine
     public class Collision
     {
         internal Collider m_Collider;
-        public Collider collider { get { return m_Collider; } }
         public GameObject gameObject { get { return m_Collider != null ? m_Collider.gameObject : null; } }
     }
 
@@ -40,7 +37,6 @@ namespace UnityEngine
         public bool isTrigger;
         internal override bool IsRunning { get { return m_Enabled && base.IsRunning; } }
 
-        public Rigidbody attachedRigidbody { get { return m_GameObject == null ? null : m_GameObject.GetComponentInParent<Rigidbody>(); } }
         internal Component AnyBody
         {
             get
@@ -110,7 +106,6 @@ namespace UnityEngine
     }
     public class MeshCollider : Collider
     {
-        public bool convex;
     }
 
     public class Rigidbody : Component
@@ -124,10 +119,6 @@ namespace UnityEngine
         public Vector3 inertiaTensor = Vector3.one;
         internal Vector3 m_Force;
 
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public void MovePosition(Vector3 position) { transform.position = position; }
-
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
         public void AddForce(Vector3 force, ForceMode mode)
         {
             switch (mode)
@@ -165,20 +156,12 @@ namespace UnityEngine
         internal Vector2 m_Force;
         internal float m_Torque;
 
-        public Vector2 position
-        {
-            get { Vector3 p = transform.position; return new Vector2(p.x, p.y); }
-            set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        }
-        public void MovePosition(Vector2 position) { this.position = position; }
-
         public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
             float m = Math.Max(mass, 1e-6f);
             if (mode == ForceMode2D.Impulse) velocity += force / m; else m_Force += force / m;
         }
-        public void AddTorque(float torque) { AddTorque(torque, ForceMode2D.Force); }
         public void AddTorque(float torque, ForceMode2D mode)
         {
             float i = Math.Max(inertia, 1e-6f);
@@ -209,7 +192,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = -1;
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
         static Dictionary<long, KeyValuePair<Collider, Collider>> s_Contacts = new Dictionary<long, KeyValuePair<Collider, Collider>>();
@@ -227,7 +209,6 @@ namespace UnityEngine
             if (x > y) { int t = x; x = y; y = t; }
             return ((long)x << 32) | (uint)y;
         }
-
 
         static List<Collider> ActiveColliders()
         {
@@ -264,8 +245,6 @@ namespace UnityEngine
             return true;
         }
 
-        public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray, maxDistance, DefaultRaycastLayers); }
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
         {
             List<RaycastHit> hits = new List<RaycastHit>();
@@ -278,10 +257,6 @@ namespace UnityEngine
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
             return hits.ToArray();
         }
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
-        {
-            return RaycastAll(new Ray(origin, direction), maxDistance, layerMask);
-        }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
@@ -290,21 +265,10 @@ namespace UnityEngine
             return hits.Length > 0;
         }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, float maxDistance, int layerMask) { RaycastHit h; return Raycast(ray, out h, maxDistance, layerMask); }
-        public static bool Raycast(Ray ray, float maxDistance) { RaycastHit h; return Raycast(ray, out h, maxDistance, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray) { RaycastHit h; return Raycast(ray, out h, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-        }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         {
             return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, DefaultRaycastLayers);
         }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(new Ray(origin, direction), out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, maxDistance, DefaultRaycastLayers); }
-        public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, float.PositiveInfinity, DefaultRaycastLayers); }
 
         // one physics frame: bodies move, then overlap messages
         internal static void Step()

@@ -28,8 +28,6 @@ namespace UnityEngine
         public static float deltaTime { get { return EngineHost.FrameStep * s_TimeScale; } }
         public static float unscaledDeltaTime { get { return EngineHost.FrameStep; } }
         public static float unscaledTime { get { return (float)s_UnscaledTime; } }
-        public static float realtimeSinceStartup { get { return (float)s_UnscaledTime; } }
-        public static float fixedDeltaTime { get { return EngineHost.FrameStep; } set { } }
         public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoadTime); } }
         public static int frameCount { get { return s_FrameCount; } }
         public static float timeScale

@@ -14,8 +14,6 @@ namespace UnityEngine
             s_Rng = new System.Random(seed);
         }
 
-        public static int seed { get { return s_Seed; } set { InitState(value); } }
-
         // 0..1, both ends inclusive as the engine's.
         public static float value { get { return s_Rng.Next(0, 0x1000001) / (float)0x1000000; } }
 
@@ -39,17 +37,5 @@ namespace UnityEngine
             }
         }
 
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                float z = value * 2f - 1f;
-                float angle = value * 2f * Mathf.PI;
-                float r = (float)Math.Sqrt(1f - z * z);
-                return new Vector3((float)Math.Cos(angle) * r, (float)Math.Sin(angle) * r, z);
-            }
-        }
-
-        public static Vector3 insideUnitSphere { get { return onUnitSphere * (float)Math.Pow(value, 1.0 / 3.0); } }
     }
 }
