@@ -40,16 +40,6 @@ namespace Play
 		public static void BuildFightAndInventory()
 		{
 			CombatScenes.BuildCombatScene(36).GetComponentInChildren<SolnoVik.V3.Gameplay.CombatChallenge.EntityImplementations.UpdatedCombatChallengeEntity_Wolf>(true).enemyExpGiven = 10;
-			// each hero's two traits, as the stats screen shows them (the fight's party has none)
-			var pairs = new Dictionary<string, Trait.TraitType[]>
-			{
-				{ "Nate", new[] { Trait.TraitType.WARRIOR, Trait.TraitType.PACIFIST } },
-				{ "Tlob", new[] { Trait.TraitType.CARETAKER, Trait.TraitType.SORCERER } },
-				{ "Mya", new[] { Trait.TraitType.DANCER, Trait.TraitType.AMAZON } },
-			};
-			foreach (var hero in Resources.FindObjectsOfTypeAll<PlayerTeam>()[0].GetAllCharacters())
-				foreach (var type in pairs[hero.Name])
-					hero.Traits.Add(new Trait { traitName = type });
 			ItemSelectedObjects(Root("MenuUI"));
 			CombatScenes.GameMenu(InventoryScreen);
 		}
