@@ -32,9 +32,7 @@ namespace Tests
 		[Fact]
 		public void TheFightSwitchesToItsTrackPlaysItsHitSoundClipAndSwitchesBack()
 		{
-			var repo = new System.IO.DirectoryInfo(System.AppContext.BaseDirectory);
-			while (!System.IO.File.Exists(System.IO.Path.Combine(repo.FullName, "Game.sln"))) repo = repo.Parent;
-			Play(AudioScenes.CombatScene, System.IO.File.ReadAllLines(System.IO.Path.Combine(repo.FullName, "play", "input", "combat.txt")));
+			Play(AudioScenes.CombatScene, InputFile("combat.txt"));
 
 			Assert.True(Logged("fading to soundclip:LAPP2_Battle"));
 			Assert.True(Logged("[audio] SoundClipPlayer(Clone) plays hit_generic"));

@@ -1,5 +1,4 @@
 // Chapter four's barricades: built at night on a spot, paid in scrap, saved for the day.
-using System.IO;
 using System.Linq;
 using Play;
 using UnityEngine;
@@ -9,7 +8,7 @@ namespace Tests
 {
 	public class BarricadeTests : GameTest
 	{
-		static readonly string[] Script = File.ReadAllLines(Path.Combine(System.AppContext.BaseDirectory, "../../../../play/input/barricade.txt"));
+		static readonly string[] Script = InputFile("barricade.txt");
 		static readonly string[] Night = Script.TakeWhile(l => !l.StartsWith("scene ")).ToArray();
 
 		public BarricadeTests()

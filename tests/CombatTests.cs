@@ -1,5 +1,4 @@
 // The turn-based combat of scene "CombatTest": Nate and Mya against a wolf.
-using System.IO;
 using System.Linq;
 using Play;
 using UnityEngine;
@@ -12,21 +11,12 @@ namespace Tests
 		static readonly string[] Start = { "wait 0.5", "click StartCombat", "wait 1" };
 		static readonly string[] AttackWolf = { "wait 0.5", "click ActionWheel/Attack", "wait 0.3", "click CombatChallenge/Wolf" };
 
-		static string[] CombatScript() => File.ReadAllLines(Path.Combine(FindRepo(), "play", "input", "combat.txt"));
-
-		static string FindRepo()
-		{
-			var dir = new DirectoryInfo(System.AppContext.BaseDirectory);
-			while (!File.Exists(Path.Combine(dir.FullName, "Game.sln"))) dir = dir.Parent;
-			return dir.FullName;
-		}
-
 		static UpdatedCombatChallenge Fight => Object.FindObjectOfType<UpdatedCombatChallenge>() ?? Resources.FindObjectsOfTypeAll<UpdatedCombatChallenge>().First();
 
 		[Fact]
 		public void TheTappedHitAndTwoTurnsWinTheFightGiveTheWolfsXpAndEightGems()
 		{
-			var lines = CombatScript();
+			var lines = InputFile("combat.txt");
 			Play(CombatScenes.Scene, lines.Take(lines.Length - 2).ToArray());   // up to the cleared screen, before its closing click
 			Assert.True(Logged("Mya BaseAttack Damage: 4 TapResult: False"));
 			Assert.True(Logged("Nate BaseAttack Damage: 13 TapResult: True"));   // (2 x 5) x 1.5 - 2
@@ -41,7 +31,7 @@ namespace Tests
 		[Fact]
 		public void AStrongWolfWinsAndRetryOnTheDefeatScreenGoesBackToTheAdventureWithThePartysHealthRestored()
 		{
-			var lines = File.ReadAllLines(Path.Combine(FindRepo(), "play", "input", "combat-lose.txt"));
+			var lines = InputFile("combat-lose.txt");
 			Play(CombatScenes.StrongWolfScene, lines.Take(lines.Length - 2).ToArray());   // up to the Retry tap
 			Assert.True(Logged("End challenge: PLAYER_LOSS"));
 			Assert.True(InputScript.Find("DefeatScreen/RetryMessageButton").activeInHierarchy);

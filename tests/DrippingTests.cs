@@ -1,5 +1,4 @@
 // The dripping slime ramps minigame: the start sequence, the hand-over, slimes, the restart and the valve.
-using System.IO;
 using System.Linq;
 using Play;
 using UnityEngine;
@@ -9,7 +8,7 @@ namespace Tests
 {
 	public class DrippingTests : GameTest
 	{
-		static readonly string[] Script = File.ReadAllLines(Path.Combine(System.AppContext.BaseDirectory, "../../../../play/input/dripping.txt"));
+		static readonly string[] Script = InputFile("dripping.txt");
 
 		static Ch3_DrippingMiniGame_GameHandler Handler => Object.FindObjectOfType<Ch3_DrippingMiniGame_GameHandler>();
 

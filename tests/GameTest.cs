@@ -32,6 +32,14 @@ namespace Tests
 			script.Play();
 		}
 
+		/// <summary>The lines of an input script of play/input/, as `play` reads them.</summary>
+		protected static string[] InputFile(string name)
+		{
+			var dir = new DirectoryInfo(AppContext.BaseDirectory);
+			while (!File.Exists(Path.Combine(dir.FullName, "Game.sln"))) dir = dir.Parent;
+			return File.ReadAllLines(Path.Combine(dir.FullName, "play", "input", name));
+		}
+
 		protected bool Logged(string text) => Log.Exists(l => l.Contains(text));
 
 		public void Dispose()

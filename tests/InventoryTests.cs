@@ -1,6 +1,5 @@
 // The inventory job: after a fight a potion dropped on Nate's portrait heals him and is used up, a weapon
 // dragged on his weapon slot changes his stats and is saved; potions that can't help stay.
-using System.IO;
 using System.Linq;
 using Play;
 using UnityEngine;
@@ -13,17 +12,10 @@ namespace Tests
 		static string Label(string path) => InputScript.Find(path).GetComponent<UILabel>().text;
 		static void Input(params string[] lines) => InputScript.Parse(lines).Play();
 
-		static string[] Script(string name)
-		{
-			var dir = new DirectoryInfo(System.AppContext.BaseDirectory);
-			while (!File.Exists(Path.Combine(dir.FullName, "Game.sln"))) dir = dir.Parent;
-			return File.ReadAllLines(Path.Combine(dir.FullName, "play", "input", name));
-		}
-
 		[Fact]
 		public void AfterAFightAPotionHealsNateAndAWeaponOnHisSlotRaisesHisDamage()
 		{
-			var lines = Script("inventory.txt");
+			var lines = InputFile("inventory.txt");
 			int stats = System.Array.FindIndex(lines, l => l.StartsWith("# The game menu's stats screen"));
 			int inventory = System.Array.FindIndex(lines, l => l.StartsWith("# The inventory screen"));
 			Play(InventoryScenes.FightScene, lines.Take(stats).ToArray());

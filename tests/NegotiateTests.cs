@@ -1,6 +1,5 @@
 // Negotiating in a fight: Nate's NATE_NEGOTIATE against an orc (scene NegotiateTest) and a wolf (NegotiateTestWolf).
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Play;
 using UnityEngine;
@@ -10,13 +9,6 @@ namespace Tests
 {
 	public class NegotiateTests : GameTest
 	{
-		static string[] NegotiateScript(string name = "negotiate.txt")
-		{
-			var dir = new DirectoryInfo(System.AppContext.BaseDirectory);
-			while (!File.Exists(Path.Combine(dir.FullName, "Game.sln"))) dir = dir.Parent;
-			return File.ReadAllLines(Path.Combine(dir.FullName, "play", "input", name));
-		}
-
 		static string Label(string path) => InputScript.Find(path).GetComponent<UILabel>().text;
 
 		static UpdatedCombatChallengeEntity Orc => UpdatedCombatChallenge.ActiveChallenge.GetEntityByName("Orc");
@@ -24,7 +16,7 @@ namespace Tests
 		[Fact]
 		public void TheRightAnswerPlaysTheLineAndStunsTheOrcForThreeTurns()
 		{
-			var lines = NegotiateScript();
+			var lines = InputFile("negotiate.txt");
 			int firstSpace = System.Array.IndexOf(lines, "key Space");
 			Play(NegotiateScenes.Scene, lines.Take(firstSpace).ToArray());
 			Assert.Equal("Why fight? There is enough food for all of us.", Label("NegotiateSystem/Text"));
@@ -42,7 +34,7 @@ namespace Tests
 		[Fact]
 		public void NegotiatingWithTheWolfShowsOptionsNoValidAndTheTurnGoesOn()
 		{
-			Play(NegotiateScenes.WolfScene, NegotiateScript("negotiate-wolf.txt"));
+			Play(NegotiateScenes.WolfScene, InputFile("negotiate-wolf.txt"));
 			Assert.True(Logged("Executing context for Wolf with Ability: ATTACK"));
 			Assert.True(Logged("PLAYER TURN"));
 			Assert.Equal("Nobody here to Negotiate!", Label("UI Root/InfoBox/Label"));

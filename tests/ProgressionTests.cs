@@ -1,6 +1,5 @@
 // The progression job: a won fight levels Nate up from the character data, the save keeps it, the stats
 // screen shows level, stats and traits; a choice changes the traits.
-using System.IO;
 using System.Linq;
 using Play;
 using UnityEngine;
@@ -12,15 +11,6 @@ namespace Tests
 	{
 		static readonly string[] OpenStats = { "click GameMenu/MenuParent/MenuButton", "wait 0.6", "click Buttons/StatsButton", "wait 0.2" };
 
-		static string[] Script(string name) => File.ReadAllLines(Path.Combine(FindRepo(), "play", "input", name));
-
-		static string FindRepo()
-		{
-			var dir = new DirectoryInfo(System.AppContext.BaseDirectory);
-			while (!File.Exists(Path.Combine(dir.FullName, "Game.sln"))) dir = dir.Parent;
-			return dir.FullName;
-		}
-
 		static string Label(string path) => InputScript.Find(path).GetComponent<UILabel>().text;
 		static string Sprite(string path) => InputScript.Find(path).GetComponent<UISprite>().spriteName;
 		static void Input(params string[] lines) => InputScript.Parse(lines).Play();
@@ -28,7 +18,7 @@ namespace Tests
 		[Fact]
 		public void WonFightsOnOneSaveLevelNateUpAndTheStatsScreenShowsTheSavedProgress()
 		{
-			var lines = Script("progression.txt");
+			var lines = InputFile("progression.txt");
 			var fight = lines.Take(System.Array.LastIndexOf(lines, "click ChallengeClearedMenuScreen") + 2).ToArray();   // up to the screen closed
 			Play(ProgressionScenes.SavedFightScene, fight.Take(fight.Length - 2).ToArray());   // the cleared screen, bars filled
 			var team = PlayerTeam.Instance;
@@ -70,7 +60,7 @@ namespace Tests
 		[Fact]
 		public void AChoiceThatGivesATraitChangesTheTraitPercentages()
 		{
-			var lines = Script("progression.txt");
+			var lines = InputFile("progression.txt");
 			int comic = System.Array.IndexOf(lines, "scene Chapter2_Scene3-1");
 			Play("StatsMenu", lines.Skip(comic).ToArray());
 			Assert.Equal("WARRIOR:1", PlayerPrefs.GetString("Nate_Trait_0"));

@@ -1,6 +1,5 @@
 // The side quests job: quest (1,0) is picked on the chapter selection's quest screen, its fight is won, and the
 // quest's stars, the next quest and the reward are counted.
-using System.IO;
 using System.Linq;
 using Play;
 using Quest;
@@ -13,17 +12,10 @@ namespace Tests
 	{
 		static readonly string[] Unlocked = { "pref ChapterQuestProgress_1_0 1", "pref TutoQuest 1", "wait 0.5" };
 
-		static string[] QuestScript()
-		{
-			var dir = new DirectoryInfo(System.AppContext.BaseDirectory);
-			while (!File.Exists(Path.Combine(dir.FullName, "Game.sln"))) dir = dir.Parent;
-			return File.ReadAllLines(Path.Combine(dir.FullName, "play", "input", "quests.txt"));
-		}
-
 		[Fact]
 		public void WinningTheQuestFightGivesThreeStarsUnlocksTheNextQuestAndTheGems()
 		{
-			Play("ChapterSelectionMenu", QuestScript());
+			Play("ChapterSelectionMenu", InputFile("quests.txt"));
 			Assert.True(Logged("[engine] Loaded scene Quest_1_0"));
 			Assert.Equal("ChapterSelectionMenu", Application.loadedLevelName);
 			Assert.Equal(QuestProgress.Unlocked | QuestProgress.Star0 | QuestProgress.Star1 | QuestProgress.Star2, ChainProgress.GetProgress(1, 0));

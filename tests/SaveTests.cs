@@ -1,6 +1,5 @@
 // The save job: the adventure's progress is saved and comes back on the next run; the session keeps values
 // across scene loads.
-using System.IO;
 using Play;
 using UnityEngine;
 using Xunit;
@@ -9,14 +8,7 @@ namespace Tests
 {
 	public class SaveTests : GameTest
 	{
-		static readonly string[] PlayUntilSaved = File.ReadAllLines(Path.Combine(FindRepo(), "play", "input", "save.txt"));
-
-		static string FindRepo()
-		{
-			var dir = new DirectoryInfo(System.AppContext.BaseDirectory);
-			while (!File.Exists(Path.Combine(dir.FullName, "Game.sln"))) dir = dir.Parent;
-			return dir.FullName;
-		}
+		static readonly string[] PlayUntilSaved = InputFile("save.txt");
 
 		static T Get<T>(string path) where T : Component => InputScript.Find(path).GetComponent<T>();
 
