@@ -174,20 +174,15 @@ namespace Play
 			return data;
 		}
 
-		/// <summary>The PlayerTeam with Nate, Tlob and Mya (those named in the party), Nate knowing NATE_NEGOTIATE;
-		/// each hero has his two traits at 0, paired in TraitType's order (Nate WARRIOR and PACIFIST, Tlob CARETAKER
-		/// and SORCERER, Mya DANCER and AMAZON), as the chapter scenes give them.</summary>
+		/// <summary>The PlayerTeam with Nate, Tlob and Mya (those named in the party), Nate knowing NATE_NEGOTIATE.</summary>
 		public static PlayerTeam Party(string[] inParty)
 		{
 			var go = Root("PlayerTeam");
 			var team = Add<PlayerTeam>(go);
-			var names = new[] { "Nate", "Tlob", "Mya" };
-			for (int i = 0; i < names.Length; i++)
+			foreach (var name in new[] { "Nate", "Tlob", "Mya" })
 			{
-				var hero = Play.Managers.Hero(go, names[i], System.Array.IndexOf(inParty, names[i]) < 0);
-				if (names[i] == "Nate") hero.AdditionalAbilities.Add("NATE_NEGOTIATE");
-				hero.Traits.Add(new Trait { traitName = (Trait.TraitType)(2 * i) });
-				hero.Traits.Add(new Trait { traitName = (Trait.TraitType)(2 * i + 1) });
+				var hero = Play.Managers.Hero(go, name, System.Array.IndexOf(inParty, name) < 0);
+				if (name == "Nate") hero.AdditionalAbilities.Add("NATE_NEGOTIATE");
 			}
 			return team;
 		}

@@ -54,9 +54,7 @@ namespace Play
 		{
 			var go = Root("PlayerTeam");
 			var team = Add<PlayerTeam>(go);
-			var nate = Managers.Hero(go, "Nate", false);
-			nate.Traits.Add(new Trait { traitName = Trait.TraitType.WARRIOR });
-			nate.Traits.Add(new Trait { traitName = Trait.TraitType.PACIFIST });
+			Managers.Hero(go, "Nate", false);
 			return team;
 		}
 

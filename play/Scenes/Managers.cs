@@ -20,7 +20,18 @@ namespace Play
 			return team;
 		}
 
+		static readonly string[] HeroNames = { "Nate", "Tlob", "Mya", "Ixvanix" };
+
+		/// <summary>A party member with his two traits at 0, paired in TraitType's order (Nate WARRIOR and PACIFIST,
+		/// Tlob CARETAKER and SORCERER, Mya DANCER and AMAZON, Ixvanix HUMAN and MONSTER), as the scenes give them.</summary>
 		public static PlayerCharacter Hero(GameObject team, string name, bool outOfParty) =>
-			Add<PlayerCharacter>(team, c => { c.Name = name; c.IsNotInParty = outOfParty; });
+			Add<PlayerCharacter>(team, c =>
+			{
+				c.Name = name;
+				c.IsNotInParty = outOfParty;
+				int i = System.Array.IndexOf(HeroNames, name);
+				c.Traits.Add(new Trait { traitName = (Trait.TraitType)(2 * i) });
+				c.Traits.Add(new Trait { traitName = (Trait.TraitType)(2 * i + 1) });
+			});
 	}
 }
