@@ -45,9 +45,12 @@ namespace Play
 
 		/// <summary>"CombatTest": Nate (level 1) and Mya against a wolf (HP 20, Def 2, Spd 3, 25 XP, 8 gems), the
 		/// StartCombat button starts it.</summary>
-		public static UpdatedCombatChallenge BuildCombatScene(int wolfStrength)
+		public static UpdatedCombatChallenge BuildCombatScene(int wolfStrength) => BuildCombatScene<LevelScript>(wolfStrength);
+
+		/// <summary>The same with a level script of the given kind (a chapter scene's loads the save as it starts).</summary>
+		public static UpdatedCombatChallenge BuildCombatScene<TLevel>(int wolfStrength) where TLevel : LevelScript
 		{
-			var ui = Managers();
+			var ui = Managers<TLevel>();
 			Party(inParty: new[] { "Nate", "Tlob", "Mya" });
 			Gui(ui);
 			var challenge = Challenge("CombatChallenge", FightCentre, minGems: 8, maxGems: 8);
@@ -66,7 +69,9 @@ namespace Play
 		/// BATTLEOVER), the comic camera, the abilities, the input handler, the level script with its overlays, the
 		/// adventure camera and GUI lock, the effects; and AdventureScenes' UI root with the dialog, info and
 		/// negotiate boxes; the party starts with the given spirit. Returns the UI root.</summary>
-		public static GameObject Managers(int spirit = 0)
+		public static GameObject Managers(int spirit = 0) => Managers<LevelScript>(spirit);
+
+		static GameObject Managers<TLevel>(int spirit = 0) where TLevel : LevelScript
 		{
 			Play.Managers.Localization();
 			Add<PlayerInventory>(Root("PlayerInventory"), i => i.CurrentSpirit = spirit);
@@ -83,7 +88,7 @@ namespace Play
 			});
 
 			var level = Root("LevelScript");
-			Add<LevelScript>(level, l =>
+			Add<TLevel>(level, l =>
 			{
 				l.AdventureCombatLoseOverlay = Overlay(level, "AdventureCombatLoseOverlay");
 				l.AdventureModeChallengeBlackout = Overlay(level, "AdventureModeChallengeBlackout");

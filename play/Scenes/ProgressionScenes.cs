@@ -15,23 +15,10 @@ namespace Play
 		/// Its level script is a chapter scene's, which loads the save as the scene starts.</summary>
 		public const string SavedFightScene = CombatScenes.Scene + "_Saved";
 
-		static void BuildSavedFight()
-		{
-			CombatScenes.BuildCombatScene(4).OutcomePanelHandler.HandleMethod = "DoSceneSave";
-			var plain = Resources.FindObjectsOfTypeAll<LevelScript>()[0];
-			Add<LevelScript_Chapter2_Scene4>(plain.gameObject, l =>
-			{
-				l.AdventureCombatLoseOverlay = plain.AdventureCombatLoseOverlay;
-				l.AdventureModeChallengeBlackout = plain.AdventureModeChallengeBlackout;
-				l.AdventureModeChallengeBorder = plain.AdventureModeChallengeBorder;
-			});
-			Object.DestroyImmediate(plain);
-		}
-
 		public static void Register()
 		{
 			SceneKit.Register("StatsMenu", BuildStatsMenu);
-			SceneKit.Register(SavedFightScene, BuildSavedFight);
+			SceneKit.Register(SavedFightScene, () => CombatScenes.BuildCombatScene<LevelScript_Chapter2_Scene4>(4).OutcomePanelHandler.HandleMethod = "DoSceneSave");
 			EngineHost.RegisterPrefab(StatsMenuPrefabPath, StatsMenuPrefab);
 			EngineHost.RegisterPrefab(EquipmentSlotPrefabPath, EquipmentSlotPrefab);
 			EngineHost.RegisterPrefab(EquipmentPanelPrefabPath, EquipmentPanelPrefab);
