@@ -110,9 +110,9 @@ public class AbilityContextSorter : IComparer<AbilityContext>
 		Ability firstAbilityFromContext = InstancedMonoBehaviour<AbilityData>.Instance.GetAbility(x.SpellId); 
 		Ability secondAbilityFromContext = InstancedMonoBehaviour<AbilityData>.Instance.GetAbility(y.SpellId); 
 
-		// If both are silence, x is placed first regardless of order.
-		if (firstAbilityFromContext.ID == "TLOB_SILENCE") return -1;
-		if (secondAbilityFromContext.ID == "TLOB_SILENCE") return 1;
+		// If both are silence, ordering falls through to the later checks.
+		if (firstAbilityFromContext.ID == "TLOB_SILENCE" && secondAbilityFromContext.ID != "TLOB_SILENCE") return -1;
+		if (secondAbilityFromContext.ID == "TLOB_SILENCE" && firstAbilityFromContext.ID != "TLOB_SILENCE") return 1;
 		
 		// Same spell on both sides skips the defensive check and falls through to speed.
 		if (x.SpellId != y.SpellId)
