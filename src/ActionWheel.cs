@@ -277,7 +277,7 @@ public class ActionWheel : InstancedMonoBehaviour<ActionWheel> {
 			Debug.LogError("Reference to the Signature Skill Button in GUI prefab is null!");
 		}
 		PlayerCharacter character = InstancedMonoBehaviour<PlayerTeam>.Instance.GetCharacter(this.Target.Name);
-		List<string> additionalAbilities = character.AdditionalAbilities;
+		List<string> additionalAbilities = character.AdditionalAbilities ?? new List<string>();
 		string signatureAbilityID = character.signatureAbilityId;
 		if ((additionalAbilities == null || additionalAbilities.Count == 0) && signatureAbilityID == string.Empty)
 		{
