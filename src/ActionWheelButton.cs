@@ -10,10 +10,10 @@ public class ActionWheelButton : MonoBehaviour
 	private const float cButtonMaxScale = 1.1f;
 	
 	/// <summary>
-	/// Shared by every button; filled lazily on the first click of any button, so keys resolve
+	/// Held by each button; filled lazily on that button's first click, so keys resolve
 	/// against whichever ActionWheel instance exists at that moment.
 	/// </summary>
-	static Dictionary<string, Action> buttonActions = new Dictionary<string, Action>();
+	Dictionary<string, Action> buttonActions = new Dictionary<string, Action>();
 	
 	public string Action;
 	public string Data;
