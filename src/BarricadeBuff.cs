@@ -63,7 +63,7 @@ public class BarricadeBuff : BaseBuff
 		UpdatedCombatChallengeEntity barricadeEntity = GetComponent<UpdatedCombatChallengeEntity>();
 		// Barricade health follows a set curve per hit. Example: max 100, rounds 2, enemies 4,
 		// second hit gives 0.5*100*0.5 = 25.
-		float targetHealthValue = roundFraction * (barricadeEntity.MaxHealth * (1f * current / challenge.barricadeTotalCombatEnemies));
+		float targetHealthValue = roundFraction * (barricadeEntity.MaxHealth * (1f - 1f * current / challenge.barricadeTotalCombatEnemies));
 		int targetHealth = Mathf.Clamp((int)targetHealthValue, 1, int.MaxValue);
 		// On the last expected hit health drops to 1, never to 0.
 		if (current == challenge.barricadeTotalCombatEnemies)
