@@ -49,8 +49,8 @@ public abstract class BaseSingleHealingPotion : Item
 
     public override bool ExtraValidation(ItemAbilityContext context, UpdatedCombatChallengeEntity updatedCombatChallengeEntity)
     {
-        // This passes for any health at or below full, including full health.
-        return updatedCombatChallengeEntity.HealthInPercent <= 1f;
+        // This passes for any health below full.
+        return updatedCombatChallengeEntity.HealthInPercent < 1f;
     }
 
     public override IEnumerator CastChain(ItemAbility itemab, ItemAbilityContext itemAbilityContext)
