@@ -188,7 +188,9 @@ public class Challenge : MonoBehaviour
         else {
 
             HasBeenCompleted = true;
-            InstancedMonoBehaviour<PlayerInventory>.Instance.RemovedUsedEquippedItems();
+            if (InstancedMonoBehaviour<PlayerInventory>.Instance) {
+                InstancedMonoBehaviour<PlayerInventory>.Instance.RemovedUsedEquippedItems();
+            }
             IsStarted = false;
             InvokeOnFinished(outcome);            
             InstancedMonoBehaviour<ChallengeObserver>.Instance.OnEnded(this, outcome);
