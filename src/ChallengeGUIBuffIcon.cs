@@ -68,9 +68,9 @@ public class ChallengeGUIBuffIcon : MonoBehaviour {
 		// later ones left.
 		this.transform.localPosition = new Vector3(index * 45, 0, 0);
 
-        // Only the newest buff, last in the list, plays the appear animation, and only while no
-        // animation has started for this slot.
-        if (index == baseBuffs.Count-1 && !isRunning) {
+        // Each slot plays the appear animation once, while no animation has started for this
+        // slot.
+        if (!isRunning) {
 			StartCoroutine(animateIcon());
 		} else {
 			if (currentTurn != Buff.currentDuration) {
