@@ -115,22 +115,23 @@ public class ChallengeGUIEnduranceBar : MonoBehaviour
         float punchTime = 0.5f;
         float colorFadingTime = 0.1f;
         float moveTime = 0.4f;
+        int firstLit = Mathf.Min(_currentEndurance, _pointSprites.Count) - 1;
         // Expects loss not to exceed _currentEndurance, or the index goes below zero.
-        for (int i = _currentEndurance - 1; i > _currentEndurance - 1 - loss; i--)
+        for (int i = firstLit; i > _currentEndurance - 1 - loss; i--)
         {
             iTween.PunchScale(_pointSprites[i].gameObject, Vector3.one, punchTime);
         }
-        for (int i = _currentEndurance - 1; i > _currentEndurance - 1 - loss; i--)
+        for (int i = firstLit; i > _currentEndurance - 1 - loss; i--)
         {
             TweenColor.Begin(_pointSprites[i].gameObject, colorFadingTime, new Color(1f, 1f, 0.8627451f, 1f));
         }
         yield return new WaitForSeconds(punchTime);
-        for (int i = _currentEndurance - 1; i > _currentEndurance - 1 - loss; i--)
+        for (int i = firstLit; i > _currentEndurance - 1 - loss; i--)
         {
             TweenColor.Begin(_pointSprites[i].gameObject, colorFadingTime, _endurancePointColor);
         }
         yield return new WaitForSeconds(colorFadingTime);
-        for (int i = _currentEndurance - 1; i > _currentEndurance - 1 - loss; i--)
+        for (int i = firstLit; i > _currentEndurance - 1 - loss; i--)
         {
             Vector3 downPosition = _pointSprites[i].gameObject.transform.localPosition;
             downPosition.y -= 10f;
