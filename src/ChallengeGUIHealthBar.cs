@@ -88,9 +88,13 @@ public class ChallengeGUIHealthBar : MonoBehaviour
         float fadeTime = 0.08f;
         TweenColor.Begin(HealthBar.gameObject, fadeTime, new Color(1f, 1f, 0.6f));
         yield return new WaitForSeconds(0.15f);
+        if (TargetEntity == null)
+        {
+            yield break;
+        }
         _currentHealth = TargetEntity.Health;
         CurHealth.text = TargetEntity.Health.ToString();
-        while (hurtTimer <= 1f)
+        while (hurtTimer <= 1f && TargetEntity != null)
         {
             HealthBar.width = (int)Mathf.Lerp(HealthBar.width, TargetEntity.HealthInPercent * 165f, Time.deltaTime * 10f);
             Color usedColor = GetAppropriateColor(TargetEntity.HealthInPercent);
