@@ -146,9 +146,9 @@ public class Chapter2ExplorationCamera : MonoBehaviour
             {
                 this.CurrentColor = Color.white;
                 this.Renderer.material.color = CurrentColor;
-                // The waypoint handler is only registered when RenderOnceAtWaypoints has entries,
-                // even though under the RT system the handler checks RenderActiveAtWaypoints.
-                if (RenderOnceAtWaypoints.Count > 0)
+                // The waypoint handler is registered when RenderOnceAtWaypoints has entries, or under
+                // the RT system when RenderActiveAtWaypoints has entries, since the handler checks that list there.
+                if (RenderOnceAtWaypoints.Count > 0 || (this.isUsingRTSystem && RenderActiveAtWaypoints.Count > 0))
                 {
                     ComicInputHandler.Instance.MovingToWaypoint += Instance_MovingToWaypoint;
                 }
