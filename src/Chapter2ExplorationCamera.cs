@@ -239,7 +239,7 @@ public class Chapter2ExplorationCamera : MonoBehaviour
                 continue;
             }
 
-            if (wp == ComicInputHandler.Instance.CurrentWaypoint || wp == ComicInputHandler.Instance.ToWaypoint)
+            if (ComicInputHandler.Instance && (wp == ComicInputHandler.Instance.CurrentWaypoint || wp == ComicInputHandler.Instance.ToWaypoint))
             {
                 this.lastRenderActiveCheckValue = true;
                 return true;

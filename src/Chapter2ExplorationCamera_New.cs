@@ -140,7 +140,7 @@ public class Chapter2ExplorationCamera_New : MonoBehaviour {
 		}
 		// Entering any render waypoint opens and reveals the room once; the flag is cleared again
 		// when the panel is emptied.
-		if (!hasBeenOpened) {
+		if (!hasBeenOpened && InstancedMonoBehaviour<ComicInputHandler>.Instance) {
 			foreach (var wp in RenderActiveAtWaypoints) {
 				if (wp == InstancedMonoBehaviour<ComicInputHandler>.Instance.CurrentWaypoint) {
 					hasBeenOpened = true;
