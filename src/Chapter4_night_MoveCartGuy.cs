@@ -21,7 +21,7 @@ public class Chapter4_night_MoveCartGuy : GenericTriggerAction
 	{
 		_cartGuyAnimation = CartGuy.GetComponent<Animation>();
 		_cartGuyAnimation.Play("Cartguy walking out");
-		Pike.SetActive(false);
+		Pike.SetActive(true);
 		Maraca1.SetActive(true);
 		Maraca2.SetActive(true);
 		StartCoroutine(MoveCartGuy());
