@@ -106,6 +106,10 @@ public class Combo2AttacksMyaAbility  : MeleeAbility
 			
 			yield return new WaitForSeconds(postHitTime/2f);
 			i++;
+			if (stopAfterThis)
+			{
+				break;
+			}
 		}
 		
 		yield return new WaitForSeconds(.3f);

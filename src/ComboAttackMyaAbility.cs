@@ -112,6 +112,10 @@ public class ComboAttackMyaAbility : MeleeAbility
 			
 			yield return new WaitForSeconds(postHitTime/2f);
 			i++;
+			if (stopAfterThis)
+			{
+				break;
+			}
 		}
 		
 		yield return new WaitForSeconds(.3f);
