@@ -27,6 +27,8 @@ public class ComicCamera : InstancedMonoBehaviour<ComicCamera>
 
     private float continousCameraShake = 0;
     public GameObject ShakeObject;
+    private int runningShakes = 0;
+    private Vector3 shakeOrigin;
 
 	public ComicRestartChallengeButton RestartButton;
 
@@ -96,7 +98,10 @@ public class ComicCamera : InstancedMonoBehaviour<ComicCamera>
 	{
 		float elapsed = 0.0f;
 
-		Vector3 originalCamPos = this.ShakeObject.transform.localPosition;
+		if (runningShakes == 0)
+			shakeOrigin = this.ShakeObject.transform.localPosition;
+		runningShakes++;
+		Vector3 originalCamPos = shakeOrigin;
 
 		while (elapsed < duration)
 		{
@@ -118,7 +123,8 @@ public class ComicCamera : InstancedMonoBehaviour<ComicCamera>
 			yield return null;
 		}
 
-        // Restores the position captured at the start.
+        // Restores the position captured before the first of any overlapping shakes started.
+        runningShakes--;
         this.ShakeObject.transform.localPosition = originalCamPos;
 	}
 
