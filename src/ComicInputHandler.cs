@@ -49,6 +49,7 @@ public class ComicInputHandler : InstancedMonoBehaviour<ComicInputHandler>
 
     private float speed = .001f;
     private float distance = 1.1f;
+    private int _customMoveVersion;
     private float _distanceLimit = 200;
     private Vector3 _prevMousePos;
     private Vector3 _curMousePos;
@@ -670,6 +671,7 @@ public class ComicInputHandler : InstancedMonoBehaviour<ComicInputHandler>
         }
 
         Lock(lockToUse);
+        int moveVersion = ++_customMoveVersion;
 
         ToWaypoint = to;
 
@@ -694,10 +696,15 @@ public class ComicInputHandler : InstancedMonoBehaviour<ComicInputHandler>
         Vector3 startPos = ComicCamera.transform.position;
         Vector3 endPos = point.transform.position + Vector3.up * CameraOffset;
 
-        distance = 0;
+        float distance = 0;
 
         while (distance < 1f)
         {
+            if (moveVersion != _customMoveVersion)
+            {
+                Unlock(lockToUse);
+                yield break;
+            }
             float t = distance / 1f;
             // Smoothstep over exactly one second: t = 0.5 gives 0.5, t = 0.25 gives 0.156.
             t = (t) * (t) * (3f - 2f * (t));
