@@ -254,7 +254,7 @@ public class ComicPanelEventCollection : MonoBehaviour
             if(index == -1 && panelEvent.ExecuteOnArrival && !panelEvent.Finished)
                 return false;
 
-            if(panelEvent.ExecuteIndex == index && !panelEvent.Finished)
+            if(panelEvent.ExecuteIndex == index && !panelEvent.ExecuteOnLeave && !panelEvent.Finished)
                 return false;
         }
 
