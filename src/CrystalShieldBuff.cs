@@ -49,6 +49,7 @@ public class CrystalShieldBuff : BaseBuff
 		{
 			nate.EntityStats.BonusDefense -= 20;
 			nate.EntityStats.BonusSpeed += 5;
+			nate.IsDefending = false;
 			nate.SwitchWeapon(NateWeaponState.BASIC);
 			nate.PlayIdleAnimation();
 		}
