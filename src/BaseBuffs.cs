@@ -103,6 +103,7 @@ public class SmokeBombAttackBuff : BaseBuff
 public class SwordBuff : BaseBuff
 {
 	private int duration;
+	private int strengthBonus = 0;
 
 	/// <summary>
 	/// Unlike the other buffs, the duration is set by the caller; a value of -1 keeps the buff
@@ -130,8 +131,10 @@ public class SwordBuff : BaseBuff
 		UpdatedCombatChallengeEntity_Nate nate = (UpdatedCombatChallengeEntity_Nate)to;
 		if (nate)
 		{
-			// Adds 70% of base Strength, truncated; with Strength 13 the bonus is (int)9.1 = 9.
-			nate.EntityStats.BonusStrength += (int)(0.7f * nate.EntityStats.Strength);
+			// Adds 70% of base Strength, truncated; with Strength 13 the bonus is (int)9.1 = 9. The
+			// amount added is kept so Removed takes off exactly the same amount.
+			strengthBonus = (int)(0.7f * nate.EntityStats.Strength);
+			nate.EntityStats.BonusStrength += strengthBonus;
 			nate.EntityStats.BonusSpeed -= 5;
             AppliedTo.BaseAttackDamageType = DamageType.LIGHT;
         }
@@ -144,9 +147,7 @@ public class SwordBuff : BaseBuff
 		// back.
 		if (nate && nate.TranformationState != NateTransformationState.WARRIOR)
 		{
-			// This is recomputed from the current Strength, so it only cancels the applied bonus
-			// exactly if Strength has not changed.
-			nate.EntityStats.BonusStrength -= (int)(0.7f * nate.EntityStats.Strength);
+			nate.EntityStats.BonusStrength -= strengthBonus;
 			nate.EntityStats.BonusSpeed += 5;
             AppliedTo.BaseAttackDamageType = DamageType.NORMAL;
             nate.SwitchWeapon(NateWeaponState.BASIC);

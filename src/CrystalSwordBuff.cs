@@ -9,6 +9,7 @@ using System.Collections.Generic;
 public class CrystalSwordBuff : BaseBuff
 {
 	private int duration = 3;
+	private int strengthBonus = 0;
 	
 	public CrystalSwordBuff() {}
 	
@@ -31,10 +32,10 @@ public class CrystalSwordBuff : BaseBuff
 		UpdatedCombatChallengeEntity_Nate nate = (UpdatedCombatChallengeEntity_Nate) to;
 		
 		if (nate) {
-			// Bonus is 1.7 times current Strength, cut toward zero; Strength 10 gives +17. Removed
-			// recomputes this from Strength, so the two only cancel if Strength has not changed
-			// meanwhile.
-			nate.EntityStats.BonusStrength += (int) (1.7f * nate.EntityStats.Strength);
+			// Bonus is 1.7 times current Strength, cut toward zero; Strength 10 gives +17. The
+			// amount added is kept so Removed takes off exactly the same amount.
+			strengthBonus = (int) (1.7f * nate.EntityStats.Strength);
+			nate.EntityStats.BonusStrength += strengthBonus;
 			nate.EntityStats.BonusSpeed -= (int) 5;
 		}
 	}
@@ -42,7 +43,7 @@ public class CrystalSwordBuff : BaseBuff
 	protected override void Removed () {
 		UpdatedCombatChallengeEntity_Nate nate = (UpdatedCombatChallengeEntity_Nate) this.AppliedTo;
 		if (nate) {
-			nate.EntityStats.BonusStrength -= (int)(1.7f * nate.EntityStats.Strength);
+			nate.EntityStats.BonusStrength -= strengthBonus;
 			nate.EntityStats.BonusSpeed += 5;
 			
 			// If the warrior buff still has more than one turn left, Nate goes back to the normal
