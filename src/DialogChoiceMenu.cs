@@ -29,26 +29,28 @@ public class DialogChoiceMenu : InstancedMonoBehaviour<DialogChoiceMenu>
     /// </summary>
     public void PickedOne()
     {
-        if (OneMethod != null)
-        {
-            OneMethod();
-        }
+        Action oneMethod = OneMethod;
         Panel.alpha = 0f;
         OneMethod = null;
         TwoMethod = null;
         base.gameObject.SetActive(false);
+        if (oneMethod != null)
+        {
+            oneMethod();
+        }
     }
 
     public void PickedTwo()
     {
-        if (TwoMethod != null)
-        {
-            TwoMethod();
-        }
+        Action twoMethod = TwoMethod;
         Panel.alpha = 0f;
         OneMethod = null;
         TwoMethod = null;
         base.gameObject.SetActive(false);
+        if (twoMethod != null)
+        {
+            twoMethod();
+        }
     }
 
     public void DiaplyChoice(string text, string choiceOne, string choiceTwo, Action oneMethod, Action twoMethod)
