@@ -396,8 +396,14 @@ public class DialogSystem : InstancedMonoBehaviour<DialogSystem>
             else if (charsOnThisLine >= maxCharCountPerLine)
             {
                 // A word that pushes the count to maxCharCountPerLine or past starts a new line,
-                // and i-- makes the same word retry there. A single word of 40 or more characters
-                // keeps adding newlines without end.
+                // and i-- makes the same word retry there. A single word that long at the start
+                // of a line fills that line by itself.
+                if (charsOnThisLine == substrings[i].Length + 1)
+                {
+                    modified += substrings[i] + '\n';
+                    charsOnThisLine = 0;
+                    continue;
+                }
                 modified += '\n';
                 charsOnThisLine = 0;
                 i--;
