@@ -31,8 +31,8 @@ public class DorcBombThrowAbility : Ability
 
 		caster.PlayIdleAnimation(true, false, 0.1f);
 
-		// Because gainSpiritOnce is set to false before any bomb lands, no bomb hit gains spirit.
-		gainSpiritOnce = false;
+		// Each bomb reads gainSpiritOnce when thrown, so only the first bomb hit gains spirit.
+		gainSpiritOnce = true;
 		for (int i = 0; i < 6; i++)
 		{
 			// Randomly pick a target out of all valid targets
@@ -54,6 +54,7 @@ public class DorcBombThrowAbility : Ability
 
 	private IEnumerator ThrowBomb(AbilityContext context, UpdatedCombatChallengeEntity caster, UpdatedCombatChallengeEntity target)
 	{
+		bool gainSpirit = gainSpiritOnce;
 		// Arc height, flight speed and the pause before the blast are random for each bomb.
 		float height = UnityEngine.Random.Range(0.8f, 1.5f);
 		float speedPercent = UnityEngine.Random.Range(0.95f, 1.3f);
@@ -118,7 +119,7 @@ public class DorcBombThrowAbility : Ability
 
 		// Deal 10-15% damage as magic damage
 		float damageMultiplier = UnityEngine.Random.Range(minSingleBombDamage, maxSingleBombDamage);
-		yield return StartCoroutine(context.Challenge.DoBaseAttack(context.NewCaster, target, false, false, DamageType.MAGIC, damageMultiplier, gainSpiritOnce));
+		yield return StartCoroutine(context.Challenge.DoBaseAttack(context.NewCaster, target, false, false, DamageType.MAGIC, damageMultiplier, gainSpirit));
 	}
 
 	public override bool NewValidateTarget (AbilityContext context, UpdatedCombatChallengeEntity target)
