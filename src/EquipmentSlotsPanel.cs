@@ -22,8 +22,8 @@ public class EquipmentSlotsPanel : MonoBehaviour
                 // Columns sit at x -110, 0 and 110, rows at y 0, -110 and -220.
                 Vector2 vector = new Vector2(i * 110 - 110, j * -110);
                 _slots[j * 3 + i] = Object.Instantiate(EquipmentItemSlotPrefab);
-                _slots[j * 3 + i].transform.SetParent(base.transform);
-                _slots[j * 3 + i].transform.position = vector;
+                _slots[j * 3 + i].transform.SetParent(base.transform, false);
+                _slots[j * 3 + i].transform.localPosition = vector;
             }
         }
         base.transform.localPosition = Vector3.zero;
