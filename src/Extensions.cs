@@ -12,13 +12,15 @@ public static class Extensions  {
 		return vector;
 	}
 
-	public static void UpdateY(this Vector3 vector, float y) {
+	public static Vector3 UpdateY(this Vector3 vector, float y) {
 		vector.y = y;
+		return vector;
 	}
 	
-	public static void UpdateXY(this Vector3 vector, float x, float y) {
+	public static Vector3 UpdateXY(this Vector3 vector, float x, float y) {
 		vector.x = x;
 		vector.y = y;
+		return vector;
 	}
 
     /// <summary>
