@@ -34,9 +34,10 @@ public class HealAbility : Ability
         }
 
 
-        // Exits without Finish when the target is not on the player team.
+        // Finishes without healing when the target is not on the player team.
         if (!target.OnPlayerTeam)
         {
+            Finish(context);
             yield break;
         }
 
