@@ -19,7 +19,7 @@ public class IAPButton : MonoBehaviour {
 
     void Start()
     {
-        // These handlers are never removed.
+        // These handlers are removed in OnDestroy.
         StoreEvents.OnSoomlaStoreInitialized += UpdatePriceText;
         StoreEvents.OnRestoreTransactionsFinished += onRestoreTransactionsFinished;
         StoreEvents.OnGoodBalanceChanged += onGoodBalanceChanged;
@@ -47,6 +47,13 @@ public class IAPButton : MonoBehaviour {
         {
             _normalText.text = "offline";
         }
+    }
+
+    void OnDestroy()
+    {
+        StoreEvents.OnSoomlaStoreInitialized -= UpdatePriceText;
+        StoreEvents.OnRestoreTransactionsFinished -= onRestoreTransactionsFinished;
+        StoreEvents.OnGoodBalanceChanged -= onGoodBalanceChanged;
     }
 
     void Update()
