@@ -515,6 +515,7 @@ public class ItemStoreUI : MonoBehaviour
             if (_buyableItemButtons.Count == 0 || !_buyableItemButtons[0].gameObject.activeSelf)
             {
                 DisplayedItemDescription.text = "No items in this category - Play the game to unlock new items to buy.";
+                _selectedItem = null;
             }
             else
             {
