@@ -189,8 +189,9 @@ public class Journal : MonoBehaviour
         {
             picture.gameObject.SetActive(true);
             picture.atlas = entry.atlas;
-            // The sprite name is stored here but not assigned to the picture in this method.
+            // The sprite name is stored here and assigned to the picture.
             _entryImageNameHolder = entry.picture;
+            picture.spriteName = entry.picture;
         }
         else
         {
