@@ -434,7 +434,7 @@ public class DialogSystem : InstancedMonoBehaviour<DialogSystem>
             {
                 if (text[i] == '[')
                 {
-                    while (true) // Click +Hold shows the target image. The image name is inbetween square brackets
+                    while (i < text.Length) // Click +Hold shows the target image. The image name is inbetween square brackets
                     {
                         if (text[i] == ']') //Once we have reached the closing "]", we add the parenthesis and display the text
                         {

@@ -109,9 +109,9 @@ public class LanguageSpeechSubBubbleEvent : MonoBehaviour
 			}
 			
 			// A bracketed tag is shown whole at once so markup is never cut in half; text with '['
-			// but no ']' runs past the end.
+			// but no ']' is shown up to its end.
 			if ( text[i] == '[' ) {
-				while( true ) {
+				while( i < text.Length ) {
 					if ( text[i] == ']' ) {
 						i++;
 						TextLabel.text = text.Substring( 0, i );

@@ -95,8 +95,8 @@ public class SpeechBubbleEvent : ComicPanelEvent
 				if(text[i] == ' ') continue;
 				if(text[i] == '[') //need to go skip color coded text
 				{
-					// This scan relies on every '[' having a matching ']'.
-					while(true)
+					// Text with '[' but no ']' is shown up to its end.
+					while(i < text.Length)
 					{
 						if(text[i] == ']')
 						{

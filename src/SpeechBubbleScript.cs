@@ -155,9 +155,9 @@ public class SpeechBubbleScript : MonoBehaviour
             // Click +Hold shows the target image. The image name is inbetween square brackets
             if (text[i] == '[')
             {
-                // A bracketed name is revealed whole. If no ']' follows the '[', the index runs
-                // past the end and indexing throws.
-                while (true) // iterate through the chars until the complete image name  has been iterated 
+                // A bracketed name is revealed whole. If no ']' follows the '[', the text is shown
+                // up to its end.
+                while (i < text.Length) // iterate through the chars until the complete image name  has been iterated 
                 {
                     if (text[i] == ']') //Once we have reached the closing "]", we add the parenthesis and display the text
                     {
