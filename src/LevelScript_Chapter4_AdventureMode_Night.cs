@@ -268,9 +268,8 @@ public class LevelScript_Chapter4_AdventureMode_Night : LevelScript, IGenericCon
         Debug.Log("Clearing progress");
         PlayerPrefs.DeleteKey(_scrapOwnedPrefix);
 
-        // The count is taken from the stored value before that key is deleted, so it keeps the
-        // last saved count rather than zero.
-        BarricadeHandler.BarricadeCount = PlayerPrefs.GetInt(_barricadesPutPrefix);
+        // The count is reset to zero and the stored key is deleted.
+        BarricadeHandler.BarricadeCount = 0;
         PlayerPrefs.DeleteKey(_barricadesPutPrefix);
 
         BarricadeHandler.ClearIDsOfInstantiatedBarricades();
