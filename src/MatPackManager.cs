@@ -23,6 +23,7 @@ public class MatPackManager : MonoBehaviour
     public void insertToDic(string objectID, Material material, string transformPath, int index)
     {
         objectIDs.Insert(index, objectID);
+        prefabs.Insert(index, null);
         materials.Insert(index, material);
         transformPaths.Insert(index, transformPath);
     }
@@ -30,6 +31,7 @@ public class MatPackManager : MonoBehaviour
     public void clearDic()
     {
         objectIDs.Clear();
+        prefabs.Clear();
         materials.Clear();
         transformPaths.Clear();
     }
