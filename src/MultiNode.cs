@@ -58,8 +58,8 @@ public class MultiNode : AudioNode, IPlayable, IPlaybackSettings
     public void GetChildNodes()
     {
         playableNodes.Clear();
-        // One entry per direct child, in sibling order.
-        playableNodes = TransformExtensions.GetChildren(transform).Select(c => c.GetComponent<IPlayable>()).ToList();
+        // One entry per direct child that has an IPlayable, in sibling order.
+        playableNodes = TransformExtensions.GetChildren(transform).Select(c => c.GetComponent<IPlayable>()).Where(p => p != null).ToList();
     }
 
 }

@@ -66,6 +66,6 @@ public class RandomNode : AudioNode, IPlayable, IPlaybackSettings
     {
         playableNodes.Clear();
         // Rebuilt on every enable, so the list follows the current hierarchy.
-        playableNodes = TransformExtensions.GetChildren(transform).Select(c => c.GetComponent<IPlayable>()).ToList();
+        playableNodes = TransformExtensions.GetChildren(transform).Select(c => c.GetComponent<IPlayable>()).Where(p => p != null).ToList();
     }
 }
