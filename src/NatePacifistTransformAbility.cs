@@ -92,9 +92,12 @@ public class NatePacifistTransformAbility : AbilityWithLevels
         int turnsCount = level.turnsCount;
         float healthMultiplier = level.healthMultiplier;
         float enduranceMultiplier = level.enduranceMultiplier;
-        // Runs even when the caster is not Nate, in which case it gets a null target.
-        NatePacifistBuff pacifist = BaseBuff.ApplyBuff<NatePacifistBuff>(nate, nate);
-        pacifist.ApplyPacifist(turnsCount, healthMultiplier, enduranceMultiplier);
+        // Runs only when the caster is Nate, since the buff needs a target.
+        if (nate != null)
+        {
+            NatePacifistBuff pacifist = BaseBuff.ApplyBuff<NatePacifistBuff>(nate, nate);
+            pacifist.ApplyPacifist(turnsCount, healthMultiplier, enduranceMultiplier);
+        }
         yield return null;
         Finish(context);
         yield break;
