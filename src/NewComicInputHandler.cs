@@ -113,6 +113,10 @@ public class NewComicInputHandler : InstancedMonoBehaviour<NewComicInputHandler>
 		if(IsMoving)
 			return false;
 
+		// Do nothing at the end of the chain
+		if(CurrentWaypoint.Next == null)
+			return false;
+
 		// Set before the coroutine starts so a second call in the same frame is rejected.
 		IsMoving = true;
 
@@ -140,6 +144,10 @@ public class NewComicInputHandler : InstancedMonoBehaviour<NewComicInputHandler>
 		Debug.Log("A");
 		// Do nothing if already moving
 		if(IsMoving)
+			return false;
+
+		// Do nothing at the end of the chain
+		if(CurrentWaypoint.Next == null)
 			return false;
 		
 		IsMoving = true;
@@ -175,7 +183,7 @@ public class NewComicInputHandler : InstancedMonoBehaviour<NewComicInputHandler>
 		ComicWaypoint[] possibleWaypoints = this.transform.parent.gameObject.GetComponentsInChildren<ComicWaypoint>();
 		ComicWaypoint desiredWp = Array.Find(possibleWaypoints, x => x.Next == CurrentWaypoint);
 
-		// When no waypoint points here nothing moves, yet IsMoving stays true and true is
+		// When no waypoint points here nothing moves, IsMoving is cleared and false is
 		// returned.
 		if(desiredWp != null)
 		{
@@ -190,8 +198,10 @@ public class NewComicInputHandler : InstancedMonoBehaviour<NewComicInputHandler>
 				Page--;
 			else if(Page < 0)
 				Page = 0;
-	}
 		return true;
+	}
+		IsMoving = false;
+		return false;
 	}
 
 	// Uses the curve to move between page/waypoints
@@ -378,8 +388,7 @@ public class NewComicInputHandler : InstancedMonoBehaviour<NewComicInputHandler>
 	private IEnumerator MoveToPoint(ComicWaypoint point, AnimationCurve curve, System.Action onFinishedMoving)
 	{
 		Debug.Log("A");
-		// A null target, such as the end of the Next chain, ends the coroutine while IsMoving
-		// stays true.
+		// MoveToNext never passes a null target; it stops at the end of the Next chain.
 		if(point == null)
 		{
 			yield break;
