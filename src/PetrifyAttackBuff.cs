@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 using SolnoVik.V3.Gameplay.CombatChallenge.EntityImplementations;
 
 public class PetrifyAttackBuff : BaseBuff
@@ -6,6 +7,8 @@ public class PetrifyAttackBuff : BaseBuff
 	private int value;
 	private Material basicMaterial, petrifiedMaterial;
 	private int index;
+	private Dictionary<SkinnedMeshRenderer, Material> basicMaterials = new Dictionary<SkinnedMeshRenderer, Material>();
+	private Dictionary<SkinnedMeshRenderer, int> indices = new Dictionary<SkinnedMeshRenderer, int>();
 	
 	public PetrifyAttackBuff () { }
 	
@@ -64,6 +67,8 @@ public class PetrifyAttackBuff : BaseBuff
 					
 					materials[index] = petrifiedMaterial;
 					smr.sharedMaterials = materials;
+					basicMaterials[smr] = basicMaterial;
+					indices[smr] = index;
 					break;
 				}
 				tempIndex++;
@@ -94,11 +99,11 @@ public class PetrifyAttackBuff : BaseBuff
 			Material[] materials = smr.sharedMaterials;
 			foreach(Material material in materials)
 			{
-				if(material.name.ToLower().IndexOf("ch3")!=-1)
+				if(material.name.ToLower().IndexOf("ch3")!=-1 && basicMaterials.ContainsKey(smr))
 				{
-					// Writes back the last stored material and index, taken from the last mesh
-					// matched when the buff was applied.
-					materials[index] = basicMaterial;
+					// Writes back the material and index stored for this mesh when the buff
+					// was applied.
+					materials[indices[smr]] = basicMaterials[smr];
 					smr.sharedMaterials = materials;
 					break;
 				}
