@@ -324,7 +324,7 @@ public class PlayerCharacter : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Does nothing unless a saved level exists. Loaded trait points add to traits already present,
+	/// Does nothing unless a saved level exists. Loaded trait points replace the values of traits already present,
 	/// and abilities merge without duplicates.
 	/// </summary>
 	public void LoadLevelData()
@@ -373,7 +373,7 @@ public class PlayerCharacter : MonoBehaviour
 	private void AddTraitByTraitString(string trait)
 	{
 		Trait loadedTrait = Trait.Deserialize(trait);
-		AddPointToTrait(loadedTrait.traitName, loadedTrait.traitValue);
+		AddPointToTrait(loadedTrait.traitName, loadedTrait.traitValue - GetTraitPoints(loadedTrait.traitName));
 	}
 
 	/// <summary>

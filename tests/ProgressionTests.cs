@@ -41,7 +41,7 @@ namespace Tests
 			Assert.Equal("12", Label("Stats Menu(Clone)/Attributes/Damage"));   // strength 6
 			Assert.Equal("star_5", Sprite("Attributes/Strength/StarBackground0/Star"));
 			Assert.Equal("star_1", Sprite("Attributes/Strength/StarBackground1/Star"));
-			Assert.Equal("75%", Label("Stats Menu(Clone)/Traits/LeftTraitValue"));   // the scene's Warrior 2, Pacifist 1 and the saved point
+			Assert.Equal("100%", Label("Stats Menu(Clone)/Traits/LeftTraitValue"));   // the saved Warrior 1, Pacifist 0 replace the scene's Warrior 2, Pacifist 1
 			Input("click Tabs/SkillsTabButton");   // the last tab opened is remembered (static): the spells tab
 			Assert.Equal("icon_crystal_wave", Sprite("Skills/Spell0"));
 
@@ -54,7 +54,7 @@ namespace Tests
 			Assert.Equal("WARRIOR:2", PlayerPrefs.GetString("Nate_Trait_0"));
 			Input(new[] { "scene StatsMenu" }.Concat(OpenStats).ToArray());
 			Assert.Equal("Lvl: 2", Label("Stats Menu(Clone)/Icon/Level"));
-			Assert.Equal("80%", Label("Stats Menu(Clone)/Traits/LeftTraitValue"));
+			Assert.Equal("100%", Label("Stats Menu(Clone)/Traits/LeftTraitValue"));
 		}
 
 		[Fact]
@@ -64,8 +64,8 @@ namespace Tests
 			int comic = System.Array.IndexOf(lines, "scene Chapter2_Scene3-1");
 			Play("StatsMenu", lines.Skip(comic).ToArray());
 			Assert.Equal("WARRIOR:1", PlayerPrefs.GetString("Nate_Trait_0"));
-			Assert.Equal("75%", Label("Stats Menu(Clone)/Traits/LeftTraitValue"));
-			Assert.Equal("25%", Label("Stats Menu(Clone)/Traits/RightTraitValue"));
+			Assert.Equal("100%", Label("Stats Menu(Clone)/Traits/LeftTraitValue"));
+			Assert.Equal("0%", Label("Stats Menu(Clone)/Traits/RightTraitValue"));
 		}
 
 		[Fact]
