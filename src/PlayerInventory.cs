@@ -118,23 +118,23 @@ public class PlayerInventory : InstancedMonoBehaviour<PlayerInventory>
 			if ((Items[i] != null) && (Items[i].GetType() == item.GetType()))
 			{
 				bool flag = false;
-				// A bought item tries to fill the first empty quick slot before stacking.
-				// EquipItem checks the argument's own StackCount, not the stacked entry's.
+				// A bought item also fills the first empty quick slot.
+				// The count is merged first, so the slot refers to the stacked entry.
 				if (itemBought)
 				{
 					for (int j = 0; j < 3; j++)
 					{
 						if (EquippedItems[j] == null)
 						{
-							EquipItem(item, j);
+							Items[i].StackCount += item.StackCount;
+							EquipItem(Items[i], j);
 							flag = true;
 							break;
 						}
 					}
 				}
 			
-				// If a slot was filled, the incoming object stays in the slot and its count is not
-				// merged into Items[i].
+				// If a slot was filled, the count has already been merged into Items[i].
 				if (flag)
 				{
 					return;
