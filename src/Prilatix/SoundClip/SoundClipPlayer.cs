@@ -69,6 +69,11 @@ namespace Prilatix.SoundClip
 			{
 				canReset = true;
 				gameObject.name = runtimeParameters.runtimeName;
+				if (runtimeParameters.targetTransform != null)
+				{
+					transform.SetParent(runtimeParameters.targetTransform);
+					transform.localPosition = Vector3.zero;
+				}
 			}
 			if(!audioSource.isPlaying && canReset == true)
 			{
