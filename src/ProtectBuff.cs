@@ -26,6 +26,7 @@ public class ProtectBuff : BaseBuff
 	/// Records where the protector stood before moving, so Revert can jump back there.
 	/// </summary>
 	public override void Applied (UpdatedCombatChallengeEntity to, UpdatedCombatChallengeEntity by) {
+		this.wasDefendingAlready = by.IsDefending;
 		by.IsDefending = true;
 		this.protectorOrigPos = new Vector3(by.transform.position.x, by.transform.position.y, by.transform.position.z);
 		base.Applied (to, by);
@@ -47,9 +48,8 @@ public class ProtectBuff : BaseBuff
 		Vector3 pos = protectee.transform.position + (attackingFrom - protectee.transform.position).normalized * protectOffset;
 		yield return AppliedBy.StartCoroutine (protector.JumpToPoint (pos, 30f, 0.1f, true, string.Empty));
 		protector.LookAtPoint(attackingFrom);
-		// Remembers whether the protector was already defending, so Revert only clears the defence
-		// this buff set.
-		this.wasDefendingAlready = protector.IsDefending;
+		// Whether the protector was already defending is recorded in Applied, so Revert only clears
+		// the defence this buff set.
 		protector.IsDefending = true;
 		yield return null;
 	}
