@@ -62,6 +62,7 @@ namespace Play
 				case "drag": Drag(ScreenPointOf(Find(c[1])), ScreenPointOf(Find(c[2]))); break;
 				case "swipe": Swipe(c[1]); break;
 				case "scene": EngineHost.LoadScene(c[1]); break;
+				case "push": Pushwoosh.Instance.ReceivePushForHost(c[1]); break;
 				default: throw new ArgumentException("unknown input command: " + c[0]);
 			}
 		}

@@ -57,7 +57,7 @@ public class PushGUIParticleSystem : MonoBehaviour
 
 	void Update()
 	{
-		if (Input.GetKeyDown(KeyCode.N) || Input.touchCount == 5)
+		if (Debug.isDebugBuild && (Input.GetKeyDown(KeyCode.N) || Input.touchCount == 5))
 		{
 			Emit();
 		}

@@ -19,7 +19,7 @@ public class PushNotifier : MonoBehaviour
     void Update()
     {
         // Test runners
-        if(Input.GetKeyDown(KeyCode.M) || Input.touchCount > 4)
+        if(Debug.isDebugBuild && (Input.GetKeyDown(KeyCode.M) || Input.touchCount > 4))
         {
             Debug.Log(_newTest);
             Debug.Log("You just got: " + PayloadData.CreateFromJson(_newTest).u + " gems");
