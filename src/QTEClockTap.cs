@@ -45,7 +45,7 @@ public class QTEClockTap : QTESkill {
                 {
                     float difference = Mathf.Abs(_nextRotation - _handZ);
                     StartCoroutine(FlashAlphaOnHand());
-                    if (difference < _bufferForHit)
+                    if (difference < _bufferForHit && _nextToHit < 3)
                     {
                         StartCoroutine(FlashHitText());
                         Targets[_nextToHit].CrossFadeColor(Color.green, 0.5f, false, false);
