@@ -311,10 +311,11 @@ public abstract class QTESkill : MonoBehaviour
 		Target = target;
 		this.timeToRun = timeToRun;
 		OnQTEFinish = onQTEFinished;
-		// Elements are added on every Initialize, because the flag checked here is never set.
+		// Elements are added on the first Initialize only.
 		if (!_hasSavedAllGraphics)
 		{
 			AddUIElements();
+			_hasSavedAllGraphics = true;
 		}
 		StartQTE(timeToRun);
 	}
