@@ -127,7 +127,7 @@ public class QTESteal : QTESkill
             InstancedMonoBehaviour<QTEHandler>.Instance.PlaceInfoTextAbove(currentPouchRect);
             InstancedMonoBehaviour<QTEHandler>.Instance.InfoText.CrossFadeAlpha(0, 0.2f, false);
             //See if this was actually successfull or not
-            bool isSuccess = Pouches[index].AreRingsAligned();
+            bool isSuccess = Pouches[index].AreRingsAligned() && index == _correctChoice;
             //Changes the small circle immediately
             Result = isSuccess ? QTEResult.SUCCESS : QTEResult.FAILED;
             DisplayResultFadeout();
