@@ -45,11 +45,11 @@ namespace Quest
         }
             
         /// <summary>
-        /// Opening quest 0 of the chapter replaces whatever was stored for it, stars included.
+        /// Opening quest 0 of the chapter keeps whatever was stored for it, stars included.
         /// </summary>
         public static void ChapterCompleted (int chapter)
         {
-            SetProgress(chapter, 0, QuestProgress.Unlocked);
+            SetProgress(chapter, 0, GetProgress(chapter, 0) | QuestProgress.Unlocked);
             QuestSelectionScreen.EnableQuestMenuBlink();
             ChapterBook.EnableNextChapterGlow();
             switch (chapter) {
@@ -191,7 +191,7 @@ namespace Quest
             // last quest in a chapter has no definition, so nothing further is unlocked.
             if (EventTracker.Get(EventType.QuestCompleted) > 0 && nextQuest != null && starsUnlocked >= nextQuest.PrevStarsRequired)
             {
-                SetProgress(chapter, quest + 1, QuestProgress.Unlocked);
+                SetProgress(chapter, quest + 1, GetProgress(chapter, quest + 1) | QuestProgress.Unlocked);
             }
 
             // The prize is given only on the play that first reaches three stars, so replaying a
