@@ -92,7 +92,8 @@ public class QuestLevelScript : LevelScript
             if (reward is QuestRewardItem) 
             {
                 Item item = ((QuestRewardItem)reward).RewardedItem;
-                PlayerInventory.Instance.AddItem(item, 1);
+                if (item != null)
+                    PlayerInventory.Instance.AddItem(item, 1);
             }
             else if(reward is QuestRewardEquipment)
             {

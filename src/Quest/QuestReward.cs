@@ -84,8 +84,8 @@ namespace Quest
         {
             get 
             {
-                // Throws when the potion name failed to parse, because RewardedItem is then null.
-                return RewardedItem.InventoryIconName;
+                // Shows no icon when the potion name failed to parse, because RewardedItem is then null.
+                return RewardedItem != null ? RewardedItem.InventoryIconName : string.Empty;
             }
         }
     }
