@@ -21,7 +21,8 @@ public class RealOffsetUVFlicker : MonoBehaviour
 	{
 		// PingPong between 0 and 1
 		float t = Mathf.PingPong (Time.time, duration) / duration;
-		rend.material.color = Color.Lerp (colorStart, colorEnd, t);
+		if (rend != null)
+			rend.material.color = Color.Lerp (colorStart, colorEnd, t);
 
 		// FramesPerUpdate must be non-zero or the modulo throws; with 3, frames 0, 3, 6 update.
 		if (counter % FramesPerUpdate == 0)
