@@ -12,8 +12,8 @@ public class RushAbility : AbilityWithLevels
     public override AbilityLevel[] Levels { get { return levels; } }
     public RushAbilityLevel[] levels;
     /// <summary>
-    /// Defaults used when no levels are configured; the enemy branch overwrites them from the
-    /// current level.
+    /// Defaults used when no levels are configured; each cast overwrites them from the current
+    /// level.
     /// </summary>
     float rushSpeedPercentage = 1.0f;
     int rushTurnsCount        = 1;
@@ -133,10 +133,15 @@ public class RushAbility : AbilityWithLevels
                 yield return new WaitForEndOfFrame();
             }
 
-            // Unlike Protect, any non-failed result grants the rush. This branch never reads the
-            // levels, so it uses the field values set by an earlier cast or the defaults.
+            // Unlike Protect, any non-failed result grants the rush. The boost is read from the
+            // current level, falling back to the field defaults when no levels are configured.
             if (qte.Result != QTEResult.FAILED && target != null)
             {
+                if (Levels != null && Levels.Length > 0)
+                {
+                    rushSpeedPercentage = levels[CurrentLevelIndex].rushSpeedPercentage;
+                    rushTurnsCount      = levels[CurrentLevelIndex].turnsCount;
+                }
                 BaseBuff.ApplyBuff<RushBuff>(target, caster, target.EntityStats.Speed * rushSpeedPercentage);
                 yield return new WaitForSeconds(2f);
             }
