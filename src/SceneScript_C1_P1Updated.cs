@@ -359,10 +359,10 @@ public class SceneScript_C1_P1Updated : LevelScript
     public void QuestionFight()
     {
         // Both answer colliders are disabled at once, so the question can be answered only once.
-        FightCollider.enabled = false;
-        AvoidCollider.enabled = false;
-        FightImage.FadeIn(null, 1);
-        TweenAlpha.Begin(QuestionPanel.gameObject, 0.5f, 0);
+        FightCollider0.enabled = false;
+        AvoidCollider0.enabled = false;
+        FightImage0.FadeIn(null, 1);
+        TweenAlpha.Begin(QuestionPanel0.gameObject, 0.5f, 0);
         NateFightBubble.Execute();
         InstancedMonoBehaviour<ComicInputHandler>.Instance.Unlock(ComicInputHandler.LockType.COMIC_MOVEMENT_ALLOW_EVENTS);
 
@@ -458,10 +458,10 @@ public class SceneScript_C1_P1Updated : LevelScript
 
     public void QuestionAvoid()
     {
-        FightCollider.enabled = false;
-        AvoidCollider.enabled = false;
-        AvoidImage.FadeIn(null, 1);
-        TweenAlpha.Begin(QuestionPanel.gameObject, 0.5f, 0);
+        FightCollider0.enabled = false;
+        AvoidCollider0.enabled = false;
+        AvoidImage0.FadeIn(null, 1);
+        TweenAlpha.Begin(QuestionPanel0.gameObject, 0.5f, 0);
         NateAvoidBubble.Execute();
         InstancedMonoBehaviour<ComicInputHandler>.Instance.OverwriteComicClick(AvoidBubbles);
         GiveTraitsWithIcon(PlayerCharacter.Nate, Trait.TraitType.PACIFIST, 1, QuestionTraitsLock);
