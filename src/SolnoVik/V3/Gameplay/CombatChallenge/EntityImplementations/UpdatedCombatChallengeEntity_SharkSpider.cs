@@ -135,7 +135,7 @@ namespace SolnoVik.V3.Gameplay.CombatChallenge.EntityImplementations
                     this.AnimationData.Stunned = "Burrow cycle";
                     this.AnimationData.Stunning = "Burrow back to cycle";
                     this.AnimationData.LightHit = "Burrow back to cycle";
-                    this.AnimationData.NormalHit = "Burrow nack to cycle";
+                    this.AnimationData.NormalHit = "Burrow back to cycle";
                     this.AnimationData.HeavyHit = "Burrow back to cycle";
                     this.AnimationData.BeingStunned = "Burrow back to cycle";
                     break;
