@@ -32,8 +32,22 @@ namespace SolnoVik.V3.Gameplay.CombatChallenge.EntityImplementations
                 LookAtPoint(Challenge.CombatCenterPosition);
         }
 
+        public override void PlayDamageTakenAnimation(int damage)
+        {
+            if (Animation == null)
+            {
+                return;
+            }
+            base.PlayDamageTakenAnimation(damage);
+        }
+
         public override void PlayDamageTakenAnimationAndTurnTowards(int damage, Vector3 turnTowards)
         {
+            // Without an animated child there is no hit reaction to play.
+            if (Animation == null)
+            {
+                return;
+            }
             // Stops current clips so the hit reaction starts at once.
             Animation.Stop();
             if (this.IsAlive)
