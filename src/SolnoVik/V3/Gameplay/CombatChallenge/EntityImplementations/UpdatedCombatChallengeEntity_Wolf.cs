@@ -6,6 +6,7 @@ namespace SolnoVik.V3.Gameplay.CombatChallenge.EntityImplementations
     public class UpdatedCombatChallengeEntity_Wolf : UpdatedCombatChallengeEntity, IRushAbility
     {
         [Header("Wolf Special Animations")]
+        [SerializeField]
         CombatEntityAnimationData rushAnimation;
 
         /// <summary>
