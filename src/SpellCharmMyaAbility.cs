@@ -82,14 +82,13 @@ public class SpellCharmMyaAbility : Ability
             }
             int endurenceDamagePoints = enduranceDamage;
             // Endurance damage by tap result: at least 1.0 gives the full enduranceDamage, from
-            // 0.6 up to 1 gives 2, from 0.3 up to 0.6 gives 1, and below 0.3 still gives the full
-            // amount.
+            // 0.6 up to 1 gives 2, and below 0.6 gives 1.
             float potency = qte.SuccessPercentage;
             if (potency >= 0.6f && potency < 1f)
             {
                 endurenceDamagePoints = 2;
             }
-            else if (potency >= 0.3f && potency < 0.6f)
+            else if (potency < 0.6f)
             {
                 endurenceDamagePoints = 1;
             }
