@@ -126,8 +126,7 @@ public class StatsSubMenuEquipment : StatsMenuBase.StatsSubMenu
 
 
     /// <summary>
-    /// Pages are only ever added, never removed, so unused pages from a larger inventory stay
-    /// hidden and are not repopulated.
+    /// Pages are added as needed, and surplus pages left from a larger inventory are removed.
     /// </summary>
     public void PopulateInventoryBoxes()
     {
@@ -173,6 +172,11 @@ public class StatsSubMenuEquipment : StatsMenuBase.StatsSubMenu
             panel.SetupSlots();
             panel.Hide();
             _panels.Add(panel);
+        }
+        for (int i = _panels.Count - 1; i >= numToNeed; i--)
+        {
+            Destroy(_panels[i].gameObject);
+            _panels.RemoveAt(i);
         }
         int curIndex = 0;
         if(showingItems.Count > 0)
