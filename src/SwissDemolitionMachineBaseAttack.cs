@@ -26,7 +26,10 @@ public class SwissDemolitionMachineBaseAttack : MeleeAbility
             SwissDemolitionMachineWeapon weapon = machine.GetRandomWeapon();
             UpdatedCombatChallengeEntity target = context.NewGetTarget(0);
             
-            ChallengeGUI.Instance.DisplayPlayerTurnPanel(weapon.name);
+            if (weapon != null)
+            {
+                ChallengeGUI.Instance.DisplayPlayerTurnPanel(weapon.name);
+            }
 
             yield return new WaitForSeconds(0.2f);
             if (weapon != null)
