@@ -102,11 +102,11 @@ public class TriggerActionPlayAnimation : GenericTriggerAction
             Resetter.Reset(this.ResetOverrideDelay); 
         }
 
-        // Stops after one clip length and holds the final frame. A reversed clip is also parked at
-        // its end time here.
+        // Stops after one clip length and holds the final frame. A reversed clip is parked at
+        // its start time here.
         LAHelpers.ExecuteIn(Animation[Clip.name].length, () => {
             Animation.Stop();
-            Animation[Clip.name].time = Animation[Clip.name].length;        //if the animation keeps playing even stopping it, we can set time to be the length of the clip...
+            Animation[Clip.name].time = Reverse ? 0 : Animation[Clip.name].length;        //if the animation keeps playing even stopping it, we can set time to be the length of the clip...
         });
 	}
 
