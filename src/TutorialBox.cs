@@ -145,11 +145,13 @@ public class TutorialBox : InstancedMonoBehaviour<TutorialBox>
 		TutorialEntryDatabase.TutorialEntry tutorialEntry = InstancedMonoBehaviour<TutorialEntryDatabase>.Instance.Entries.Find((TutorialEntryDatabase.TutorialEntry t) => t != null && t.ID == id);
 		if (InstancedMonoBehaviour<ChallengeGUI>.Instance != null)
 		{
-			// The challenge GUI is hidden after 0.05 seconds, but the shown-before path re-enables
-			// it at once, so the delayed hide can still win.
+			// The challenge GUI is hidden after 0.05 seconds, only if an entry is still open then.
 			LAHelpers.ExecuteIn(0.05f, delegate
 			{
-				InstancedMonoBehaviour<ChallengeGUI>.Instance.gameObject.SetActive(false);
+				if (this.currentEntry != null)
+				{
+					InstancedMonoBehaviour<ChallengeGUI>.Instance.gameObject.SetActive(false);
+				}
 			}, null);
 		}
 		InstancedMonoBehaviour<GameMenu>.Instance.ButtonsDisplayed = false;
