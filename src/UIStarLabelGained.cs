@@ -7,8 +7,8 @@ public class UIStarLabelGained : UIStarLabel
     public List<UISprite> StarsGained;
 
     /// <summary>
-    /// Stars shows the base value and StarsGained the base plus gain. Only value is clamped, so
-    /// value+gained above five per star exceeds the lists.
+    /// Stars shows the base value and StarsGained the base plus gain. Value and value+gained are
+    /// both limited to five per star.
     /// </summary>
     public void SetValue(int value, int gained)
     {
@@ -21,6 +21,7 @@ public class UIStarLabelGained : UIStarLabel
         }
 
         value = Mathf.Clamp(value, 0, Stars.Count * 5);
+        gained = Mathf.Min(gained, Stars.Count * 5 - value);
 
         //base value
         for (int i = 0; i < value; i++)
