@@ -992,8 +992,12 @@ public class UpdatedCombatChallengeEntity : MonoBehaviour, IAbilityCaster
                 }
                 // The death clip is rewound and set to normal speed so a repeated death call
                 // replays from the start instead of holding a finished or randomized pose.
-                Animation[AnimationData.GetDeath()].time = 0f;
-                Animation[AnimationData.GetDeath()].normalizedSpeed = 1;
+                AnimationState deathState = GetAnimation(AnimationData.GetDeath());
+                if (deathState != null)
+                {
+                    deathState.time = 0f;
+                    deathState.normalizedSpeed = 1;
+                }
                 PlayAnimation(AnimationData.GetDeath(),
                     queue, crossFade, randomStart);
                 return;
@@ -1199,7 +1203,7 @@ public class UpdatedCombatChallengeEntity : MonoBehaviour, IAbilityCaster
             {
                 Debug.Log("Damage : " + damage);
                 PlayAnimation(AnimationData.GetLightHit());
-                float animLength = Animation[AnimationData.GetLightHit()].length;
+                float animLength = GetAnimationLength(AnimationData.GetLightHit());
                 if (IsPetrified == false)
                 {
                     // The turn toward the attacker waits until 95% of the light hit clip so the
@@ -1426,9 +1430,8 @@ public class UpdatedCombatChallengeEntity : MonoBehaviour, IAbilityCaster
 
         if (randomizedStart)
         {
-            // The random start is set on the clip looked up by the raw name, not on the prefixed
-            // state found above, so with a prefix or affix the lookup can return null.
-            Animation[animName].normalizedTime = UnityEngine.Random.Range(0f, 1f);
+            // The random start is set on the state found above, so a prefix or affix is honoured.
+            animationState.normalizedTime = UnityEngine.Random.Range(0f, 1f);
         }
 
         if (crossfadeTime > 0f)

@@ -95,7 +95,7 @@ public class UpdatedCombatChallengeEntity_Eggsack : UpdatedCombatChallengeEntity
 				//Normal flinch
 				Debug.Log("Damage : " + damage);
 				PlayAnimation(AnimationData.GetLightHit(), false);
-				float animationLength = Animation[AnimationData.GetLightHit ()].length;
+				float animationLength = GetAnimationLength(AnimationData.GetLightHit ());
 				if (!IsPetrified)
 				{
 					LAHelpers.ExecuteIn(animationLength * 0.95F,() =>
@@ -121,7 +121,7 @@ public class UpdatedCombatChallengeEntity_Eggsack : UpdatedCombatChallengeEntity
 		{
 			//This is the last hit...
 			PlayAnimation(AnimationData.GetLightHit(), false);
-			LAHelpers.ExecuteIn(Animation[AnimationData.GetLightHit ()].length, () => { PlayIdleAnimation(true, false, 0.1f);});
+			LAHelpers.ExecuteIn(GetAnimationLength(AnimationData.GetLightHit ()), () => { PlayIdleAnimation(true, false, 0.1f);});
 		}
 	}
 
@@ -159,7 +159,7 @@ public class UpdatedCombatChallengeEntity_Eggsack : UpdatedCombatChallengeEntity
 		{
 			//This is the last hit...
 			PlayAnimation(AnimationData.GetLightHit(), false);
-			LAHelpers.ExecuteIn(Animation[AnimationData.GetLightHit ()].length, () => { PlayIdleAnimation(true, false, 0.1f);});
+			LAHelpers.ExecuteIn(GetAnimationLength(AnimationData.GetLightHit ()), () => { PlayIdleAnimation(true, false, 0.1f);});
 		}
 	}
 

@@ -455,7 +455,7 @@ public class UpdatedCombatChallengeEntity_Nate : UpdatedCombatChallengeEntity, I
 				{
                     Debug.Log("Damage : " + damage);
                     PlayAnimation(anim);
-					float length = Animation[anim].length;
+					float length = GetAnimationLength(anim);
 					// Turns toward the hit source at 95% of the clip, e.g. at 0.95 s for a 1 s
 					// clip, shortly before the queued idle starts.
 					LAHelpers.ExecuteIn(length * 0.95f, () => {
