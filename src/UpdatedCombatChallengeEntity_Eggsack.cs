@@ -40,6 +40,7 @@ public class UpdatedCombatChallengeEntity_Eggsack : UpdatedCombatChallengeEntity
 
 	public void Start ()
 	{
+		base.Start ();
 		int totalLifeBossCapsule = Health;
 		// Stage thresholds sit at two thirds and one third of starting health. With 90 health,
 		// stage 1 begins at 90 - 30 = 60 and stage 2 at 60 - 30 = 30.
