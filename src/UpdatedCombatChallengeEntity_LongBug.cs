@@ -8,6 +8,7 @@ using SolnoVik.V3.Gameplay.CombatChallenge.EntityImplementations;
 public class UpdatedCombatChallengeEntity_LongBug : UpdatedCombatChallengeEntity_SummonedInsects, IRushAbility
 {	
 	[Header("Long Bug Special Animations")]	
+	[SerializeField]
 	private CombatEntityAnimationData rushAnimation;
 
 	#region IRushAbility
