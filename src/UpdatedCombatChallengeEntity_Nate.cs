@@ -522,7 +522,7 @@ public class UpdatedCombatChallengeEntity_Nate : UpdatedCombatChallengeEntity, I
 			else 
 			{
 				if (transformationState == NateTransformationState.PACIFIST) {
-					PlayPacifistIdleAnimation();
+					PlayPacifistIdleAnimation(contextSensitive, queue, crossFade, randomStart, mode, queueMode);
 				}
 				else 
 				{
