@@ -68,9 +68,8 @@ public class WaypointBasedSoundEffect : MonoBehaviour
 
 
 
-        // With an empty ActiveIfRoomsOpen list no room counts as open, so the source is stopped
-        // every tick.
-        bool roomOpen = false;
+        // An empty ActiveIfRoomsOpen list places no room restriction on playback.
+        bool roomOpen = ActiveIfRoomsOpen.Count == 0;
         if (ActiveIfRoomsOpen.Count > 0)
         {
             foreach (Chapter2ExplorationCamera cam in ActiveIfRoomsOpen )
