@@ -64,9 +64,8 @@ public class WaypointBasedSoundEffect_CH1 : MonoBehaviour
 		
 		WaypointBasedSoundEffect_CH1.WaypointData waypointData = Data.Find(x=> x.Waypoint == ComicInputHandler.Instance.CurrentWaypoint);
 
-		// With an empty ActiveIfRoomsOpen list no room counts as open, so the source is stopped
-		// every tick.
-		bool roomOpen = false;
+		// With an empty ActiveIfRoomsOpen list no room gating applies, so the source may play.
+		bool roomOpen = ActiveIfRoomsOpen.Count == 0;
 		if (ActiveIfRoomsOpen.Count > 0) {
 			foreach (ExplorationCameraForceAspect cam in ActiveIfRoomsOpen) {
 				// Each listed object must carry a Camera component, or GetComponent returns null
