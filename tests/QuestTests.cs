@@ -26,6 +26,16 @@ namespace Tests
 		}
 
 		[Fact]
+		public void OpeningAndWinningQuestsKeepTheStarsStoredForThem()
+		{
+			// chapter two replayed: its last panel opens quest (2,0) again; back at the chapter selection, quest (1,0) is won
+			Play("Chapter2_Scene6", new[] { "pref ChapterQuestProgress_2_0 3", "pref ChapterQuestProgress_1_1 3", "wait 1", "tap", "wait 1.5", "tap", "wait 1" }.Concat(InputFile("quests.txt")).ToArray());
+			Assert.Equal(QuestProgress.Unlocked | QuestProgress.Star0, ChainProgress.GetProgress(2, 0));
+			Assert.Equal(QuestProgress.Unlocked | QuestProgress.Star0 | QuestProgress.Star1 | QuestProgress.Star2, ChainProgress.GetProgress(1, 0));
+			Assert.Equal(QuestProgress.Unlocked | QuestProgress.Star0, ChainProgress.GetProgress(1, 1));
+		}
+
+		[Fact]
 		public void ALockedQuestCannotBeSelected()
 		{
 			Play("ChapterSelectionMenu", Unlocked.Concat(new[] { "click Quest1_1/Sprite", "wait 0.5" }).ToArray());
