@@ -58,5 +58,13 @@ namespace Tests
 			Fight.ActionSelected("ATTACK", Fight.Nate);
 			Assert.False(Fight.getCurrentContext().NewTargetValidator(Fight.getCurrentContext(), wolf));
 		}
+
+		[Fact]
+		public void ReturnHidesItselfEvenAfterAnotherButtonsFirstClick()
+		{
+			Play(CombatScenes.Scene, Start.Concat(new[] { "click CombatChallenge/Nate", "wait 0.5", "click ActionWheel/Attack", "wait 0.3", "click ActionWheel/Return", "wait 0.5",
+				"click ActionWheel/Defend", "wait 0.5", "click CombatChallenge/Mya", "wait 0.5", "click ActionWheel/Attack", "wait 0.3", "click ActionWheel/Return", "wait 0.5" }).ToArray());
+			Assert.False(Object.FindObjectOfType<ActionWheel>().ReturnButton.gameObject.activeSelf);   // back on the main actions
+		}
 	}
 }
