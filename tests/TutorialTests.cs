@@ -34,5 +34,16 @@ namespace Tests
 			Assert.False(Box.Displaying);
 			Assert.False(Box.gameObject.activeSelf);
 		}
+
+		[Fact]
+		public void AOneTimeTutorialShownBeforeLeavesTheChallengeGuiShown()
+		{
+			Play(CombatScenes.StrongWolfScene, "wait 0.5", "click StartCombat", "wait 1");   // the fight with the game menu
+			Box.StartTutorialEntry("Adventure");
+			Then("wait 0.5", "click TutorialBox/NextButton", "wait 0.5");   // read and closed
+			Box.StartTutorialEntry("Adventure");
+			Then("wait 0.5");
+			Assert.True(InstancedMonoBehaviour<ChallengeGUI>.Instance.gameObject.activeSelf);
+		}
 	}
 }
