@@ -61,6 +61,13 @@ namespace Tests
 			Assert.Null(NativeShare.LastShareForHost);
 		}
 
+		[Fact]
+		public void TheDevelopersTestKeyGivesNoGemsInAReleaseBuild()
+		{
+			Play(SocialScenes.Scene, "key M", "wait 0.5");
+			Assert.Equal(0, Soomla.Store.StoreInventory.GetItemBalance("currency_gem"));
+		}
+
 		static int FreePort()
 		{
 			var probe = new TcpListener(IPAddress.Loopback, 0);
