@@ -57,6 +57,14 @@ namespace Tests
 	
 
 		[Fact]
+		public void ClearingTheProgressResetsTheBarricadeCount()
+		{
+			Play(BarricadeScenes.NightScene, "pref BarricadesPut 2", "wait 1.5");
+			LevelScript_Chapter4_AdventureMode_Night.ClearProgress();
+			Assert.Equal(0, BarricadeHandler.BarricadeCount);
+		}
+
+		[Fact]
 		public void ByDayTheBarricadeHoldsTwoRoundsWhileTheSentryFiresThenTheFightGoesOn()
 		{
 			Play(BarricadeScenes.NightScene, Script);
