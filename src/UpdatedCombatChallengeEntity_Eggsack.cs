@@ -40,6 +40,7 @@ public class UpdatedCombatChallengeEntity_Eggsack : UpdatedCombatChallengeEntity
 
 	public void Start ()
 	{
+		base.Start ();
 		int totalLifeBossCapsule = Health;
 		// Stage thresholds sit at two thirds and one third of starting health. With 90 health,
 		// stage 1 begins at 90 - 30 = 60 and stage 2 at 60 - 30 = 30.
@@ -95,7 +96,7 @@ public class UpdatedCombatChallengeEntity_Eggsack : UpdatedCombatChallengeEntity
 				//Normal flinch
 				Debug.Log("Damage : " + damage);
 				PlayAnimation(AnimationData.GetLightHit(), false);
-				float animationLength = Animation[AnimationData.GetLightHit ()].length;
+				float animationLength = GetAnimationLength(AnimationData.GetLightHit ());
 				if (!IsPetrified)
 				{
 					LAHelpers.ExecuteIn(animationLength * 0.95F,() =>
@@ -121,7 +122,7 @@ public class UpdatedCombatChallengeEntity_Eggsack : UpdatedCombatChallengeEntity
 		{
 			//This is the last hit...
 			PlayAnimation(AnimationData.GetLightHit(), false);
-			LAHelpers.ExecuteIn(Animation[AnimationData.GetLightHit ()].length, () => { PlayIdleAnimation(true, false, 0.1f);});
+			LAHelpers.ExecuteIn(GetAnimationLength(AnimationData.GetLightHit ()), () => { PlayIdleAnimation(true, false, 0.1f);});
 		}
 	}
 
@@ -159,7 +160,7 @@ public class UpdatedCombatChallengeEntity_Eggsack : UpdatedCombatChallengeEntity
 		{
 			//This is the last hit...
 			PlayAnimation(AnimationData.GetLightHit(), false);
-			LAHelpers.ExecuteIn(Animation[AnimationData.GetLightHit ()].length, () => { PlayIdleAnimation(true, false, 0.1f);});
+			LAHelpers.ExecuteIn(GetAnimationLength(AnimationData.GetLightHit ()), () => { PlayIdleAnimation(true, false, 0.1f);});
 		}
 	}
 
