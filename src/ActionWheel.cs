@@ -316,13 +316,13 @@ public class ActionWheel : InstancedMonoBehaviour<ActionWheel> {
 					}
 				}
 			}
-			float num4 = 90;
-			float num9 = 60 + spellList.Count * 25;
+			float arcCentreAngle = 90;
+			float arcSpan = 60 + spellList.Count * 25;
 			// Spacing example: with 4 spells the arc is 60 + 4*25 = 160 degrees, so each step is
 			// 40 and the first spell sits at 90 - 40*3/2 = 30, the others at 70, 110 and 150. With
 			// an empty list this divides by zero and the loop below draws nothing.
-			float num5 = num9 / spellList.Count;
-			float num6 = num4 - num5 * (spellList.Count - 1) / 2f;
+			float angleStep = arcSpan / spellList.Count;
+			float firstAngle = arcCentreAngle - angleStep * (spellList.Count - 1) / 2f;
 			// Filtering can shift the signature ability away from the centre. Swapping it into
 			// slot Count / 2 keeps it in the middle of the arc, which is the slot that uses
 			// signatureSpellButton below.
@@ -381,8 +381,8 @@ public class ActionWheel : InstancedMonoBehaviour<ActionWheel> {
 					// AbilitySelected checks the same HasEnoughSpirit condition again before
 					// acting.
 					button.transform.FindChild("CostLabel").GetComponent<UILabel>().color = ((!flag) ? Color.red : Color.white);
-					float x = num * 0.8f * Mathf.Cos((num6 + num5 * spellIterator) * 0.0174532924f);
-					float y = num * 0.8f * Mathf.Sin((num6 + num5 * spellIterator) * 0.0174532924f);
+					float x = num * 0.8f * Mathf.Cos((firstAngle + angleStep * spellIterator) * 0.0174532924f);
+					float y = num * 0.8f * Mathf.Sin((firstAngle + angleStep * spellIterator) * 0.0174532924f);
 					iTween.MoveTo(button.gameObject, iTween.Hash(new object[]
 					{
 						"position",
