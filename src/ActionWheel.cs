@@ -288,7 +288,7 @@ public class ActionWheel : InstancedMonoBehaviour<ActionWheel> {
 		{
 			List<string> spellList = new List<string>();
 			this.hasSignatureAbility = false;
-			int num8 = 0;
+			int signatureSlot = 0;
 			for (int spellIterator = 0; spellIterator < additionalAbilities.Count; spellIterator++)
 			{
 				// The signature ability is placed when the loop reaches the middle index of
@@ -328,16 +328,16 @@ public class ActionWheel : InstancedMonoBehaviour<ActionWheel> {
 			// signatureSpellButton below.
 			if (this.hasSignatureAbility && spellList.Count > 1)
 			{
-				num8 = spellList.Count /2;
-				if (spellList[num8] != signatureAbilityID)
+				signatureSlot = spellList.Count /2;
+				if (spellList[signatureSlot] != signatureAbilityID)
 				{
-					string currentSpellInSig = spellList[num8];
+					string currentSpellInSig = spellList[signatureSlot];
 					int signatureSpellIndex = spellList.IndexOf(signatureAbilityID);
-					spellList[num8] = signatureAbilityID;
+					spellList[signatureSlot] = signatureAbilityID;
 					spellList[signatureSpellIndex] = currentSpellInSig;
 				}
 			}
-			Debug.Log("----> " + this.Target.Name + " has " + spellList.Count + " abilities! and Has SigSkill: " + this.hasSignatureAbility + " for index: " + num8);
+			Debug.Log("----> " + this.Target.Name + " has " + spellList.Count + " abilities! and Has SigSkill: " + this.hasSignatureAbility + " for index: " + signatureSlot);
 			int buttonIterator = 0;
 			for (int spellIterator = 0; spellIterator < spellList.Count; spellIterator++)
 			{
@@ -348,7 +348,7 @@ public class ActionWheel : InstancedMonoBehaviour<ActionWheel> {
 					// The centre slot uses the dedicated signature button, and buttonIterator is
 					// not advanced. Regular SpellButtons therefore fill only the remaining slots
 					// in order, and spells beyond SpellButtons.Count are skipped.
-					if (this.hasSignatureAbility && this.signatureSpellButton != null && spellIterator == num8)
+					if (this.hasSignatureAbility && this.signatureSpellButton != null && spellIterator == signatureSlot)
 					{
 						button = this.signatureSpellButton;
 						// A signature skill that has already been used stays on the wheel but is
