@@ -375,12 +375,12 @@ public class ActionWheel : InstancedMonoBehaviour<ActionWheel> {
 					button.transform.localPosition = Vector3.zero;
 					button.IconSprite.spriteName = ability.IconName;
 					button.Data = ability.ID;
-					bool flag = InstancedMonoBehaviour<PlayerInventory>.Instance.HasEnoughSpirit(ability.SpiritCost);
+					bool hasEnoughSpirit = InstancedMonoBehaviour<PlayerInventory>.Instance.HasEnoughSpirit(ability.SpiritCost);
 					button.transform.FindChild("CostLabel").GetComponent<UILabel>().text = ability.SpiritCost.ToString();
 					// The cost is still shown when the player lacks spirit, in red.
 					// AbilitySelected checks the same HasEnoughSpirit condition again before
 					// acting.
-					button.transform.FindChild("CostLabel").GetComponent<UILabel>().color = ((!flag) ? Color.red : Color.white);
+					button.transform.FindChild("CostLabel").GetComponent<UILabel>().color = ((!hasEnoughSpirit) ? Color.red : Color.white);
 					float x = num * 0.8f * Mathf.Cos((firstAngle + angleStep * spellIterator) * 0.0174532924f);
 					float y = num * 0.8f * Mathf.Sin((firstAngle + angleStep * spellIterator) * 0.0174532924f);
 					iTween.MoveTo(button.gameObject, iTween.Hash(new object[]
