@@ -226,31 +226,31 @@ public class ActionWheel : InstancedMonoBehaviour<ActionWheel> {
 
 	private float GetRadius()
 	{
-		// The radius grows as the unit gets closer to the camera. Example: at distance 8, b = 1
+		// The radius grows as the unit gets closer to the camera. Example: at distance 8, closeness = 1
 		// and the radius is 120 + 60*1*0.25 = 135. As the distance grows large the radius tends
 		// towards 120.
-		float a = Vector3.Distance(this.Challenge.Camera.transform.position,this.Target.Center.transform.position);
-		float b = 8 / a;
-		float c = 120 + 60 * b * 0.25f;
-		return c;
+		float distance = Vector3.Distance(this.Challenge.Camera.transform.position,this.Target.Center.transform.position);
+		float closeness = 8 / distance;
+		float radius = 120 + 60 * closeness * 0.25f;
+		return radius;
 	}
 
 	private void PlayDisplayItemActionsAnimation()
 	{
 		this.UpdateMenuStateButtons("ITEMS");
 		TweenAlpha.Begin(this.gameObject, 0.1f,1);
-		float num = GetRadius();
+		float radius = GetRadius();
 		for (int i = 0; i < this.ActionButtons.Count; i++) {
 			// The item buttons sit on the lower quarter arc, 225 to 315 degrees, at 0.75 of the
 			// radius. 90 / (Count-1) is integer division: 4 buttons give a step of 30 degrees, and
 			// a single button would divide by zero.
-			float x = num * 0.75f * Mathf.Cos((225 + i * (90 / (ActionButtons.Count-1))) * Mathf.Deg2Rad);
-			float y = num * 0.75f * Mathf.Sin((225 + i * (90 / (ActionButtons.Count-1))) * Mathf.Deg2Rad);
+			float x = radius * 0.75f * Mathf.Cos((225 + i * (90 / (ActionButtons.Count-1))) * Mathf.Deg2Rad);
+			float y = radius * 0.75f * Mathf.Sin((225 + i * (90 / (ActionButtons.Count-1))) * Mathf.Deg2Rad);
 
 			iTween.MoveTo(ActionButtons[i].gameObject, iTween.Hash("position", new Vector3(x, y, 0), "islocal", true, "time", 0.25f));
 		}
-		float x1 = num * Mathf.Cos(270 * Mathf.Deg2Rad);
-		float y1 = num * Mathf.Sin(270 * Mathf.Deg2Rad);
+		float x1 = radius * Mathf.Cos(270 * Mathf.Deg2Rad);
+		float y1 = radius * Mathf.Sin(270 * Mathf.Deg2Rad);
 		iTween.MoveTo(ItemButton.gameObject, iTween.Hash("position", new Vector3(x1, y1, 0), "islocal", true, "time", 0.25f));
 		this.Shown = true;
 	}
@@ -259,7 +259,7 @@ public class ActionWheel : InstancedMonoBehaviour<ActionWheel> {
 	{
 		this.UpdateMenuStateButtons("SPELLS");
 		TweenAlpha.Begin(this.gameObject, 0.1f, 1);
-		float num = GetRadius();
+		float radius = GetRadius();
 		for (int k = 0; k < this.SpellButtons.Count; k++)
 		{
 			// Every spell button is parked far off-screen and hidden first, so buttons left over
@@ -381,8 +381,8 @@ public class ActionWheel : InstancedMonoBehaviour<ActionWheel> {
 					// AbilitySelected checks the same HasEnoughSpirit condition again before
 					// acting.
 					button.transform.FindChild("CostLabel").GetComponent<UILabel>().color = ((!hasEnoughSpirit) ? Color.red : Color.white);
-					float x = num * 0.8f * Mathf.Cos((firstAngle + angleStep * spellIterator) * 0.0174532924f);
-					float y = num * 0.8f * Mathf.Sin((firstAngle + angleStep * spellIterator) * 0.0174532924f);
+					float x = radius * 0.8f * Mathf.Cos((firstAngle + angleStep * spellIterator) * 0.0174532924f);
+					float y = radius * 0.8f * Mathf.Sin((firstAngle + angleStep * spellIterator) * 0.0174532924f);
 					iTween.MoveTo(button.gameObject, iTween.Hash(new object[]
 					{
 						"position",
@@ -476,17 +476,17 @@ public class ActionWheel : InstancedMonoBehaviour<ActionWheel> {
 
 
 
-		float num = GetRadius();
+		float radius = GetRadius();
 		for (int k = 0; k < this.ActionButtons.Count; k++) {
 			// The main buttons are spread over the upper arc, 45 to 135 degrees, at the full
 			// radius. With 4 buttons the step is 30, giving 45, 75, 105 and 135 degrees.
-			float x = num * Mathf.Cos((45+k*(90/(ActionButtons.Count-1))) * Mathf.Deg2Rad);
-			float y = num * Mathf.Sin((45+k*(90/(ActionButtons.Count-1))) * Mathf.Deg2Rad);
+			float x = radius * Mathf.Cos((45+k*(90/(ActionButtons.Count-1))) * Mathf.Deg2Rad);
+			float y = radius * Mathf.Sin((45+k*(90/(ActionButtons.Count-1))) * Mathf.Deg2Rad);
 			iTween.MoveTo(ActionButtons[k].gameObject, iTween.Hash("position", new Vector3(x, y, 0), "islocal", true, "time", 0.25f));
 		}
 		TweenAlpha.Begin(this.gameObject, 0.1f, 1);
-		float x1 = num * 0.75f * Mathf.Cos(270 * Mathf.Deg2Rad);
-		float y1 = num * 0.75f * Mathf.Sin(270 * Mathf.Deg2Rad);
+		float x1 = radius * 0.75f * Mathf.Cos(270 * Mathf.Deg2Rad);
+		float y1 = radius * 0.75f * Mathf.Sin(270 * Mathf.Deg2Rad);
 		iTween.MoveTo(ItemButton.gameObject, iTween.Hash("position", new Vector3(x1, y1, 0), "islocal", true, "time", 0.25f));
 		// The return button takes the item button's spot straight below the unit. It snaps there
 		// with no tween, so it is already in place when the RETURN state shows it.
