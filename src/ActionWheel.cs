@@ -424,9 +424,9 @@ public class ActionWheel : InstancedMonoBehaviour<ActionWheel> {
 			npoint.x -= .5f;
 			npoint.y -= .5f;
 
-			ForceAspectRatioAndLocks lamlsd = Challenge.Camera.transform.GetComponent<ForceAspectRatioAndLocks>();
+			ForceAspectRatioAndLocks forceAspect = Challenge.Camera.transform.GetComponent<ForceAspectRatioAndLocks>();
 
-			Vector3 meta = lamlsd.ForceAspectTo.transform.localToWorldMatrix.MultiplyPoint(npoint);
+			Vector3 meta = forceAspect.ForceAspectTo.transform.localToWorldMatrix.MultiplyPoint(npoint);
 
 			npoint = InstancedMonoBehaviour<ComicCamera>.Instance.GetComponent<Camera>().WorldToViewportPoint(meta);
 
