@@ -621,13 +621,13 @@ public class ActionWheel : InstancedMonoBehaviour<ActionWheel> {
 			// bg.width / 4 approximates the box's right edge in local units, because the
 			// background was sized at 4 times the printed text width. If that edge passes
 			// Screen.width, the box is pulled left, but never past x = 0.
-			float lolOffset = InfoBox.transform.localPosition.x + bg.width / 4f;
+			float infoBoxRightEdge = InfoBox.transform.localPosition.x + bg.width / 4f;
 			
 			vector = InfoBox.transform.localPosition;
 			
-			if(lolOffset >= Screen.width)
+			if(infoBoxRightEdge >= Screen.width)
 			{
-				vector.x = Mathf.Max(vector.x - (lolOffset- Screen.width), 0);
+				vector.x = Mathf.Max(vector.x - (infoBoxRightEdge- Screen.width), 0);
 			}
 			
 			InfoBox.transform.localPosition = vector;
