@@ -28,7 +28,7 @@ public class LevelScript : InstancedMonoBehaviour<LevelScript>
     // Should we do quick comic mode? This is going to change the
     // skipOverText flag on speech bubbles to true, as well as set
     // the time to read delay time to 0.
-    private static bool qcm = false;
+    private static bool quickComicMovement = false;
 
     private static bool autocomic = false;
     [SerializeField]
@@ -81,7 +81,7 @@ public class LevelScript : InstancedMonoBehaviour<LevelScript>
     /// <value><c>true</c> if we should use quick comic movement; otherwise, <c>false</c>.</value>
     public static bool QuickComicMovement {
         get {
-            return qcm || TriggerCheating;
+            return quickComicMovement || TriggerCheating;
         }
     }
 
@@ -524,8 +524,8 @@ public class LevelScript : InstancedMonoBehaviour<LevelScript>
                         PlayerPrefs.DeleteAll();
                     }
 
-                    if (GUILayout.Button((qcm ? "Disable" : "Enable") + " Quick Comic")) {
-                        qcm = !qcm;
+                    if (GUILayout.Button((quickComicMovement ? "Disable" : "Enable") + " Quick Comic")) {
+                        quickComicMovement = !quickComicMovement;
                     }
 
                     if (GUILayout.Button((autocomic ? "Disable" : "Enable") + " Auto Comic")) {
