@@ -11,7 +11,7 @@ public class UpdatedCombatChallengeEntity : MonoBehaviour, IAbilityCaster
     private bool isTargetedWithBaseAttack = false;
     public string Name;
     public string NameLocalizationId;
-    private Transform ta;
+    private Transform _cachedTransform;
     public DamageType BaseAttackDamageType;
 
     #region IAbilityCaster Methods
@@ -92,13 +92,13 @@ public class UpdatedCombatChallengeEntity : MonoBehaviour, IAbilityCaster
     {
         get
         {
-            if (ta == null)
+            if (_cachedTransform == null)
             {
-                ta = transform;
+                _cachedTransform = transform;
             }
-            return ta;
+            return _cachedTransform;
         }
-        set { ta = value; }
+        set { _cachedTransform = value; }
     }
 
     public bool IsHumanoid()
