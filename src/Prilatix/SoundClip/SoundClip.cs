@@ -34,7 +34,7 @@ namespace Prilatix.SoundClip
 		/// <summary>
 		/// Sequence position. Being private and unserialized, it starts at 0 when the asset loads.
 		/// </summary>
-		private int _i;
+		private int _sequenceIndex;
 
 
 		public void OnEnable()//this makes the clip created with a unity ID at instatiation, you could also populate this in prefs or other where global manager needs to keep track of asset
@@ -139,16 +139,16 @@ namespace Prilatix.SoundClip
 			#region RANDOM
 			if(triggerMode == SoundClipTriggerMode.RANDOM)
 			{
-				// This local shadows the field, so random play never moves the sequence position.
-				var _i = UnityEngine.Random.Range(0, sClips.Count);
-				if (sClips[_i].GetType() == typeof(AudioClip))
+				// This local is not the _sequenceIndex field, so random play never moves the sequence position.
+				var randomIndex = UnityEngine.Random.Range(0, sClips.Count);
+				if (sClips[randomIndex].GetType() == typeof(AudioClip))
 				{
-                    var theClip = sClips[_i] as AudioClip;
+                    var theClip = sClips[randomIndex] as AudioClip;
                     SoundClipPlaybackManager.Instance.Play(this, targetTransform, theClip);
 				}
-				if(sClips[_i].GetType() == typeof(SoundClip))
+				if(sClips[randomIndex].GetType() == typeof(SoundClip))
 				{
-					SoundClip nextClip = sClips[_i] as SoundClip;
+					SoundClip nextClip = sClips[randomIndex] as SoundClip;
 					nextClip.ID = ID;
 					if (targetTransform != null)
 					{
@@ -165,18 +165,18 @@ namespace Prilatix.SoundClip
 			if(triggerMode == SoundClipTriggerMode.SEQUENCE)
 			{
 				// With 3 entries the play order is 0, 1, 2, 0, and so on.
-				if(_i >= sClips.Count)
+				if(_sequenceIndex >= sClips.Count)
 				{
-					_i = 0;
+					_sequenceIndex = 0;
 				}
-				if(sClips[_i].GetType() == typeof(AudioClip))
+				if(sClips[_sequenceIndex].GetType() == typeof(AudioClip))
 				{
-                    var theClip = sClips[_i] as AudioClip;
+                    var theClip = sClips[_sequenceIndex] as AudioClip;
                     SoundClipPlaybackManager.Instance.Play(this, targetTransform, theClip);
 				}
-				if(sClips[_i].GetType() == typeof(SoundClip))
+				if(sClips[_sequenceIndex].GetType() == typeof(SoundClip))
 				{
-					SoundClip nextClip = sClips[_i] as SoundClip;
+					SoundClip nextClip = sClips[_sequenceIndex] as SoundClip;
 					nextClip.ID = ID;
 					if (targetTransform != null)
 					{
@@ -187,9 +187,9 @@ namespace Prilatix.SoundClip
 						nextClip.Play();
 					}
 				}
-				if (_i < sClips.Count)
+				if (_sequenceIndex < sClips.Count)
 				{
-					_i++;
+					_sequenceIndex++;
 				}
 			}
 #endregion
@@ -199,7 +199,7 @@ namespace Prilatix.SoundClip
         {
             if(triggerMode == SoundClipTriggerMode.SEQUENCE)
             {
-                _i = 0;
+                _sequenceIndex = 0;
             }
         }
 
@@ -208,7 +208,7 @@ namespace Prilatix.SoundClip
             // An index equal to Count is accepted and wraps to 0 on the next play.
             if (triggerMode == SoundClipTriggerMode.SEQUENCE && index <= sClips.Count)
             {
-                _i = index;
+                _sequenceIndex = index;
             }
         }
 
