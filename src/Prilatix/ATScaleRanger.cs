@@ -12,34 +12,34 @@ namespace Prilatix
 		/// </summary>
 		public static float ATScaleRange(this float value, float oldMin, float oldMax, float newMin, float newMax)
 		{
-			bool isOldMinNewer = false;
+			bool isOldRangeReversed = false;
 			float oldRangeMin = Mathf.Min(oldMin, oldMax);
 			float oldRangeMax = Mathf.Max(oldMin, oldMax);
 			
 			if(oldRangeMin != oldMin)
 			{
-				isOldMinNewer = true;
+				isOldRangeReversed = true;
 			}
 			
-			bool isNewMinNewer = false;
+			bool isNewRangeReversed = false;
 			float newRangeMin = Mathf.Min(newMin, newMax);
 			float newRangeMax = Mathf.Max(newMin, newMax);
 			
 			if(newRangeMin != newMin)
 			{
-				isNewMinNewer = true;
+				isNewRangeReversed = true;
 			}
 			
 			float newValue = (value-oldRangeMin) * (newRangeMax - newRangeMin) / (oldRangeMax - oldRangeMin);
 			
-			if(isOldMinNewer)
+			if(isOldRangeReversed)
 			{
 				newValue = (oldRangeMax-value) * (newRangeMax - newRangeMin) / (oldRangeMax - oldRangeMin);
 			}
 			
 			float finalNewValue = newValue + newRangeMin;
 			
-			if(isNewMinNewer)
+			if(isNewRangeReversed)
 			{
 				finalNewValue = newRangeMax - newValue;
 			}
