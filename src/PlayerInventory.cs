@@ -117,7 +117,7 @@ public class PlayerInventory : InstancedMonoBehaviour<PlayerInventory>
 		{
 			if ((Items[i] != null) && (Items[i].GetType() == item.GetType()))
 			{
-				bool flag = false;
+				bool equippedToQuickSlot = false;
 				// A bought item also fills the first empty quick slot.
 				// The count is merged first, so the slot refers to the stacked entry.
 				if (itemBought)
@@ -128,14 +128,14 @@ public class PlayerInventory : InstancedMonoBehaviour<PlayerInventory>
 						{
 							Items[i].StackCount += item.StackCount;
 							EquipItem(Items[i], j);
-							flag = true;
+							equippedToQuickSlot = true;
 							break;
 						}
 					}
 				}
 			
 				// If a slot was filled, the count has already been merged into Items[i].
-				if (flag)
+				if (equippedToQuickSlot)
 				{
 					return;
 				}
