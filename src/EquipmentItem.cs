@@ -47,7 +47,7 @@ public class EquipmentItem : UIDragDropItem
 
     protected override void OnDragDropRelease(GameObject surface)
     {
-        bool flag = false;
+        bool itemPlaced = false;
         if (surface != null && _draggedEquipment != null)
         {
             EquipmentItemSlot equipmentItemSlot = null;
@@ -75,7 +75,7 @@ public class EquipmentItem : UIDragDropItem
                         equipmentItemSlot.SetItem(_draggedEquipment, true);
                         equipmentItemSlot.IconSprite.GetComponent<UIButton>().enabled = true;
                         equipmentItemSlot.IconSprite.GetComponent<EquipmentItem>().cloneOnDrag = true;
-                        flag = true;
+                        itemPlaced = true;
                     }
                 }
                 else
@@ -83,12 +83,12 @@ public class EquipmentItem : UIDragDropItem
                     equipmentItemSlot.SetItem(_draggedEquipment, true);
                     equipmentItemSlot.IconSprite.GetComponent<UIButton>().enabled = true;
                     equipmentItemSlot.IconSprite.GetComponent<EquipmentItem>().cloneOnDrag = true;
-                    flag = true;
+                    itemPlaced = true;
                 }
             }
         }
         // Puts the item back in its source slot when nothing else took it.
-        if (!flag)
+        if (!itemPlaced)
         {
             ParentSlot.SetItem(_draggedEquipment, true);
             ParentSlot.IconSprite.GetComponent<UIButton>().enabled = true;
