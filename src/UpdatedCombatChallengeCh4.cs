@@ -248,16 +248,16 @@ public class UpdatedCombatChallengeCh4 : UpdatedCombatChallenge
         // fix hp/endu rounding errors
         foreach (var it in this.GetEntities(false, false))
         {
-            // Despite its name this holds the amount to subtract, not a factor.
-            float multiplier = 0;
+            // This holds the amount to subtract, not a factor.
+            float amountToSubtract = 0;
             if (barricadeHandler.barricade.mode == Barricade.BarricadeMode.OFFENSIVE)
             {
                 if(barricadeHandler.barricade.sentryLeft || barricadeHandler.barricade.sentryRight)
-                    multiplier += it.MaxHealth * barricadeHandler.barricade.getSentrySubtractionMultiplier();
-                multiplier += it.MaxHealth * barricadeHandler.barricade.getSubtractionMultiplier();
+                    amountToSubtract += it.MaxHealth * barricadeHandler.barricade.getSentrySubtractionMultiplier();
+                amountToSubtract += it.MaxHealth * barricadeHandler.barricade.getSubtractionMultiplier();
                 // The cast truncates toward zero; the HP difference is then applied as a heal or
                 // damage instead of being assigned directly.
-                int newHP = (int)(it.MaxHealth - multiplier);
+                int newHP = (int)(it.MaxHealth - amountToSubtract);
                 if(newHP > it.Health)
                 {
                     it.HealDamage(newHP - it.Health);
@@ -270,9 +270,9 @@ public class UpdatedCombatChallengeCh4 : UpdatedCombatChallenge
             else if (barricadeHandler.barricade.mode == Barricade.BarricadeMode.DEFENSIVE)
             {
                 if (barricadeHandler.barricade.sentryLeft || barricadeHandler.barricade.sentryRight)
-                    multiplier += it.EntityStats.Endurance * barricadeHandler.barricade.getSentrySubtractionMultiplier();
-                multiplier += it.EntityStats.Endurance * barricadeHandler.barricade.getSubtractionMultiplier();
-                it.EntityStats.CurrentEndurance = (int)(it.EntityStats.Endurance - multiplier);
+                    amountToSubtract += it.EntityStats.Endurance * barricadeHandler.barricade.getSentrySubtractionMultiplier();
+                amountToSubtract += it.EntityStats.Endurance * barricadeHandler.barricade.getSubtractionMultiplier();
+                it.EntityStats.CurrentEndurance = (int)(it.EntityStats.Endurance - amountToSubtract);
             }
         }
     }
