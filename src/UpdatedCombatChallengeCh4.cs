@@ -20,12 +20,12 @@ public class UpdatedCombatChallengeCh4 : UpdatedCombatChallenge
     protected override void InternalStartChallenge(bool isRestart)
     {
         // Searches inactive children too, because the barricade entity may start disabled.
-        Component[] be = GetComponentsInChildren(typeof(UpdatedCombatChallengeEntity_Barricade), true);
-        Component[] bh = GetComponentsInChildren(typeof(BarricadeHandler), true);
-        if (be != null && be.Length > 0 && bh != null && bh.Length > 0)
+        Component[] barricadeEntities = GetComponentsInChildren(typeof(UpdatedCombatChallengeEntity_Barricade), true);
+        Component[] barricadeHandlers = GetComponentsInChildren(typeof(BarricadeHandler), true);
+        if (barricadeEntities != null && barricadeEntities.Length > 0 && barricadeHandlers != null && barricadeHandlers.Length > 0)
         {
-            this.barricadeEntity = be[0] as UpdatedCombatChallengeEntity_Barricade;
-            this.barricadeHandler = bh[0] as BarricadeHandler;
+            this.barricadeEntity = barricadeEntities[0] as UpdatedCombatChallengeEntity_Barricade;
+            this.barricadeHandler = barricadeHandlers[0] as BarricadeHandler;
 
             // ensure current barricade loaded.
             barricadeHandler.loadBarricade();
