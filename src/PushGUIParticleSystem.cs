@@ -65,10 +65,10 @@ public class PushGUIParticleSystem : MonoBehaviour
 
 	public void Emit()
 	{
-		StartCoroutine(ExecuteOrder66());
+		StartCoroutine(SpawnParticlesOverFrames());
 	}
 
-	IEnumerator ExecuteOrder66()
+	IEnumerator SpawnParticlesOverFrames()
 	{
 		int framesToRun = Mathf.CeilToInt((float)_particleCount / (float)_particlesPerFrame);
 		Debug.Log("Trying to run with " + framesToRun + " frames");
