@@ -901,7 +901,7 @@ public class ComicInputHandler : InstancedMonoBehaviour<ComicInputHandler>
     }
 
     [ContextMenu("Output locks")]
-    void ols()
+    void OutputLocks()
     {
         // Assumes the enum values are 0..n-1 in declaration order.
         string[] names = System.Enum.GetNames(typeof(LockType));
@@ -915,7 +915,7 @@ public class ComicInputHandler : InstancedMonoBehaviour<ComicInputHandler>
     }
 
     [ContextMenu("Move To First Waypoint")]
-    void mtfw()
+    void MoveToFirstWaypoint()
     {
         Vector3 newPos = CurrentWaypoint.transform.position + Vector3.up * CameraOffset;
         ComicCamera.transform.position = newPos;
