@@ -140,7 +140,7 @@ public class LanguageSpeechSubBubbleEvent : MonoBehaviour
     }
 
     [ContextMenu("Set PT")]
-    void spt()
+    void SetPortuguese()
     {
         SetLanguage(LocalizationData.LocalizationLanguages.GetLanguage("PT"));
     }
