@@ -43,7 +43,7 @@ public class AudioSourceVolumeFader : MonoBehaviour {
 
 	#endregion
 	[ContextMenu("Set Wanted 1")]
-	void sw1()
+	void SetWantedVolumeToOne()
 	{
 		SetWantedVolume(1);
 	}
