@@ -769,7 +769,7 @@ public class Chapter2ExplorationCamera : MonoBehaviour
     }
 
     [ContextMenu("Copy Render To Input")]
-    void CRTI()
+    void CopyRenderToInput()
     {
         foreach (ComicWaypoint c in this.RenderActiveAtWaypoints)
         {

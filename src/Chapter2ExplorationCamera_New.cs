@@ -287,7 +287,7 @@ public class Chapter2ExplorationCamera_New : MonoBehaviour {
 	}
 	
 	[ContextMenu("Copy Render To Input")]
-	void CRTI() {
+	void CopyRenderToInput() {
 		foreach (var wp in RenderActiveAtWaypoints) {
 			if (InputActiveAtWaypoints.Contains(wp)) {
 				continue;

@@ -34,7 +34,7 @@ public class ExplorationCameraForceAspect : ExplorationCamera {
 	}
 	
 	[ContextMenu("Copy Render To Input")]
-	void CRTI() {
+	void CopyRenderToInput() {
 		foreach (var wp in RenderActiveAtWaypoints) {
 			if (InputActiveAtWaypoints.Contains(wp)) {
 				continue;
