@@ -28,8 +28,8 @@ public class IxvaNixThornAbility : AbilityWithLevels
     public override bool NewIsAvailable(UpdatedCombatChallengeEntity caster)
     {
         // Assumes the caster is IxvaNix; any other caster throws here.
-        UpdatedCombatChallengeEntity_IxvaNix cker = caster as UpdatedCombatChallengeEntity_IxvaNix;
-        if (cker.HasThorns)
+        UpdatedCombatChallengeEntity_IxvaNix ixvaNix = caster as UpdatedCombatChallengeEntity_IxvaNix;
+        if (ixvaNix.HasThorns)
             return false;
         return base.NewIsAvailable(caster);
     }
