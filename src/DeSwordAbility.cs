@@ -12,12 +12,12 @@ public class DeSwordAbility : Ability
 
     public override bool NewIsAvailable(UpdatedCombatChallengeEntity caster)
     {
-        UpdatedCombatChallengeEntity_Nate iwe = caster as UpdatedCombatChallengeEntity_Nate;
-        if (iwe == null)
+        UpdatedCombatChallengeEntity_Nate nate = caster as UpdatedCombatChallengeEntity_Nate;
+        if (nate == null)
         {
             return false;
         }
-        if (iwe && iwe.WeaponState != NateWeaponState.CRYSTAL_SWORD)
+        if (nate && nate.WeaponState != NateWeaponState.CRYSTAL_SWORD)
         {
             return false;
         }
@@ -27,12 +27,12 @@ public class DeSwordAbility : Ability
     protected override IEnumerator CastChain(AbilityContext context)
     {
         UpdatedCombatChallengeEntity combatChallengeEntity = context.NewCaster;
-        UpdatedCombatChallengeEntity_Nate iwe = (UpdatedCombatChallengeEntity_Nate)combatChallengeEntity;
-        if (iwe)
+        UpdatedCombatChallengeEntity_Nate nate = (UpdatedCombatChallengeEntity_Nate)combatChallengeEntity;
+        if (nate)
         {
             // Captured before SwitchWeapon sets the state to BASIC, because that change would make
             // this check false.
-            bool isWearingCrystalSword = iwe.WeaponState == NateWeaponState.CRYSTAL_SWORD;
+            bool isWearingCrystalSword = nate.WeaponState == NateWeaponState.CRYSTAL_SWORD;
 
             // SummonCrystalSword is reversed from its last frame so the sword is seen being put
             // away.
@@ -40,10 +40,10 @@ public class DeSwordAbility : Ability
             combatChallengeEntity.Animation["SummonCrystalSword"].time = combatChallengeEntity.Animation["SummonCrystalSword"].length;
             combatChallengeEntity.PlayAnimation("SummonCrystalSword", false, 0.0f);
 
-            Destroy(Instantiate(EffectPrefab, iwe.transform.position, iwe.transform.rotation), 3.0f);
+            Destroy(Instantiate(EffectPrefab, nate.transform.position, nate.transform.rotation), 3.0f);
 
             yield return new WaitForSeconds(combatChallengeEntity.Animation["SummonCrystalSword"].length);
-            iwe.SwitchWeapon(NateWeaponState.BASIC);
+            nate.SwitchWeapon(NateWeaponState.BASIC);
 
             if (isWearingCrystalSword)
             {
