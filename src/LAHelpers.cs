@@ -8,12 +8,12 @@ using UnityEngine;
 public static class LAHelpers
 {
 
-    static Func<Match, string> ala = m => m.Groups[1].Value;
+    static Func<Match, string> csvFieldValue = m => m.Groups[1].Value;
     public static string[] ParseCsvLine(string line)
     {
         return Regex.Matches(line, @"(((?<x>(?=[,\r\n]+))|""(?<x>([^""]|"""")+)""|(?<x>[^,\r\n]+)),?)", RegexOptions.ExplicitCapture)
                     .Cast<Match>()
-                    .Select(ala)
+                    .Select(csvFieldValue)
                     .ToArray();
     }
 
