@@ -115,16 +115,16 @@ public static class LAHelpers
 
     public static bool Contains<T>(this T keys, T flag)
     {
-        int num = Convert.ToInt32(keys);
-        int num2 = Convert.ToInt32(flag);
-        return (num & num2) == num2;
+        int value = Convert.ToInt32(keys);
+        int bits = Convert.ToInt32(flag);
+        return (value & bits) == bits;
     }
 
     public static void AddFlagToEnum<T>(ref T appendTo, T toAppend)
     {
-        int num = Convert.ToInt32(appendTo);
-        int num2 = Convert.ToInt32(toAppend);
-        appendTo = (T)((object)(num2 | num));
+        int value = Convert.ToInt32(appendTo);
+        int bits = Convert.ToInt32(toAppend);
+        appendTo = (T)((object)(bits | value));
     }
 
     public static void Fire<T>(this EventHandler<LAHelpers.EventArgs<T>> handler, object sender, T payload)
