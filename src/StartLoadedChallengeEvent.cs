@@ -57,12 +57,12 @@ public class StartLoadedChallengeEvent : ComicPanelEvent
 
         // The prefab's camera gets this scene's render target, collider and health locks, because
         // a loaded prefab cannot hold references to scene objects.
-        var forceer = StartedChallenge.Camera.GetComponent<ForceAspectRatioAndLocks>();
-        forceer.ForceAspectTo = RenderTexture;
-        forceer.Collider = CameraCollider.GetComponent<BoxCollider>();
-        forceer.EnemyHealthLock = LockObject.EnemyHealthLock;
-        forceer.HealthLock = LockObject.HealthLock;
-        forceer.TopLeft = TopLeft;
+        var forceAspect = StartedChallenge.Camera.GetComponent<ForceAspectRatioAndLocks>();
+        forceAspect.ForceAspectTo = RenderTexture;
+        forceAspect.Collider = CameraCollider.GetComponent<BoxCollider>();
+        forceAspect.EnemyHealthLock = LockObject.EnemyHealthLock;
+        forceAspect.HealthLock = LockObject.HealthLock;
+        forceAspect.TopLeft = TopLeft;
 
 	    // With challenges ignored, the challenge ends at once as a player win and no end handler
 	    // is subscribed.
