@@ -203,7 +203,7 @@ public class ChallengeGUI : InstancedMonoBehaviour<ChallengeGUI> {
 		
 		var c = (UpdatedCombatChallenge) challenge;
 
-	    int hb = 0;
+	    int healthBarIndex = 0;
         UpdatedCombatChallengeEntity entity = null;
 	    for (int i = 0; i < 4; i++) {
 	        switch (i) {
@@ -222,7 +222,7 @@ public class ChallengeGUI : InstancedMonoBehaviour<ChallengeGUI> {
 	        }
 
             if (entity != null && entity.CombatChallengeAI == null) {
-	            PlayerHealthBars[hb++].Initialize(entity, c.EnabledGUIFeatures.Contains(CombatChallengeGUIEnabledFeatures.ENDURANCE));
+	            PlayerHealthBars[healthBarIndex++].Initialize(entity, c.EnabledGUIFeatures.Contains(CombatChallengeGUIEnabledFeatures.ENDURANCE));
 	        }
 	    }
 	}
