@@ -378,10 +378,10 @@ public class ChapterSelectionMenuHandler : InstancedMonoBehaviour<ChapterSelecti
 			g.transform.localScale = Vector3.one * 1.25f;
 			g.transform.localPosition = new Vector3(0, 115 * i, 0);
 			
-			ChapterSelectionLanguageButton cslb = g.GetComponent<ChapterSelectionLanguageButton>();
-			cslb.ClickHandlerActivate.target = this.LanguageButtonParent.transform.parent.gameObject;
-			cslb.Label.text = data.LanguageName;
-			cslb.LanguageID = data.ID;
+			ChapterSelectionLanguageButton languageButton = g.GetComponent<ChapterSelectionLanguageButton>();
+			languageButton.ClickHandlerActivate.target = this.LanguageButtonParent.transform.parent.gameObject;
+			languageButton.Label.text = data.LanguageName;
+			languageButton.LanguageID = data.ID;
 		}
 	}
 
