@@ -40,73 +40,73 @@ void OnClick ()
 	/// These are run as coroutines but finish in one frame. The value is stored before the first
 	/// yield.
 	/// </summary>
-	public IEnumerator SelectFormats (string format, int nmbr) {
-		SelectedFormats [nmbr] = format;
+	public IEnumerator SelectFormats (string format, int slot) {
+		SelectedFormats [slot] = format;
 		yield return null;
 	}
 
-	public IEnumerator SelectFormatsYes (string format, int nmbr) {
+	public IEnumerator SelectFormatsYes (string format, int slot) {
 		ChoseYes = true;
-		SelectedFormats [nmbr] = format;
+		SelectedFormats [slot] = format;
 		yield return null;
 	}
 
-	public IEnumerator SelectFormatsNo (string format, int nmbr) {
+	public IEnumerator SelectFormatsNo (string format, int slot) {
 		ChoseYes = false;
-		SelectedFormats [nmbr] = format;
+		SelectedFormats [slot] = format;
 		yield return null;
 	}
 
 	/// <summary>
 	/// Sets one price slot and clears the other four, so exactly one price stays selected.
 	/// </summary>
-	public IEnumerator SelectFormatsPrice0 (string format, int nmbr) {
+	public IEnumerator SelectFormatsPrice0 (string format, int slot) {
 		Price[0] = true;
 		Price[1] = false;
 		Price[2] = false;
 		Price[3] = false;
 		Price[4] = false;
-		SelectedFormats [nmbr] = format;
+		SelectedFormats [slot] = format;
 		yield return null;
 	}
 
-	public IEnumerator SelectFormatsPrice1 (string format, int nmbr) {
+	public IEnumerator SelectFormatsPrice1 (string format, int slot) {
 		Price[1] = true;
 		Price[0] = false;
 		Price[2] = false;
 		Price[3] = false;
 		Price[4] = false;
-		SelectedFormats [nmbr] = format;
+		SelectedFormats [slot] = format;
 		yield return null;
 	}
 
-	public IEnumerator SelectFormatsPrice2 (string format, int nmbr) {
+	public IEnumerator SelectFormatsPrice2 (string format, int slot) {
 		Price[2] = true;
 		Price[0] = false;
 		Price[1] = false;
 		Price[3] = false;
 		Price[4] = false;
-		SelectedFormats [nmbr] = format;
+		SelectedFormats [slot] = format;
 		yield return null;
 	}
 
-	public IEnumerator SelectFormatsPrice3 (string format, int nmbr) {
+	public IEnumerator SelectFormatsPrice3 (string format, int slot) {
 		Price[3] = true;
 		Price[0] = false;
 		Price[1] = false;
 		Price[2] = false;
 		Price[4] = false;
-		SelectedFormats [nmbr] = format;
+		SelectedFormats [slot] = format;
 		yield return null;
 	}
 
-	public IEnumerator SelectFormatsPrice4 (string format, int nmbr) {
+	public IEnumerator SelectFormatsPrice4 (string format, int slot) {
 		Price[4] = true;
 		Price[0] = false;
 		Price[1] = false;
 		Price[2] = false;
 		Price[3] = false;
-		SelectedFormats [nmbr] = format;
+		SelectedFormats [slot] = format;
 		yield return null;
 	}
 }
