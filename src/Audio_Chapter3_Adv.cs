@@ -32,7 +32,7 @@ public class Audio_Chapter3_Adv : Singleton<Audio_Chapter3_Adv>
         ChooseMusic(wp);
     }
 
-    void HandleEndedPostClearedScreen(Challenge arg1, ChallengeOutcome arg2)
+    void HandleEndedPostClearedScreen(Challenge challenge, ChallengeOutcome outcome)
     {
         AudioNodesManager.PostEvent(InstancedMonoBehaviour<ComicInputHandler>.Instance.CurrentWaypoint.name, InstancedMonoBehaviour<ComicInputHandler>.Instance.CurrentWaypoint.gameObject);
     }
@@ -41,9 +41,9 @@ public class Audio_Chapter3_Adv : Singleton<Audio_Chapter3_Adv>
     /// A loss always plays GameOver. Otherwise the area music resumes: cave music before the big
     /// door, WhatsInThere after it.
     /// </summary>
-    void HandleEnded(Challenge arg1, ChallengeOutcome arg2)
+    void HandleEnded(Challenge challenge, ChallengeOutcome outcome)
     {
-        if(arg2 == ChallengeOutcome.PLAYER_LOSS)
+        if(outcome == ChallengeOutcome.PLAYER_LOSS)
         {
             AudioNodesManager.PostEvent(AUDIO_Chp3_AdvMode.MUSIC.GameOver, gameObject);
         }
@@ -111,13 +111,13 @@ public class Audio_Chapter3_Adv : Singleton<Audio_Chapter3_Adv>
         }
     }
 
-    void HandleStarted(Challenge arg1, bool arg2)
+    void HandleStarted(Challenge challenge, bool beforeInitialization)
     {
         // Ambience is stopped before any battle music. Boss music plays only for a challenge with
         // exactly this name.
         AudioNodesManager.PostEvent(AUDIO_Chp3_AdvMode.AMBIENCE.StopAmbience, gameObject);
 
-        if (arg1.name == "Room19_1Armorhulk_2SharkScorpions")
+        if (challenge.name == "Room19_1Armorhulk_2SharkScorpions")
             AudioNodesManager.PostEvent(AUDIO_Chp3_AdvMode.MUSIC.BossMusicChallenge, gameObject);
         else
             AudioNodesManager.PostEvent(AUDIO_Chp3_AdvMode.MUSIC.StartBattleMusic, gameObject);

@@ -30,9 +30,9 @@ public class ChallengeOutcomePannelBasedOnTraits : MonoBehaviour
         InstancedMonoBehaviour<ChallengeObserver>.Instance.EndedPostClearedScreen += ChallengeEnded;
     }
 
-    private void ChallengeStarted(Challenge arg1, bool restart)
+    private void ChallengeStarted(Challenge startedChallenge, bool restart)
     {
-        if (arg1 == challenge)
+        if (startedChallenge == challenge)
         {
             if (PlayerTeam.Instance.Ixvanix != null)
             {
@@ -50,10 +50,10 @@ public class ChallengeOutcomePannelBasedOnTraits : MonoBehaviour
         }
     }
 
-    private void ChallengeEnded(Challenge arg1, ChallengeOutcome arg2)
+    private void ChallengeEnded(Challenge endedChallenge, ChallengeOutcome outcome)
     {
         // Every outcome other than PLAYER_LOSS leads to a success or failure branch.
-        if (arg1 == challenge && arg2 != ChallengeOutcome.PLAYER_LOSS)
+        if (endedChallenge == challenge && outcome != ChallengeOutcome.PLAYER_LOSS)
         {
             float playerTraitPercentage = PlayerTeam.Instance.GetTraitPercentage(Trait);
             float compareToTraitPercentage = PlayerTeam.Instance.GetTraitPercentage(CompareTo);

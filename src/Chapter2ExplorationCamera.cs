@@ -50,7 +50,7 @@ public class Chapter2ExplorationCamera : MonoBehaviour
         ChallengeObserver.Instance.Ended += Instance_Ended;
     }
 
-    private void Instance_Started(Challenge arg1, bool arg2)
+    private void Instance_Started(Challenge challenge, bool beforeInitialization)
     {
         // A challenge takes the room's scenery away while it runs; Instance_Ended shows it again
         // and reloads it if the room is still open.
@@ -58,7 +58,7 @@ public class Chapter2ExplorationCamera : MonoBehaviour
             UnloadRoom();
     }
 
-    private void Instance_Ended(Challenge arg1, ChallengeOutcome arg2)
+    private void Instance_Ended(Challenge challenge, ChallengeOutcome outcome)
     {
         if (RoomOpen)
         {

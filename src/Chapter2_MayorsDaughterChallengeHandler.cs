@@ -78,9 +78,9 @@ public class Chapter2_MayorsDaughterChallengeHandler : MonoBehaviour
 			ExtRandom<AudioSource>.Choice(PCAttacked).Play();
 	}
 
-	void Instance_NewTurn (Challenge arg1, bool isPlayerTurn)
+	void Instance_NewTurn (Challenge challenge, bool isPlayerTurn)
 	{
-		if(arg1 != Challenge)
+		if(challenge != Challenge)
 			return;
 		
 		LAHelpers.ExecuteIn(0.3f, () => {
@@ -106,9 +106,9 @@ public class Chapter2_MayorsDaughterChallengeHandler : MonoBehaviour
 	/// Only the pre-init start of this challenge activates the object; any other start event
 	/// deactivates it.
 	/// </summary>
-	void Instance_Started (Challenge arg1, bool preInit)
+	void Instance_Started (Challenge challenge, bool preInit)
 	{
-		if(arg1 == Challenge && preInit)
+		if(challenge == Challenge && preInit)
 		{
 			Debug.Log("STarted");
 

@@ -26,8 +26,8 @@ public class Chapter4_Scene2_PanelSelectionOnTrait : MonoBehaviour
 		InstancedMonoBehaviour<ChallengeObserver>.Instance.EndedPostClearedScreen += ChallengeEnded;
 	}
 	
-	private void ChallengeStarted(Challenge arg1, bool restart) {
-		if (arg1 == challenge) {
+	private void ChallengeStarted(Challenge startedChallenge, bool restart) {
+		if (startedChallenge == challenge) {
 			// Gives the hero the kerchief as a weapon if he starts this challenge unarmed.
 			if (InstancedMonoBehaviour<PlayerTeam>.Instance.Ixvanix != null) {
 				ItemDatabase.ItemData itemData = LevelScript.ItemDatabase.Get("KERCHIEF_1");
@@ -45,9 +45,9 @@ public class Chapter4_Scene2_PanelSelectionOnTrait : MonoBehaviour
 		}
 	}
 	
-	private void ChallengeEnded(Challenge arg1, ChallengeOutcome arg2) {
-		if (arg1 == challenge) {
-			if (arg2 != ChallengeOutcome.PLAYER_LOSS) {
+	private void ChallengeEnded(Challenge endedChallenge, ChallengeOutcome outcome) {
+		if (endedChallenge == challenge) {
+			if (outcome != ChallengeOutcome.PLAYER_LOSS) {
 				PlayerCharacter player = InstancedMonoBehaviour<PlayerTeam>.Instance.GetCharacter("IxvaNix");
 
 				float monsterTraits = player.GetTraitPoints(Trait.TraitType.MONSTER);
@@ -60,10 +60,10 @@ public class Chapter4_Scene2_PanelSelectionOnTrait : MonoBehaviour
 				} else {
 					// On the human side a flee opens the defend panel and a victory the attack
 					// panel; any other outcome opens neither.
-					if (arg2 == ChallengeOutcome.PLAYER_FLEE) {
+					if (outcome == ChallengeOutcome.PLAYER_FLEE) {
 						humanTraitDefendPanel.SetActive(true);
 						InstancedMonoBehaviour<ComicInputHandler>.Instance.CurrentWaypoint = humanTraitDefendWaypoint;
-					} else if (arg2 == ChallengeOutcome.PLAYER_WIN) {
+					} else if (outcome == ChallengeOutcome.PLAYER_WIN) {
 						humanTraitAttackPanel.SetActive(true);
 						InstancedMonoBehaviour<ComicInputHandler>.Instance.CurrentWaypoint = humanTraitAttackWaypoint;
 					}

@@ -19,11 +19,11 @@ public class Chapter4_Scene6_PanelSelectionOnTrait : MonoBehaviour
 		}
 		
 		// The anonymous handler is never removed, so it fires on every matching end.
-		InstancedMonoBehaviour<ChallengeObserver>.Instance.Ended += delegate(Challenge arg1, ChallengeOutcome arg2) 
+		InstancedMonoBehaviour<ChallengeObserver>.Instance.Ended += delegate(Challenge endedChallenge, ChallengeOutcome outcome) 
 		{
-			if (arg1 == challenge) 
+			if (endedChallenge == challenge) 
 			{
-				if (arg2 != ChallengeOutcome.PLAYER_LOSS) 
+				if (outcome != ChallengeOutcome.PLAYER_LOSS) 
 				{
 					PlayerCharacter player = InstancedMonoBehaviour<PlayerTeam>.Instance.GetCharacter("IxvaNix");
 					

@@ -74,10 +74,10 @@ public class LevelScript_Chapter2_AdventureMode : LevelScript
 	/// <summary>
 	/// These two challenges are excluded from the end-of-challenge autosave.
 	/// </summary>
-	void Instance_EndedPostClearedScreen (Challenge arg1, ChallengeOutcome arg2)
+	void Instance_EndedPostClearedScreen (Challenge challenge, ChallengeOutcome outcome)
 	{
 		// hack to make things work
-		if(arg1.name == "MachineFight" || arg1.name == "HoleComic")
+		if(challenge.name == "MachineFight" || challenge.name == "HoleComic")
 			return;
 		
 		SaveLevelData();

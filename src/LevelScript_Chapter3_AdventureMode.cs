@@ -27,7 +27,7 @@ public class LevelScript_Chapter3_AdventureMode : LevelScript
 		}
 	}
 
-	void Instance_EndedPostClearedScreen (Challenge arg1, ChallengeOutcome arg2)
+	void Instance_EndedPostClearedScreen (Challenge challenge, ChallengeOutcome outcome)
 	{
 		SaveLevelData();
 		_sceneSaveStateObject.SaveState();

@@ -18,9 +18,9 @@ public class LevelScript_Template : LevelScript
 	/// <summary>
 	/// The bool gates the tutorial; once "EnduranceTutorial" has been shown, input is left alone.
 	/// </summary>
-	private void Instance_Started(Challenge arg1, bool arg2)
+	private void Instance_Started(Challenge challenge, bool beforeInitialization)
 	{
-		if(!arg2) return;
+		if(!beforeInitialization) return;
 
 		//checking tutorial availability
 		if (InstancedMonoBehaviour<TutorialBox>.Instance.GetTutorialById("EnduranceTutorial").HasBeenShown)
@@ -28,13 +28,13 @@ public class LevelScript_Template : LevelScript
 			return;
 		}
 
-		arg1.InputEnabled = false;
+		challenge.InputEnabled = false;
 
 		// Input is disabled again after 0.2 s, so anything that re-enables it just after start is
 		// overridden before the tutorial opens at 1.5 s.
 		LAHelpers.ExecuteIn(0.2f, delegate
 		{
-			arg1.InputEnabled = false;
+			challenge.InputEnabled = false;
 		});
 
 		LAHelpers.ExecuteIn(1.5f, delegate

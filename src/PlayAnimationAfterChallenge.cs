@@ -42,9 +42,9 @@ public class PlayAnimationAfterChallenge : GenericTriggerAction
 	/// Runs for every challenge that ends; the scene state is saved even when this is not the
 	/// watched challenge or the player lost.
 	/// </summary>
-	private void ChallengeEnded(Challenge arg1, ChallengeOutcome arg2)
+	private void ChallengeEnded(Challenge endedChallenge, ChallengeOutcome outcome)
 	{
-		if (arg1 == challenge && arg2 != ChallengeOutcome.PLAYER_LOSS)
+		if (endedChallenge == challenge && outcome != ChallengeOutcome.PLAYER_LOSS)
 		{
 			if (anim != null && animationToPlay != null)
 			{

@@ -68,7 +68,7 @@ public class QuestLevelScript : LevelScript
         }
     }
 
-    void Instance_EndedPostClearedScreen(Challenge arg1, ChallengeOutcome arg2) 
+    void Instance_EndedPostClearedScreen(Challenge challenge, ChallengeOutcome outcome) 
     {
         ChallengeObserver.Instance.EndedPostClearedScreen -= Instance_EndedPostClearedScreen;
         CurrentLevel++;
@@ -122,9 +122,9 @@ public class QuestLevelScript : LevelScript
         }
     }
 
-    void Instance_Started(Challenge arg1, bool arg2)
+    void Instance_Started(Challenge challenge, bool beforeInitialization)
     {
-        UnityEngine.Debug.Log("started " + arg1);
+        UnityEngine.Debug.Log("started " + challenge);
     }
 
     void Instance_ItemUsed(Challenge challenge, Item item) 

@@ -176,10 +176,10 @@ public class SceneScript_C1_P1Updated : LevelScript
         }
     }
 
-    private void Instance_Started(Challenge arg1, bool arg2)
+    private void Instance_Started(Challenge challenge, bool beforeInitialization)
     {
 
-        if (arg1 == FirstChallenge && arg2)
+        if (challenge == FirstChallenge && beforeInitialization)
         {
             // Starter weapons are added and equipped only into an empty weapon slot. A character
             // who already holds a weapon keeps it, and no duplicate is added to the inventory.
@@ -209,12 +209,12 @@ public class SceneScript_C1_P1Updated : LevelScript
 
             // Input is disabled now and again 0.2 seconds later. The challenge start would
             // otherwise re-enable it, and the player could act before the intro tutorial.
-            arg1.InputEnabled = false;
+            challenge.InputEnabled = false;
 
             //Otherwise the start will immediately rescind the input
             LAHelpers.ExecuteIn(0.2f, () =>
             {
-                arg1.InputEnabled = false;
+                challenge.InputEnabled = false;
             }, null);
 
 
@@ -230,13 +230,13 @@ public class SceneScript_C1_P1Updated : LevelScript
                 TapReminder.setRunTimer(false);
             }
         }
-        else if (arg1 == SecondChallenge && arg2)
+        else if (challenge == SecondChallenge && beforeInitialization)
         {
-            arg1.InputEnabled = false;
+            challenge.InputEnabled = false;
             //Otherwise the start will immediately rescind the input
             LAHelpers.ExecuteIn(0.2f, () =>
             {
-                arg1.InputEnabled = false;
+                challenge.InputEnabled = false;
             }, null);
 
 
@@ -250,7 +250,7 @@ public class SceneScript_C1_P1Updated : LevelScript
                 TapReminder.setRunTimer(false);
             }
         }
-        else if (arg1 == ThirdChallenge && arg2)
+        else if (challenge == ThirdChallenge && beforeInitialization)
         {
             // Once the endurance tutorial has been shown, this returns straight away. That return
             // also skips the adventure-tutorial check below, so that challenge never triggers it.
@@ -258,11 +258,11 @@ public class SceneScript_C1_P1Updated : LevelScript
             {
                 return;
             }
-            arg1.InputEnabled = false;
+            challenge.InputEnabled = false;
             //Otherwise the start will immediately rescind the input
             LAHelpers.ExecuteIn(0.2f, () =>
             {
-                arg1.InputEnabled = false;
+                challenge.InputEnabled = false;
             }, null);
 
             //In case there is camera shake
@@ -277,14 +277,14 @@ public class SceneScript_C1_P1Updated : LevelScript
         }
         // Every started challenge is cast to UpdatedCombatChallenge here, including ones that
         // matched none of the branches above.
-        if((arg1 as UpdatedCombatChallenge).CombatChallengeType == UpdatedCombatChallenge.ECombatChallengeType.ADVENTURE && !hasShownFirstAdventureTutorial)
+        if((challenge as UpdatedCombatChallenge).CombatChallengeType == UpdatedCombatChallenge.ECombatChallengeType.ADVENTURE && !hasShownFirstAdventureTutorial)
         {
             hasShownFirstAdventureTutorial = true;
-            arg1.InputEnabled = false;
+            challenge.InputEnabled = false;
             //Otherwise the start will immediately rescind the input
             LAHelpers.ExecuteIn(0.2f, () =>
             {
-                arg1.InputEnabled = false;
+                challenge.InputEnabled = false;
             }, null);
 
             if (TapReminder != null)
@@ -301,7 +301,7 @@ public class SceneScript_C1_P1Updated : LevelScript
                 // Unlike the other intros, this one re-enables input from its own completion
                 // callback rather than through TutorialFinished.
                 InstancedMonoBehaviour<TutorialBox>.Instance.StartTutorialEntry("FirstAdventureChallengeIntro", ()=> {
-                    arg1.InputEnabled = true;
+                    challenge.InputEnabled = true;
                 });
             }, null);
         }

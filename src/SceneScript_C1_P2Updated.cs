@@ -150,9 +150,9 @@ public class SceneScript_C1_P2Updated : LevelScript
     /// Runs for every started challenge; only the first EyeBat challenge before its tutorial has
     /// been shown gets input locked and the tutorial queued.
     /// </summary>
-    private void Instance_Started(Challenge arg1, bool arg2)
+    private void Instance_Started(Challenge challenge, bool beforeInitialization)
     {
-        if (arg1 == EyeBatChallenge)
+        if (challenge == EyeBatChallenge)
         {
             // check if we did it before!
             if (InstancedMonoBehaviour<TutorialBox>.Instance.GetTutorialById("EyeBatTutorial").HasBeenShown)
@@ -162,11 +162,11 @@ public class SceneScript_C1_P2Updated : LevelScript
 
             // Input is disabled again after 0.2 s because the challenge start can re-enable it,
             // which would let the first combat turn pass before the tutorial.
-            arg1.InputEnabled = false;
+            challenge.InputEnabled = false;
 
             // just to make it so the first combat turn isnt skipped
             LAHelpers.ExecuteIn(0.2f, () => {
-                arg1.InputEnabled = false;
+                challenge.InputEnabled = false;
             });
 
             // The tutorial opens 1.5 s after the challenge starts; input stays off until

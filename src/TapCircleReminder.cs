@@ -255,9 +255,9 @@ public class TapCircleReminder : MonoBehaviour
 		return index;
 	}
 
-	private void Instance_Started(Challenge arg1, bool arg2)
+	private void Instance_Started(Challenge challenge, bool beforeInitialization)
 	{
-		string name = arg1.name;
+		string name = challenge.name;
 		challengeIndex = GetIndexOfChallenge(name);
 		if (challengeIndex == -1)
 		{

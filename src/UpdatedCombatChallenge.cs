@@ -189,11 +189,11 @@ public class UpdatedCombatChallenge : Challenge
 			// retry.
 			base.gameObject.SetActive(false);
 		}
-		InstancedMonoBehaviour<ChallengeObserver>.Instance.EndedPostClearedScreen += delegate(Challenge arg1, ChallengeOutcome arg2)
+		InstancedMonoBehaviour<ChallengeObserver>.Instance.EndedPostClearedScreen += delegate(Challenge challenge, ChallengeOutcome outcome)
 		{
-			if (arg2 != ChallengeOutcome.PLAYER_LOSS)
+			if (outcome != ChallengeOutcome.PLAYER_LOSS)
 			{
-				arg1.gameObject.SetActive(false);
+				challenge.gameObject.SetActive(false);
 			}
 		};
 	}
