@@ -87,7 +87,7 @@ public class ChallengeGUIEnduranceBar : MonoBehaviour
         int spacing = 4;
         // Shares 165 units of width among all endurance points, less 4 units of gap between each
         // pair. Example: endurance 5 gives floor((165 - 16) / 5) = 29 per point.
-        pointWidth = Mathf.FloorToInt((165f - (float)(spacing * (endurance - 1))) * (1f / (float)endurance));
+        pointWidth = Mathf.FloorToInt((cTotalWidth - (float)(spacing * (endurance - 1))) * (1f / (float)endurance));
         for (int i = 0; i < _pointSprites.Count; i++)
         {
             // Points past current endurance are hidden rather than destroyed, so they can be shown
