@@ -975,7 +975,7 @@ public class UpdatedCombatChallengeEntity : MonoBehaviour, IAbilityCaster
         return 0f;
     }
 
-    public virtual void PlayIdleAnimation(bool contextSensitive = true, bool queue = false, float crossFade = 0.1f, bool randomStart = false, PlayMode mode = PlayMode.StopSameLayer, QueueMode queueMode = QueueMode.CompleteOthers)
+    public virtual void PlayIdleAnimation(bool contextSensitive = true, bool queue = false, float crossFade = DEFAULT_CROSSFADE, bool randomStart = false, PlayMode mode = PlayMode.StopSameLayer, QueueMode queueMode = QueueMode.CompleteOthers)
     {
         if (contextSensitive)
         {
@@ -1078,25 +1078,25 @@ public class UpdatedCombatChallengeEntity : MonoBehaviour, IAbilityCaster
 
     }
 
-    public virtual void PlayAttackToIdle1(bool queue = false, float crossFade = 0.1f)
+    public virtual void PlayAttackToIdle1(bool queue = false, float crossFade = DEFAULT_CROSSFADE)
     {
         PlayAnimation(AnimationData.GetAttackToIdle1(), queue, crossFade);
         PlayAnimation(AnimationData.Idle, queue, crossFade);
     }
 
-    public virtual void PlayAttackToIdle2(bool queue = false, float crossFade = 0.1f)
+    public virtual void PlayAttackToIdle2(bool queue = false, float crossFade = DEFAULT_CROSSFADE)
     {
         PlayAnimation(AnimationData.GetAttackToIdle2(), queue, crossFade);
         PlayAnimation(AnimationData.Idle, queue, crossFade);
     }
 
-    public virtual void PlayAttackToIdle3(bool queue = false, float crossFade = 0.1f)
+    public virtual void PlayAttackToIdle3(bool queue = false, float crossFade = DEFAULT_CROSSFADE)
     {
         PlayAnimation(AnimationData.GetAttackToIdle3(), queue, crossFade);
         PlayAnimation(AnimationData.Idle, queue, crossFade);
     }
 
-    public virtual void PlayRunAnimation(bool queue = false, float crossFade = 0.1f)
+    public virtual void PlayRunAnimation(bool queue = false, float crossFade = DEFAULT_CROSSFADE)
     {
         PlayAnimation(AnimationData.GetRun(), queue, crossFade);
         currentAnimationState = EntityAnimation.RUN;
@@ -1234,7 +1234,7 @@ public class UpdatedCombatChallengeEntity : MonoBehaviour, IAbilityCaster
         }
     }
 
-    public virtual void PlayJumpAnimation(bool queue = false, float crossFade = 0.1f)
+    public virtual void PlayJumpAnimation(bool queue = false, float crossFade = DEFAULT_CROSSFADE)
     {
         Animation.Stop();
 

@@ -507,7 +507,7 @@ public class UpdatedCombatChallengeEntity_Nate : UpdatedCombatChallengeEntity, I
     /// Context rules apply only while alive, not stunned, not defending and above critical health.
     /// Taunting sits; the pacifist form uses its own idle.
     /// </summary>
-    public override void PlayIdleAnimation( bool contextSensitive = true, bool queue = false, float crossFade = 0.1f, bool randomStart = false, PlayMode mode = PlayMode.StopSameLayer, QueueMode queueMode = QueueMode.CompleteOthers)
+    public override void PlayIdleAnimation( bool contextSensitive = true, bool queue = false, float crossFade = DEFAULT_CROSSFADE, bool randomStart = false, PlayMode mode = PlayMode.StopSameLayer, QueueMode queueMode = QueueMode.CompleteOthers)
     {
 		if (contextSensitive && IsAlive && !IsStunned && !IsDefending && HealthInPercent > critHP) 
 		{
@@ -540,7 +540,7 @@ public class UpdatedCombatChallengeEntity_Nate : UpdatedCombatChallengeEntity, I
     /// Only the queue, cross-fade and random-start arguments are passed on; the other parameters
     /// are not used.
     /// </summary>
-    public void PlayPacifistIdleAnimation(bool contextSensitive = true, bool queue = false, float crossFade = 0.1f, bool randomStart = false, PlayMode mode = PlayMode.StopSameLayer, QueueMode queueMode = QueueMode.CompleteOthers) {
+    public void PlayPacifistIdleAnimation(bool contextSensitive = true, bool queue = false, float crossFade = DEFAULT_CROSSFADE, bool randomStart = false, PlayMode mode = PlayMode.StopSameLayer, QueueMode queueMode = QueueMode.CompleteOthers) {
 		string anim = idlePacifistAnimation.AnimationName;
 		if (anim != string.Empty) 
 		{

@@ -20,7 +20,7 @@ namespace SolnoVik.V3.Gameplay.CombatChallenge.EntityImplementations
 
         public bool canSplit = true;
 
-        public override string PlayAttackAnimation1(bool queue = false, float crossFade = 0.1f)
+        public override string PlayAttackAnimation1(bool queue = false, float crossFade = DEFAULT_CROSSFADE)
         {
             // The attack face is set before the base plays the attack clip.
             this.Face.materials[this.MaterialIndex].mainTextureOffset = this.AttackOffset;
@@ -46,7 +46,7 @@ namespace SolnoVik.V3.Gameplay.CombatChallenge.EntityImplementations
             }
         }
 
-        public override void PlayIdleAnimation(bool contextSensitive = true, bool queue = false, float crossFade = 0.1f, bool randomStart = false, PlayMode mode = PlayMode.StopSameLayer, QueueMode queueMode = QueueMode.CompleteOthers)
+        public override void PlayIdleAnimation(bool contextSensitive = true, bool queue = false, float crossFade = DEFAULT_CROSSFADE, bool randomStart = false, PlayMode mode = PlayMode.StopSameLayer, QueueMode queueMode = QueueMode.CompleteOthers)
         {
             // Only context-sensitive idle calls change the face. Other calls leave the current
             // expression.
