@@ -47,7 +47,7 @@ public class InfoBox : InstancedMonoBehaviour<InfoBox>
         TweenAlpha.Begin(Panel.gameObject, 0.25f/speed, 1f);
 
         UpdateWidth(0.01f);
-        iTween.ValueTo(this.gameObject, iTween.Hash("from", (float)0.01f, "to", 700, "onupdate", "UpdateWidth", "time", (0.2f)/speed));
+        iTween.ValueTo(this.gameObject, iTween.Hash("from", 0.01f, "to", 700, "onupdate", "UpdateWidth", "time", (0.2f)/speed));
 
         UpdateHeight(100);
         LAHelpers.ExecuteIn((2f)/speed, () =>
@@ -55,7 +55,7 @@ public class InfoBox : InstancedMonoBehaviour<InfoBox>
             TweenAlpha.Begin(Panel.gameObject, 0.1f/speed, 0f);
 
             UpdateWidth(700f);
-            iTween.ValueTo(this.gameObject, iTween.Hash("from", (int)100, "to", (int)0, "onupdate", "UpdateHeight", "time", 0.1f/speed));
+            iTween.ValueTo(this.gameObject, iTween.Hash("from", 100, "to", 0, "onupdate", "UpdateHeight", "time", 0.1f/speed));
 
         });
         LAHelpers.ExecuteIn((2.5f)/speed, () =>
