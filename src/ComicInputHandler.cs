@@ -48,7 +48,6 @@ public class ComicInputHandler : InstancedMonoBehaviour<ComicInputHandler>
     private float _swipeMoveSpeed;
 
     private float speed = .001f;
-    private float distance = 1.1f;
     private int _customMoveVersion;
     private float _distanceLimit = 200;
     private Vector3 _prevMousePos;
