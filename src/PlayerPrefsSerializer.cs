@@ -1,5 +1,7 @@
+using System;
 using UnityEngine;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 public class PlayerPrefsSerializer
@@ -22,7 +24,7 @@ public class PlayerPrefsSerializer
 		string s = PlayerPrefs.GetString(prefKey);
 		
 		MemoryStream ms = new MemoryStream(System.Convert.FromBase64String(s));
-		T o = (T)bf.Deserialize(ms);
+		T o = (T)new BinaryFormatter { Binder = new SavedTypeBinder(typeof(T)) }.Deserialize(ms);
       	return o;
     }
 	
@@ -37,7 +39,26 @@ public class PlayerPrefsSerializer
 	public static T Decode<T>(string serialized)
 	{
 		MemoryStream ms = new MemoryStream(System.Convert.FromBase64String(serialized));
-		T o = (T)bf.Deserialize(ms);
+		T o = (T)new BinaryFormatter { Binder = new SavedTypeBinder(typeof(T)) }.Deserialize(ms);
       	return o;
     }
+
+	//only lets the requested type, the types declared in it and plain values through when reading back
+	private sealed class SavedTypeBinder : SerializationBinder
+	{
+		private readonly Type _savedType;
+
+		public SavedTypeBinder(Type savedType)
+		{
+			_savedType = savedType;
+		}
+
+		public override Type BindToType(string assemblyName, string typeName)
+		{
+			Type type = Type.GetType(typeName + ", " + assemblyName);
+			if (type == null || !(type == _savedType || type.DeclaringType == _savedType || type.IsPrimitive || type == typeof(string)))
+				throw new SerializationException("Unexpected type in saved data: " + typeName);
+			return type;
+		}
+	}
 }

@@ -34,6 +34,10 @@ namespace Tests
 			Assert.Equal(Barricade.BarricadeMode.OFFENSIVE, saved.mode);
 			Assert.Equal(Barricade.BarricadeType.MEDIUM, saved.type);
 			Assert.True(saved.sentryLeft && !saved.sentryRight);
+
+			// a value of another type under the barricade's key is refused, not built
+			PlayerPrefsSerializer.Save("BARRICADE.VER1." + BarricadeScenes.BarricadeId, new System.Collections.ArrayList { 1 });
+			Assert.Throws<System.Runtime.Serialization.SerializationException>(() => PlayerPrefsSerializer.Load<Barricade>("BARRICADE.VER1." + BarricadeScenes.BarricadeId));
 		}
 
 		[Fact]
