@@ -66,8 +66,7 @@ public class SceneSaveState : InstancedMonoBehaviour<SceneSaveState> {
 
             _shouldClearSaveKey = Application.loadedLevelName + "_clear_save";
 
-            // Only logged; SaveState, LoadState and ClearState still read
-            // _tutorialEntryData.Entries.
+            // Only logged; SaveState, LoadState and ClearState then skip the tutorial entries.
             if (_tutorialEntryData == null)
             {
                 Debug.Log("Could not find tutorialdata!");
@@ -127,7 +126,7 @@ public class SceneSaveState : InstancedMonoBehaviour<SceneSaveState> {
         //save whether explorationtutorials have been seen
 
             
-        for (int i = 0; i < _tutorialEntryData.Entries.Count; i++)
+        for (int i = 0; _tutorialEntryData != null && i < _tutorialEntryData.Entries.Count; i++)
         {
             string key = _saveTutorialSeenStatePrefix + i;
             PlayerPrefs.SetInt(key, _tutorialEntryData.Entries[i].HasBeenShown ? 1 : 0);
@@ -218,21 +217,26 @@ public class SceneSaveState : InstancedMonoBehaviour<SceneSaveState> {
         if (_roomsManager != null)
         {
             cameraIndex = PlayerPrefs.GetInt(_saveCurrentRoomPrefix);
-            // Relies on a room index saved earlier; a saved -1 or a changed camera set would fall
-            // outside the array.
-            _explorationCameras[cameraIndex].Initialize();
+            // Relies on a room index saved earlier; a saved -1 (no current room found) restores
+            // no room, and a changed camera set would fall outside the array.
+            if (cameraIndex >= 0)
+                _explorationCameras[cameraIndex].Initialize();
         }
 
         
         
-        //update current comic waypoint
-        InstancedMonoBehaviour<ComicInputHandler>.Instance.CurrentWaypoint = _allComicWaypoints[PlayerPrefs.GetInt(_saveComicWaypointPrefix)];
-        //move to current waypoint without camera until scene loads
-        LAHelpers.ExecuteIn(2f, () => InstancedMonoBehaviour<ComicInputHandler>.Instance.ComicMoveToPoint(InstancedMonoBehaviour<ComicInputHandler>.Instance.CurrentWaypoint));
-        LAHelpers.ExecuteIn(2f, () => InstancedMonoBehaviour<ComicInputHandler>.Instance.AdventureMoveToPoint(InstancedMonoBehaviour<ComicInputHandler>.Instance.CurrentWaypoint));
+        //update current comic waypoint; a saved -1 (no current waypoint found) keeps the scene's own
+        int waypointIndex = PlayerPrefs.GetInt(_saveComicWaypointPrefix);
+        if (waypointIndex >= 0)
+        {
+            InstancedMonoBehaviour<ComicInputHandler>.Instance.CurrentWaypoint = _allComicWaypoints[waypointIndex];
+            //move to current waypoint without camera until scene loads
+            LAHelpers.ExecuteIn(2f, () => InstancedMonoBehaviour<ComicInputHandler>.Instance.ComicMoveToPoint(InstancedMonoBehaviour<ComicInputHandler>.Instance.CurrentWaypoint));
+            LAHelpers.ExecuteIn(2f, () => InstancedMonoBehaviour<ComicInputHandler>.Instance.AdventureMoveToPoint(InstancedMonoBehaviour<ComicInputHandler>.Instance.CurrentWaypoint));
+        }
 
-        //load current exploration room
-        if (GameObject.Find("RTManager") == null)
+        //load current exploration room (the cameras are only gathered with a RoomsManager)
+        if (_explorationCameras != null && cameraIndex >= 0 && GameObject.Find("RTManager") == null)
         { 
             LAHelpers.ExecuteIn(2f, () =>
             {
@@ -271,7 +275,7 @@ public class SceneSaveState : InstancedMonoBehaviour<SceneSaveState> {
 
 
         //load whether exploration tutorials have been shown
-        for (int i = 0; i < _tutorialEntryData.Entries.Count; i++)
+        for (int i = 0; _tutorialEntryData != null && i < _tutorialEntryData.Entries.Count; i++)
         {
             string key = _saveTutorialSeenStatePrefix + i;
             _tutorialEntryData.Entries[i].HasBeenShown = PlayerPrefs.GetInt(key) == 1;
@@ -328,7 +332,7 @@ public class SceneSaveState : InstancedMonoBehaviour<SceneSaveState> {
             PlayerPrefs.DeleteKey(key);
         }
 
-        for (int i = 0; i < _tutorialEntryData.Entries.Count; i++)
+        for (int i = 0; _tutorialEntryData != null && i < _tutorialEntryData.Entries.Count; i++)
         {
             string key = _saveTutorialSeenStatePrefix + i;
             PlayerPrefs.DeleteKey(key);
@@ -485,8 +489,8 @@ public class SceneSaveState : InstancedMonoBehaviour<SceneSaveState> {
                 if (state.name == StateData[i].Name && StateData[i].NormalizedTime > 0f)
                 {
                     animation.Play(StateData[i].Name);
-                    // Time 1 second is applied to any state that had progressed past zero.
-                    animation[StateData[i].Name].time = 1f;
+                    // The saved time is applied to any state that had progressed past zero.
+                    animation[StateData[i].Name].time = StateData[i].Time;
                 }
 
                 i++;

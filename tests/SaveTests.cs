@@ -44,6 +44,51 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ASaveMadeOutsideAnyRoomAndWaypointStillLoadsTheRest()
+		{
+			Play(SaveScenes.Scene, PlayUntilSaved);
+			SecondRun();
+			Play(SaveScenes.Scene, "pref " + SaveScenes.Scene + "-CurrentRoom -1", "pref " + SaveScenes.Scene + "-ComicWaypoint -1", "wait 3");
+			Assert.True(Logged("Loaded save state"));
+			Assert.False(Shown("Room_2/Scrap"));
+		}
+
+		[Fact]
+		public void AScenesStateSavesAndLoadsWithoutRoomsManagerAndTutorialData()
+		{
+			void Register() => SceneKit.Register("SavedAdventureWithoutRooms", () =>
+			{
+				SaveScenes.BuildSavedAdventure();
+				foreach (var root in new[] { "RoomsManager", "TutorialEntryDatabase" })
+					Object.DestroyImmediate(System.Linq.Enumerable.First(EngineHost.AllGameObjects, g => g.name == root));
+			});
+			Register();
+			Play("SavedAdventureWithoutRooms", System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(PlayUntilSaved, l => !l.Contains("Notice") && !l.Contains("TutorialBox"))));
+			Assert.True(Logged("Saving scene state"));
+
+			SecondRun();
+			Register();
+			Play("SavedAdventureWithoutRooms", "wait 3");
+			Assert.True(Logged("Loaded save state"));
+			Assert.DoesNotContain(Log, l => l.StartsWith("[error]"));
+		}
+
+		[Fact]
+		public void AnAnimationSavedPartWayResumesAtItsSavedTime()
+		{
+			var door = new GameObject("Door").AddComponent<Animation>();
+			door.AddClip(new AnimationClip { name = "Open", length = 4f }, "Open");
+			door.playAutomatically = false;
+			door.Play("Open");
+			door["Open"].time = 2.5f;
+			var saved = new SceneSaveState.AnimationData();
+			saved.SetData(door);
+			door.Stop();
+			saved.LoadData(ref door);
+			Assert.Equal(2.5f, door["Open"].time);
+		}
+
+		[Fact]
 		public void ObjectsSavedForAnotherCountAreNotApplied()
 		{
 			Play(SaveScenes.Scene, PlayUntilSaved);
