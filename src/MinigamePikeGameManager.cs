@@ -154,8 +154,9 @@ public class MinigamePikeGameManager : MonoBehaviour, IGenericCondition {
     } else if (gState == GameState.ENABLED || gState == GameState.ACTIVE) {
       var remainingTime = minigameTimeLimit - minigameTime;
       if (remainingTime <= 0) {
-        // Time out waits until the hook is idle so a throw or catch finishes before leaving.
-        if (anim.IsPlaying("Hook (idle)")) {
+        // Time out waits until the hook is idle so a throw or catch finishes before leaving;
+        // before Nate is at the spot (ENABLED) there is nothing to wait for.
+        if (gState == GameState.ENABLED || anim.IsPlaying("Hook (idle)")) {
           fishermanScript.WalkBackIn();
           pikeHintParticleSystem.SetActive(false);
           moveNateOut = true;

@@ -31,6 +31,14 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheTimeRunsOutEvenWhenNateIsNeverSentToTheSpot()
+		{
+			Play(PikeScenes.Scene, "wait 4", "wait 11");
+			Assert.NotEqual(MinigamePikeGameManager.GameState.ENABLED, Object.FindObjectOfType<MinigamePikeGameManager>().gState);
+			Assert.True(Logged("Nate has reached the starting position!"));
+		}
+
+		[Fact]
 		public void TrashThatLeavesReachBeforeTheThrowEndsIsNotCaught()
 		{
 			// The throw goes out about 1.9 s after the 6 s spawn: that trash is in reach only early in the throw.
