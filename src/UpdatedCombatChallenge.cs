@@ -1391,9 +1391,17 @@ public class UpdatedCombatChallenge : Challenge
 					if (next.NewCaster.CombatChallengeAI != null)
 					{
 						// When any target is already dead, an AI caster replaces the whole context
-						// with a new DoTurn decision. That decision can be null, and it does not
-						// change the ActionsLeft count.
-						next = next.NewCaster.CombatChallengeAI.DoTurn();
+						// with a new DoTurn decision, which does not change the ActionsLeft count.
+						// A null decision drops the context as a skipped one.
+						AbilityContext decision = next.NewCaster.CombatChallengeAI.DoTurn();
+						if (decision == null)
+						{
+							EndTurn(next.NewCaster, next.UsesTurn);
+							currentCombatContextsList.RemoveAt(0);
+							ExecuteNextContextInExecutionList();
+							return;
+						}
+						next = decision;
 					}
 					else if (next.NewCaster.OnPlayerTeam)
 					{
