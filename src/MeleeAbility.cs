@@ -282,7 +282,11 @@ public abstract class MeleeAbility : AbilityWithLevels
 
                 var qte = InstancedMonoBehaviour<QTEHandler>.Instance.CreateQTE(target, 0, GameConsts.TutorialQTEId.CounterDisarm.ToString(), null, 0, speed);
 
-                // The result is read right after CreateQTE, without waiting for the prompt to run.
+                // The result is read once the prompt has run.
+                while (qte.IsRunning)
+                {
+                    yield return new WaitForEndOfFrame();
+                }
                 if (qte.Result != QTEResult.FAILED)
                 {
                     yield return StartCoroutine(disarmObj.PlayDisarmAnimation());
