@@ -106,7 +106,8 @@ public class Combo2AttacksMyaAbility  : MeleeAbility
 			
 			yield return new WaitForSeconds(postHitTime/2f);
 			i++;
-			if (stopAfterThis)
+			// A hit that killed the target ends the combo.
+			if (stopAfterThis || !target.IsAlive)
 			{
 				break;
 			}

@@ -112,7 +112,8 @@ public class ComboAttackMyaAbility : MeleeAbility
 			
 			yield return new WaitForSeconds(postHitTime/2f);
 			i++;
-			if (stopAfterThis)
+			// A hit that killed the target ends the combo.
+			if (stopAfterThis || !target.IsAlive)
 			{
 				break;
 			}
