@@ -63,6 +63,12 @@ public class BaseBuff : MonoBehaviour
 		Debug.Log("-->>" + attacker.Name + " attacking " + target.Name + " with Damage x Multiplier = " + damage);
 		var evaded = false;
 
+		// Each buff on the target sees the damage as left by the buffs before it, as in a direct hit.
+		foreach (var buff in target.GetBuffs())
+		{
+			damage = buff.OwnerAttacked(attacker, damage, type, isRangeAttack);
+		}
+
 		Debug.Log(">>" + attacker.Name + " attacking " + target.Name + " with Damage after buffs.OwnerAttacked = " + damage);
 
 		// Magic skips defense reduction entirely.

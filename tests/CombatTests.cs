@@ -46,6 +46,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void PoisonDamageIsChangedByTheTargetsBuffsAsAHitIs()
+		{
+			Play(CombatScenes.Scene, Start);
+			var wolf = Fight.GetEntityByName("Wolf");
+			var weakness = BaseBuff.ApplyBuff<IncreaseDamageTakenByAttackType>(wolf, Fight.Nate);
+			weakness.IncreasedType = DamageType.MAGIC;
+			weakness.Modifier = 2f;
+			var poison = BaseBuff.ApplyBuff<PoisonousAttackBuff>(wolf, Fight.Nate);
+			int before = wolf.Health;
+			poison.StartCoroutine(poison.OwnerStartOfTurn());
+			EngineHost.Run(0.5f);
+			Assert.Equal(4, before - wolf.Health);   // a tenth of 20, doubled by the weakness to magic
+		}
+
+		[Fact]
 		public void ASpellWithoutSpiritQueuesNothingAndTheDeadWolfCannotBeTargeted()
 		{
 			Play(CombatScenes.Scene, Start.Concat(new[] { "click CombatChallenge/Nate", "wait 0.5", "click ActionWheel/Spells", "wait 0.5", "click ActionWheel/Spell0", "wait 0.5" }).ToArray());
