@@ -84,8 +84,8 @@ public class SmokeBombAttackBuff : BaseBuff
 		base.Applied(to, by, potency);
 		InstancedMonoBehaviour<DamageTextHandler>.Instance.DisplayText(AppliedTo, "Endurance -" + EnduranceDamage, Color.green, 1);
 		AppliedTo.LoseEndurancePoint(EnduranceDamage, true);
-		// speedDamagePercentage is never assigned here, so it stays 0 and the reduction is 0
-		// unless set elsewhere.
+		// The potency is the share of the target's speed that is taken away.
+		speedDamagePercentage = potency;
 		speedReduction = (int)(AppliedTo.EntityStats.Speed * speedDamagePercentage);
 		// The exact amount subtracted is stored so Removed gives back the same value even if Speed
 		// changes meanwhile.

@@ -61,6 +61,18 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ASmokeBombSlowsTheWolfByItsPotencyUntilItWearsOff()
+		{
+			Play(CombatScenes.Scene, Start);
+			var wolf = Fight.GetEntityByName("Wolf");
+			int speed = wolf.EntityStats.TotalSpeed;
+			var smoke = BaseBuff.ApplyBuff<SmokeBombAttackBuff>(wolf, Fight.Mya, 0.7f);
+			Assert.Equal(speed - 2, wolf.EntityStats.TotalSpeed);   // 70% of 3, cut to a whole point
+			smoke.Remove();
+			Assert.Equal(speed, wolf.EntityStats.TotalSpeed);
+		}
+
+		[Fact]
 		public void ASpellWithoutSpiritQueuesNothingAndTheDeadWolfCannotBeTargeted()
 		{
 			Play(CombatScenes.Scene, Start.Concat(new[] { "click CombatChallenge/Nate", "wait 0.5", "click ActionWheel/Spells", "wait 0.5", "click ActionWheel/Spell0", "wait 0.5" }).ToArray());
