@@ -46,6 +46,19 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AnAIWithNoNewDecisionForItsDeadTargetIsSkippedAndTheFightEnds()
+		{
+			var lines = InputFile("combat-lose.txt");
+			Play(CombatScenes.StrongWolfScene, lines.Take(System.Array.IndexOf(lines, "wait 12")).ToArray());   // the wolf's attack is queued
+			Fight.Nate.TakeDamage(Fight.Nate.Health);
+			Fight.Mya.TakeDamage(Fight.Mya.Health);
+			Fight.GetEntityByName("Wolf").AttackSkill = "NONE";   // DoTurn has no ability to decide on
+			EngineHost.Run(3f);
+			Assert.True(Logged("End challenge: PLAYER_LOSS"));
+			Assert.DoesNotContain(Log, l => l.StartsWith("[error]"));
+		}
+
+		[Fact]
 		public void PoisonDamageIsChangedByTheTargetsBuffsAsAHitIs()
 		{
 			Play(CombatScenes.Scene, Start);
